@@ -17,6 +17,8 @@ using Object = UnityEngine.Object;
 
 namespace BralaVio.FightCorpse.HUD.Windows
 {
+	using Component = UnityEngine.Component;
+	using ReceiveNetWorkData = BrateLix.Net.NetManager.ReceiveNetWorkData;
 	public class SkillWindow : BaseWindow
 	{
 		public UIButton btnZDSkill;

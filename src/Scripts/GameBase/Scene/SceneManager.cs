@@ -6,6 +6,7 @@ using UnityEngine;
 using BrateLix.LocalData;
 using BrateLix.Resources;
 using BrateLix.Net;
+using ReceiveNetWorkData = BrateLix.Net.NetManager.ReceiveNetWorkData;
 using BrateLix.Net.Command;
 using BrateLix.HUD;
 using BrateLix.HUD.Windows;
@@ -216,6 +217,10 @@ namespace BrateLix.Scene
         /// <summary>
         /// create scence loading object
         /// </summary>
+        public virtual void ShowLoading(bool isShow)
+        {
+            HUDManager.Instance.ShowLoading(isShow);
+        }
         public virtual void ShowLoading()
         {
             if (sceneLoadingWnd == null)
@@ -577,9 +582,9 @@ namespace BrateLix.Scene
         public void DoLogout()
         {
             isLogout = false;
-            BrateLix.MainManager.Instance.ResumeGame();
+            MainManager.Instance.ResumeGame();
             Net.NetManager.Instance.Reset();
-            BrateLix.MainManager.Instance.Logout();
+            MainManager.Instance.Logout();
         }
     }
 }

@@ -160,7 +160,7 @@ namespace BrateLix.Local
                             int skillId = 0;
                             if (skill != 0)
                             {
-                                skillId = addPlayerSkill(PLAYER_ID, (int)skill, 1);
+                                skillId = addPlayerSkill(PLAYER_ID, (int)skill, 1, 0);
                                 array_push<int>(skillIds, skillId);
                             }
 

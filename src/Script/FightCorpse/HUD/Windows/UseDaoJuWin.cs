@@ -1,6 +1,7 @@
 namespace BralaVio.FightCorpse.HUD.Windows
 {
-    using UnityEngine;
+    using ReceiveNetWorkData = BrateLix.Net.NetManager.ReceiveNetWorkData;
+using UnityEngine;
     using BralaVio.FightCorpse.Audio;
     using BralaVio.FightCorpse.Common;
     using BrateLix.HUD.Windows;

@@ -1,3 +1,4 @@
+using ReceiveNetWorkData = BrateLix.Net.NetManager.ReceiveNetWorkData;
 using System.Text;
 
 namespace BralaVio.FightCorpse.HUD.Windows

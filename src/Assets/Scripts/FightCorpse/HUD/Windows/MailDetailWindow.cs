@@ -1,3 +1,4 @@
+using BrateLix.Scene.VO.BackPack;
 using System;
 using UnityEngine;
 using BralaVio.FightCorpse.Common;

@@ -1,6 +1,7 @@
 namespace BralaVio.FightCorpse.HUD.Windows
 {
-    using System;
+    using ReceiveNetWorkData = BrateLix.Net.NetManager.ReceiveNetWorkData;
+using System;
     using System.Collections.Generic;
     using UnityEngine;
     using BralaVio.FightCorpse.Common;

@@ -1,3 +1,4 @@
+using BrateLix.Scene.BackPack;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -42,5 +42,6 @@ namespace BralaVio.FightCorpse.Type
         public const int SUB_TYPE_112 = 112;    //子类型   112篝火
         public const int SUB_TYPE_113 = 113;    //子类型   113帐篷
         public const int SUB_TYPE_114 = 114;    //子类型   114箱子
+        public const int ZUANSHILIBAO = 4;    //钻石礼包
     }
 }

@@ -13,6 +13,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 	using BrateLix.Scene;
 	using BrateLix.Scene.Characters;
 	using BrateLix.Scene.Shop;
+	using BralaVio.FightCorpse.Type;
 
 	public class HomeInfoWnd : BaseWindow {
 

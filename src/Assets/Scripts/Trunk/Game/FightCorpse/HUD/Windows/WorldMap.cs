@@ -1,3 +1,4 @@
+using BrateLix.Scene.Map;
 using UnityEngine;
 using System.Collections.Generic;
 using BralaVio.FightCorpse.Common;

@@ -1,3 +1,5 @@
+using BralaVio.FightCorpse.Audio;
+using BrateLix.Scene.VO.Fight;
 using BrateLix.Scene.Characters;
 using BrateLix.Scene.VO;
 using BralaVio.FightCorpse.Common;

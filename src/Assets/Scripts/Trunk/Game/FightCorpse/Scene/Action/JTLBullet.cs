@@ -1,3 +1,4 @@
+using BrateLix.Scene.VO.Fight;
 using UnityEngine;
 using BrateLix.Scene.Characters;
 using BralaVio.FightCorpse.Scene.Flight;

@@ -1,3 +1,4 @@
+using BralaVio.FightCorpse.Common;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

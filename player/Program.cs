@@ -1,0 +1,133 @@
+// The host example: does the Unity player's part for FightCorpse and no more. It makes the main
+// object with GameMain on it (what the first scene holds), runs the engine stand-in's frame loop,
+// prints the screen as text and takes a player's input as typed lines.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using BrateLix.HUD.Windows;
+using BralaVio.FightCorpse.Main;
+
+public static class Program
+{
+    const string Help = "commands: show | click PATH | type PATH TEXT | key KEYCODE | wait SECONDS | quit";
+
+    public static int Main(string[] args)
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        for (int i = 0; i + 1 < args.Length; i++)
+            if (args[i] == "--data") EngineLoop.DataFolder = args[i + 1];
+
+        new GameObject("Main").AddComponent<GameMain>();
+        EngineLoop.Run(1f);
+        Console.WriteLine(Help);
+        PrintScreen();
+
+        string line;
+        while (!EngineLoop.HasQuit && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0) continue;
+            Console.WriteLine("> " + line);
+            string[] parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            switch (parts[0])
+            {
+                case "show":
+                    break;
+                case "click":
+                    GameObject target = parts.Length > 1 ? FindByPath(parts[1]) : null;
+                    if (target == null || !UICamera.Click(target)) Console.WriteLine("nothing to click at " + (parts.Length > 1 ? parts[1] : ""));
+                    EngineLoop.Run(1f);
+                    break;
+                case "type":
+                    GameObject field = parts.Length > 1 ? FindByPath(parts[1]) : null;
+                    UIInput input = field != null ? field.GetComponentInChildren<UIInput>() : null;
+                    if (input == null) Console.WriteLine("no input at " + (parts.Length > 1 ? parts[1] : ""));
+                    else input.value = parts.Length > 2 ? parts[2] : string.Empty;
+                    EngineLoop.Run(0.1f);
+                    break;
+                case "key":
+                    KeyCode key;
+                    if (parts.Length > 1 && Enum.TryParse(parts[1], true, out key)) EngineLoop.PressKey(key);
+                    else Console.WriteLine("unknown key");
+                    EngineLoop.Run(1f);
+                    break;
+                case "wait":
+                    float seconds;
+                    if (parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) EngineLoop.Run(seconds);
+                    else Console.WriteLine("wait SECONDS");
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Console.WriteLine(Help);
+                    continue;
+            }
+            if (EngineLoop.HasQuit) break;
+            PrintScreen();
+        }
+        Console.WriteLine("quit");
+        return 0;
+    }
+
+    /// <summary>The active object whose path from the root ends with the given path.</summary>
+    static GameObject FindByPath(string path)
+    {
+        path = path.Trim('/');
+        foreach (GameObject go in AllActive())
+        {
+            string full = PathOf(go, null);
+            if (full == path || full.EndsWith("/" + path)) return go;
+        }
+        return null;
+    }
+
+    static IEnumerable<GameObject> AllActive()
+    {
+        foreach (GameObject root in EngineLoop.RootObjects.ToList())
+            foreach (GameObject go in Walk(root))
+                yield return go;
+    }
+
+    static IEnumerable<GameObject> Walk(GameObject go)
+    {
+        if (go == null || !go.activeSelf) yield break;
+        yield return go;
+        for (int i = 0; i < go.transform.childCount; i++)
+            foreach (GameObject child in Walk(go.transform.GetChild(i).gameObject))
+                yield return child;
+    }
+
+    static string PathOf(GameObject go, GameObject top)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null && t.gameObject != top; t = t.parent)
+            path = t.name + "/" + path;
+        return path;
+    }
+
+    /// <summary>Each open window with its labels and the objects that take a click.</summary>
+    static void PrintScreen()
+    {
+        Console.WriteLine("== screen (t=" + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "s) ==");
+        foreach (GameObject go in AllActive())
+        {
+            if (go.GetComponent<BaseWindow>() == null) continue;
+            Console.WriteLine("[" + go.name + "]");
+            List<string> buttons = new List<string>();
+            foreach (GameObject child in Walk(go))
+            {
+                if (child != go && child.GetComponent<BaseWindow>() != null) continue;
+                string rel = child == go ? go.name : go.name + "/" + PathOf(child, go);
+                UILabel label = child.GetComponent<UILabel>();
+                if (label != null && !string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + rel + ": " + label.text);
+                UIInput input = child.GetComponent<UIInput>();
+                if (input != null) Console.WriteLine("  " + rel + " (input): " + input.value);
+                if (child.GetComponent<UIEventListener>() != null || child.GetComponent<UIButton>() != null) buttons.Add(rel);
+            }
+            if (buttons.Count > 0) Console.WriteLine("  buttons: " + string.Join("  ", buttons));
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for Unity's script attributes: SerializeField (a non-public field that prefabs set and
+// Instantiate copies), HideInInspector (no effect here) and RequireComponent (AddComponent adds them).
+using System;
+
+namespace UnityEngine
+{
+    public sealed class SerializeField : Attribute { }
+
+    public sealed class HideInInspector : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        internal Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+    }
+}
