@@ -111,7 +111,8 @@ public static class Program
     /// <summary>Each open window with its labels and the objects that take a click.</summary>
     static void PrintScreen()
     {
-        Console.WriteLine("== screen (t=" + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "s) ==");
+        string scene = MainManager.Instance != null && MainManager.Instance.CurentSence != null ? MainManager.Instance.CurentSence.GetType().Name : "-";
+        Console.WriteLine("== screen (t=" + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "s, scene " + scene + ") ==");
         foreach (GameObject go in AllActive())
         {
             if (go.GetComponent<BaseWindow>() == null) continue;

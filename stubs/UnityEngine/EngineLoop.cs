@@ -6,6 +6,9 @@
 //   public static string ServerAddress { get; set; }   where WWW sends requests (scheme://host:port);
 //                                                       default: env FIGHTCORPSE_SERVER, else "http://127.0.0.1:8650"
 //   public static void Step()                          runs one frame of 1/30 s
+//   public static float Speed { get; set; }            frames are paced at Speed times real time, as the game's
+//                                                       background threads (the local save) expect frames to take
+//                                                       real time; default: env FIGHTCORPSE_SPEED, else 4
 //   public static void Run(float seconds)              steps until that much unscaled game time has passed (stops at quit)
 //   public static void PressKey(KeyCode key)           the key is down during the next frame
 //   public static bool HasQuit { get; }                Application.Quit was called
@@ -78,9 +81,16 @@ namespace UnityEngine
             for (int i = 0; i < frames && !HasQuit; i++) Step();
         }
 
+        static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
+        static float s_Speed = float.TryParse(Environment.GetEnvironmentVariable("FIGHTCORPSE_SPEED"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float speed) && speed > 0f ? speed : 4f;
+        public static float Speed { get { return s_Speed; } set { s_Speed = value; } }
+
         public static void Step()
         {
             if (s_InStep) return;
+            int wait = (int)(Time.FrameStep / s_Speed * 1000f - s_Clock.ElapsedMilliseconds);
+            if (wait > 0) System.Threading.Thread.Sleep(wait);
+            s_Clock.Restart();
             s_InStep = true;
             try
             {

@@ -248,7 +248,27 @@ namespace BrateLix.Net.Command
     /// <summary>
     /// 版本信息 (20001)
     /// </summary>
-    public class SCMD20001 : BaseCommand { }
+    public class SCMD20001 : BaseCommand
+    {
+        public string version = string.Empty;
+        public List<ServerInfoVo> serverList = new List<ServerInfoVo>();
+
+        public override void PaseData(JsonData data)
+        {
+            version = ReadString(data.Opt("version"));
+            JsonData list = data.Opt("servers");
+            for (int i = 0; list != null && i < list.Count; i++)
+            {
+                ServerInfoVo vo = new ServerInfoVo();
+                vo.id = ReadInt(list[i].Opt("id"));
+                vo.sn = ReadInt(list[i].Opt("sn"));
+                vo.name = ReadString(list[i].Opt("name"));
+                vo.state = (byte)ReadInt(list[i].Opt("state"));
+                vo.isnew = ReadInt(list[i].Opt("isnew"));
+                serverList.Add(vo);
+            }
+        }
+    }
 
     /// <summary>
     /// 试用装备 (30011)，物品由 CommonInfo 解析

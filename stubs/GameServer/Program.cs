@@ -1,0 +1,63 @@
+// Stand-in for FightCorpse's HTTP game server: a plain server on 127.0.0.1 that answers the
+// commands the client posts (`?c=<module>&cmd=<number>`, form fields) in the JSON shapes the
+// client's parsers read, with its state in memory. Start: dotnet run --project stubs/GameServer -- [port]
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.Json;
+
+public static class GameServer
+{
+    public static void Main(string[] args)
+    {
+        int port = args.Length > 0 ? int.Parse(args[0]) : 8650;
+        HttpListener listener = new HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        Console.WriteLine("game server on 127.0.0.1:" + port);
+        while (true)
+        {
+            HttpListenerContext context = listener.GetContext();
+            Dictionary<string, string> form = ReadForm(context.Request);
+            string cmd = context.Request.QueryString["cmd"] ?? string.Empty;
+            byte[] body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(Answer(cmd, form)));
+            context.Response.ContentType = "application/json; charset=utf-8";
+            context.Response.OutputStream.Write(body, 0, body.Length);
+            context.Response.Close();
+        }
+    }
+
+    static Dictionary<string, string> ReadForm(HttpListenerRequest request)
+    {
+        Dictionary<string, string> form = new Dictionary<string, string>();
+        if (!request.HasEntityBody) return form;
+        string text = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+        foreach (string pair in text.Split('&', StringSplitOptions.RemoveEmptyEntries))
+        {
+            string[] kv = pair.Split('=', 2);
+            form[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : string.Empty;
+        }
+        return form;
+    }
+
+    static object Answer(string cmd, Dictionary<string, string> form)
+    {
+        switch (cmd)
+        {
+            case "20001": // version and the server list
+                return new Dictionary<string, object>
+                {
+                    { "version", "1.0.0" },
+                    { "servers", new object[]
+                        {
+                            new { id = 1, sn = 1, name = "风暴要塞", state = 1, isnew = 0 },
+                            new { id = 2, sn = 2, name = "烈焰峡谷", state = 2, isnew = 1 },
+                        } },
+                };
+            default:
+                return new Dictionary<string, object> { { "error", "" } };
+        }
+    }
+}
