@@ -1,12 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 
 namespace FightCorpse.Tests
 {
     /// <summary>
-    /// Plays the game as a player does: runs the host example as a process with a data folder
-    /// and the typed lines, and returns the screen it printed.
+    /// Plays the game as a player does: runs the host example as a process with a data folder,
+    /// a game server address and the typed lines, and returns the screen it printed.
     /// </summary>
     public static class Play
     {
@@ -17,7 +19,22 @@ namespace FightCorpse.Tests
             return dir;
         }
 
-        public static string Run(string dataFolder, params string[] lines)
+        /// <summary>An address on this machine where nothing answers.</summary>
+        public static string NoServer()
+        {
+            return "http://127.0.0.1:" + FreePort();
+        }
+
+        static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        static ProcessStartInfo Dotnet(string dll)
         {
             ProcessStartInfo info = new ProcessStartInfo("dotnet")
             {
@@ -26,9 +43,16 @@ namespace FightCorpse.Tests
                 RedirectStandardError = true,
                 StandardOutputEncoding = System.Text.Encoding.UTF8,
             };
-            info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "FightCorpse.Player.dll"));
+            info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, dll));
+            return info;
+        }
+
+        public static string Run(string dataFolder, string server, params string[] lines)
+        {
+            ProcessStartInfo info = Dotnet("FightCorpse.Player.dll");
             info.ArgumentList.Add("--data");
             info.ArgumentList.Add(dataFolder);
+            info.Environment["FIGHTCORPSE_SERVER"] = server;
             using (Process process = Process.Start(info))
             {
                 process.ErrorDataReceived += (s, e) => { };
@@ -38,6 +62,29 @@ namespace FightCorpse.Tests
                 string output = process.StandardOutput.ReadToEnd();
                 if (!process.WaitForExit(120000)) process.Kill();
                 return output;
+            }
+        }
+
+        /// <summary>The game server stand-in, on a free port of this machine, for one test.</summary>
+        public sealed class Server : IDisposable
+        {
+            readonly Process process;
+            public readonly string Url;
+
+            public Server()
+            {
+                int port = FreePort();
+                Url = "http://127.0.0.1:" + port;
+                ProcessStartInfo info = Dotnet("GameServer.dll");
+                info.ArgumentList.Add(port.ToString());
+                process = Process.Start(info);
+                process.StandardOutput.ReadLine();
+            }
+
+            public void Dispose()
+            {
+                process.Kill();
+                process.Dispose();
             }
         }
     }

@@ -9,7 +9,7 @@ namespace FightCorpse.Tests
         public void StoryPlaysOnceThenStartWindowShows()
         {
             string data = Play.NewDataFolder();
-            string first = Play.Run(data, "wait 2", "wait 2", "click OpenGameWindow/Bg2/btnSkip2");
+            string first = Play.Run(data, Play.NoServer(), "wait 2", "wait 2", "click OpenGameWindow/Bg2/btnSkip2");
             string[] screens = first.Split("> ");
             Assert.Contains("Bg1Text1: 魔兽入侵，大陆燃起战火。", screens[1]);
             Assert.Contains("Bg1Text2: 只有你能", screens[1]);
@@ -18,7 +18,7 @@ namespace FightCorpse.Tests
             Assert.Contains("[StartWindow]", screens[3]);
             Assert.Contains("labClick: 点击开始游戏", screens[3]);
 
-            string second = Play.Run(data);
+            string second = Play.Run(data, Play.NoServer());
             Assert.DoesNotContain("[OpenGameWindow]", second);
             Assert.Contains("[StartWindow]", second);
         }
