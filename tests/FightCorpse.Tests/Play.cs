@@ -19,6 +19,23 @@ namespace FightCorpse.Tests
             return dir;
         }
 
+        static readonly Lazy<string> roleFolder = new Lazy<string>(() =>
+        {
+            string data = NewDataFolder();
+            Run(data, NoServer(), "click OpenGameWindow/Bg1/btnSkip1", "click StartWindow/btnStart", "wait 3",
+                "type CreateRoleWindow/txtName 勇者", "click CreateRoleWindow/btnCreate", "wait 2");
+            return data;
+        });
+
+        /// <summary>A fresh data folder holding a role named 勇者, made once by playing the role creation.</summary>
+        public static string DataFolderWithRole()
+        {
+            string data = NewDataFolder();
+            foreach (string file in Directory.GetFiles(roleFolder.Value))
+                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            return data;
+        }
+
         /// <summary>An address on this machine where nothing answers.</summary>
         public static string NoServer()
         {

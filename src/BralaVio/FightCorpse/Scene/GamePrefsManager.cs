@@ -30,9 +30,10 @@ namespace BralaVio.FightCorpse.Scene
             PlayerPrefs.SetInt(FIRST_LOGIN, 1);
         }
 
+        /// <summary>1 号职业是创建角色时的职业，不用购买</summary>
         public bool isBuyRole(int career)
         {
-            return PlayerPrefs.GetInt(BUY_ROLE + career, 0) == 1;
+            return PlayerPrefs.GetInt(BUY_ROLE + career, career == 1 ? 1 : 0) == 1;
         }
 
         public void SaveBuyRole(int career)
