@@ -123,7 +123,7 @@ public static class Program
                 if (child != go && child.GetComponent<BaseWindow>() != null) continue;
                 string rel = child == go ? go.name : go.name + "/" + PathOf(child, go);
                 UILabel label = child.GetComponent<UILabel>();
-                if (label != null && !string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + rel + ": " + System.Text.RegularExpressions.Regex.Replace(label.text, @"\[[0-9a-fA-F]{6}\]|\[-\]", ""));
+                if (label != null && !string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + rel + ": " + System.Text.RegularExpressions.Regex.Replace(label.text, @"\[[0-9a-fA-F]{6}\]|\[-\]", "").Replace("\r", "").Replace("\n", " / "));
                 UIInput input = child.GetComponent<UIInput>();
                 if (input != null) Console.WriteLine("  " + rel + " (input): " + input.value);
                 if (child.GetComponent<UIEventListener>() != null || child.GetComponent<UIButton>() != null) buttons.Add(rel);

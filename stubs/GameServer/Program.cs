@@ -1,6 +1,8 @@
 // Stand-in for FightCorpse's HTTP game server: a plain server on 127.0.0.1 that answers the
 // commands the client posts (`?c=<module>&cmd=<number>`, form fields) in the JSON shapes the
-// client's parsers read, with its state in memory. Start: dotnet run --project stubs/GameServer -- [port]
+// client's parsers read, with its state in memory. A player's session (the form's session_id) ends
+// when it has been idle longer than the offline interval; the next command then answers NOT_LOGIN.
+// Start: dotnet run --project stubs/GameServer -- [port] [offline interval in seconds, default 300]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +15,7 @@ public static class GameServer
     public static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8650;
+        offlineSeconds = args.Length > 1 ? double.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture) : 300;
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
@@ -27,6 +30,21 @@ public static class GameServer
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
         }
+    }
+
+    static double offlineSeconds;
+    static readonly Dictionary<string, DateTime> lastSeen = new Dictionary<string, DateTime>();
+
+    /// <summary>Keeps the session alive; false when it had been idle past the offline interval.</summary>
+    static bool Touch(Dictionary<string, string> form)
+    {
+        string session;
+        if (!form.TryGetValue("session_id", out session)) return true;
+        DateTime last;
+        bool alive = !lastSeen.TryGetValue(session, out last) || (DateTime.UtcNow - last).TotalSeconds <= offlineSeconds;
+        if (alive) lastSeen[session] = DateTime.UtcNow;
+        else lastSeen.Remove(session);
+        return alive;
     }
 
     static Dictionary<string, string> ReadForm(HttpListenerRequest request)
@@ -44,6 +62,8 @@ public static class GameServer
 
     static object Answer(string cmd, Dictionary<string, string> form)
     {
+        if (cmd != "20001" && !Touch(form))
+            return new Dictionary<string, object> { { "error", "NOT_LOGIN" } };
         switch (cmd)
         {
             case "20001": // version and the server list
@@ -55,6 +75,12 @@ public static class GameServer
                             new { id = 1, sn = 1, name = "风暴要塞", state = 1, isnew = 0 },
                             new { id = 2, sn = 2, name = "烈焰峡谷", state = 2, isnew = 1 },
                         } },
+                };
+            case "30017": // fight ranks: nobody else has played on this server
+                return new Dictionary<string, object>
+                {
+                    { "ffriendList", new object[0] }, { "worldList", new object[0] },
+                    { "myFData", 0 }, { "myFriendRank", 0 }, { "myWorldRank", 0 },
                 };
             default:
                 return new Dictionary<string, object> { { "error", "" } };

@@ -88,12 +88,13 @@ namespace FightCorpse.Tests
             readonly Process process;
             public readonly string Url;
 
-            public Server()
+            public Server(int offlineSeconds = 300)
             {
                 int port = FreePort();
                 Url = "http://127.0.0.1:" + port;
                 ProcessStartInfo info = Dotnet("GameServer.dll");
                 info.ArgumentList.Add(port.ToString());
+                info.ArgumentList.Add(offlineSeconds.ToString());
                 process = Process.Start(info);
                 process.StandardOutput.ReadLine();
             }

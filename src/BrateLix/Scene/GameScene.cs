@@ -79,6 +79,7 @@ namespace BrateLix.Scene
             if (async != null && !async.isDone) return;
             MainManager.Instance.OnUpdateDelegateEvent -= new DelegateEvent(OnSenceLoading);
             Loaded = true;
+            NetManager.Instance.StopReciveData = false; //场景已加载，恢复接收数据
             OnSceneLoaded();
             if (OnBuildSceneCompleted != null)
             {

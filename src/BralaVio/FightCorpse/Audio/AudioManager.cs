@@ -1,4 +1,5 @@
 using UnityEngine;
+using BralaVio.FightCorpse.Scene.Main;
 
 namespace BralaVio.FightCorpse.Audio
 {
@@ -20,6 +21,7 @@ namespace BralaVio.FightCorpse.Audio
             }
             source.clip = UnityEngine.Resources.Load<AudioClip>("Sounds/" + vo.name);
             source.loop = vo.loop;
+            source.mute = vo.loop ? SoundManager.Instance.StopBg : SoundManager.Instance.StopEffect;
             source.Play();
         }
 

@@ -10,18 +10,18 @@ namespace BralaVio.FightCorpse.Scene.Main
         private static readonly SoundGlobalManager _instance = new SoundGlobalManager();
         public static SoundGlobalManager Instance { get { return _instance; } }
 
-        /// <summary>打开或关闭背景音乐</summary>
-        public void StartUpBg(bool isOn)
+        /// <summary>关闭(true)或打开(false)背景音乐</summary>
+        public void StartUpBg(bool isStop)
         {
-            SoundManager.Instance.StopBg = !isOn;
-            Apply(true, !isOn);
+            SoundManager.Instance.StopBg = isStop;
+            Apply(true, isStop);
         }
 
-        /// <summary>打开或关闭音效</summary>
-        public void StartUpEffect(bool isOn)
+        /// <summary>关闭(true)或打开(false)音效</summary>
+        public void StartUpEffect(bool isStop)
         {
-            SoundManager.Instance.StopEffect = !isOn;
-            Apply(false, !isOn);
+            SoundManager.Instance.StopEffect = isStop;
+            Apply(false, isStop);
         }
 
         private void Apply(bool isBg, bool mute)
