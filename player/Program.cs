@@ -73,7 +73,7 @@ public static class Program
     }
 
     /// <summary>The active object whose path from the root ends with the given path.</summary>
-    static GameObject FindByPath(string path)
+    public static GameObject FindByPath(string path)
     {
         path = path.Trim('/');
         foreach (GameObject go in AllActive())
@@ -108,27 +108,36 @@ public static class Program
         return path;
     }
 
-    /// <summary>Each open window with its labels and the objects that take a click.</summary>
     static void PrintScreen()
     {
+        Console.Write(Screen());
+    }
+
+    /// <summary>Each open window with its labels and the objects that take a click.</summary>
+    public static string Screen()
+    {
+        StringBuilder text = new StringBuilder();
         string scene = MainManager.Instance != null && MainManager.Instance.CurentSence != null ? MainManager.Instance.CurentSence.GetType().Name : "-";
-        Console.WriteLine("== screen (t=" + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "s, scene " + scene + ") ==");
+        text.AppendLine("== screen (t=" + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "s, scene " + scene + ") ==");
         foreach (GameObject go in AllActive())
         {
             if (go.GetComponent<BaseWindow>() == null) continue;
-            Console.WriteLine("[" + go.name + "]");
+            text.AppendLine("[" + go.name + "]");
             List<string> buttons = new List<string>();
             foreach (GameObject child in Walk(go))
             {
                 if (child != go && child.GetComponent<BaseWindow>() != null) continue;
                 string rel = child == go ? go.name : go.name + "/" + PathOf(child, go);
                 UILabel label = child.GetComponent<UILabel>();
-                if (label != null && !string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + rel + ": " + System.Text.RegularExpressions.Regex.Replace(label.text, @"\[[0-9a-fA-F]{6}\]|\[-\]", "").Replace("\r", "").Replace("\n", " / "));
+                if (label != null && !string.IsNullOrEmpty(label.text)) text.AppendLine("  " + rel + ": " + System.Text.RegularExpressions.Regex.Replace(label.text, @"\[[0-9a-fA-F]{6}\]|\[-\]", "").Replace("\r", "").Replace("\n", " / "));
+                UISprite sprite = child.GetComponent<UISprite>();
+                if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) text.AppendLine("  " + rel + " (sprite): " + sprite.spriteName);
                 UIInput input = child.GetComponent<UIInput>();
-                if (input != null) Console.WriteLine("  " + rel + " (input): " + input.value);
+                if (input != null) text.AppendLine("  " + rel + " (input): " + input.value);
                 if (child.GetComponent<UIEventListener>() != null || child.GetComponent<UIButton>() != null) buttons.Add(rel);
             }
-            if (buttons.Count > 0) Console.WriteLine("  buttons: " + string.Join("  ", buttons));
+            if (buttons.Count > 0) text.AppendLine("  buttons: " + string.Join("  ", buttons));
         }
+        return text.ToString();
     }
 }
