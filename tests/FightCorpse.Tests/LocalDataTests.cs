@@ -11,9 +11,10 @@ using Xunit;
 namespace FightCorpse.Tests
 {
     /// <summary>The rules the local save rests on: MData queries, BaseModle's save and load, the randnum offset.</summary>
+    [Collection(InProcess.Collection)]
     public class LocalDataTests
     {
-        static readonly string Folder = Play.NewDataFolder();
+        static readonly string Folder = InProcess.Folder;
 
         static LocalDataTests()
         {
