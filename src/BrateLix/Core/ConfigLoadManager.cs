@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using ProtoBuf;
 using UnityEngine;
 
 namespace BrateLix.Core
@@ -20,6 +22,17 @@ namespace BrateLix.Core
         public Stream LoadFileToStream(string filename)
         {
             return new MemoryStream(LoadAsset(filename).bytes);
+        }
+
+        /// <summary>
+        /// protobuf 配置表，空文件得到空表
+        /// </summary>
+        public Dictionary<K, V> LoadTable<K, V>(string filename)
+        {
+            using (Stream fs = LoadFileToStream(filename))
+            {
+                return Serializer.Deserialize<Dictionary<K, V>>(fs) ?? new Dictionary<K, V>();
+            }
         }
 
         public string LoadFileToString(string filename)

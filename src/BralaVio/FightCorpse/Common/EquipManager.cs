@@ -1,7 +1,5 @@
+using BrateLix.Core;
 using System.Collections.Generic;
-using System.IO;
-using ProtoBuf;
-using BrateLix.LocalData;
 using BrateLix.Local.DB;
 using BrateLix.Scene.BackPack;
 using BrateLix.Scene.Characters;
@@ -52,23 +50,15 @@ namespace BralaVio.FightCorpse.Common
             ResetEquipPolishConfig();
             ResetDeComposeEquipConfig();
             ResetMaterialComposeConfig();
-            _holeDic = Load<int, EquipHoleVO>("equiphole.txt");
-            _weaponUnloadCostDic = Load<int, int>("weaponunloadcost.txt");
-            _upStarProDic = Load<string, EquipUpStarProVO>("equipupstarpro.txt");
-            _dropEquipConfigDic = Load<string, DropEquipConfigVO>("dropequipconfig.txt");
-            _dropEquipProValueDic = Load<string, DropEquipProValueVO>("dropequipprovalue.txt");
-            _levelExpDic = Load<int, MPlayerLevelAndExp>("playerlevelexp.txt");
-            _playerLevelDic = Load<int, PlayerLevelVO>("playerlevel.txt");
-            _maxAttributeDic = Load<int, MaxAttributeVO>("maxattribute.txt");
-            _vipDic = Load<int, VIPVO>("vip.txt");
-        }
-
-        private static Dictionary<K, V> Load<K, V>(string file)
-        {
-            using (Stream fs = LocalDataManager.Instance.LoadProtoBufFile(file))
-            {
-                return Serializer.Deserialize<Dictionary<K, V>>(fs) ?? new Dictionary<K, V>();
-            }
+            _holeDic = ConfigLoadManager.Instance.LoadTable<int, EquipHoleVO>("equiphole.txt");
+            _weaponUnloadCostDic = ConfigLoadManager.Instance.LoadTable<int, int>("weaponunloadcost.txt");
+            _upStarProDic = ConfigLoadManager.Instance.LoadTable<string, EquipUpStarProVO>("equipupstarpro.txt");
+            _dropEquipConfigDic = ConfigLoadManager.Instance.LoadTable<string, DropEquipConfigVO>("dropequipconfig.txt");
+            _dropEquipProValueDic = ConfigLoadManager.Instance.LoadTable<string, DropEquipProValueVO>("dropequipprovalue.txt");
+            _levelExpDic = ConfigLoadManager.Instance.LoadTable<int, MPlayerLevelAndExp>("playerlevelexp.txt");
+            _playerLevelDic = ConfigLoadManager.Instance.LoadTable<int, PlayerLevelVO>("playerlevel.txt");
+            _maxAttributeDic = ConfigLoadManager.Instance.LoadTable<int, MaxAttributeVO>("maxattribute.txt");
+            _vipDic = ConfigLoadManager.Instance.LoadTable<int, VIPVO>("vip.txt");
         }
 
         private static V Get<K, V>(Dictionary<K, V> dic, K key)
@@ -82,29 +72,29 @@ namespace BralaVio.FightCorpse.Common
         #region 重新读取（本地逻辑会改动配置对象，用前重读）
         public void ResetStrengthConfig()
         {
-            _strengthDic = Load<string, StrengthVO>("strength.txt");
+            _strengthDic = ConfigLoadManager.Instance.LoadTable<string, StrengthVO>("strength.txt");
         }
 
         public void ResetEquiStarConfig()
         {
-            _equiStarDic = Load<string, EquiStarVO>("equipstar.txt");
+            _equiStarDic = ConfigLoadManager.Instance.LoadTable<string, EquiStarVO>("equipstar.txt");
         }
 
         public void ResetEquipPolishConfig()
         {
-            _polishDic = Load<string, EquipPolishVO>("equippolish.txt");
-            _polishStarDic = Load<string, EquipPolishStarVO>("equippolishstar.txt");
-            _polishPropertiesDic = Load<string, EquipPolishPropertiesVO>("equippolishproperties.txt");
+            _polishDic = ConfigLoadManager.Instance.LoadTable<string, EquipPolishVO>("equippolish.txt");
+            _polishStarDic = ConfigLoadManager.Instance.LoadTable<string, EquipPolishStarVO>("equippolishstar.txt");
+            _polishPropertiesDic = ConfigLoadManager.Instance.LoadTable<string, EquipPolishPropertiesVO>("equippolishproperties.txt");
         }
 
         public void ResetDeComposeEquipConfig()
         {
-            _deComposeDic = Load<string, DeComposeEquipVO>("decomposeequip.txt");
+            _deComposeDic = ConfigLoadManager.Instance.LoadTable<string, DeComposeEquipVO>("decomposeequip.txt");
         }
 
         public void ResetMaterialComposeConfig()
         {
-            _materialComposeDic = Load<int, MaterialComposeVO>("materialcompose.txt");
+            _materialComposeDic = ConfigLoadManager.Instance.LoadTable<int, MaterialComposeVO>("materialcompose.txt");
         }
         #endregion
 

@@ -1,9 +1,7 @@
+using BrateLix.Core;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using ProtoBuf;
-using BrateLix.LocalData;
 using BrateLix.Scene.TrainCamp;
 using BrateLix.Scene.VO.BackPack;
 using BrateLix.Scene.VO.TuJian;
@@ -35,17 +33,9 @@ namespace BrateLix.Scene.BackPack
         /// <summary>初始化配置数据</summary>
         public void InitData()
         {
-            _basicDic = Load<int, GoodsBasic>("goods.txt");
-            _equipPropertyDic = Load<string, EquipPropertyVo>("equipproperty.txt");
-            _tuJianDic = Load<string, TuJianVO>("tujian.txt");
-        }
-
-        private static Dictionary<K, V> Load<K, V>(string file)
-        {
-            using (Stream fs = LocalDataManager.Instance.LoadProtoBufFile(file))
-            {
-                return Serializer.Deserialize<Dictionary<K, V>>(fs) ?? new Dictionary<K, V>();
-            }
+            _basicDic = ConfigLoadManager.Instance.LoadTable<int, GoodsBasic>("goods.txt");
+            _equipPropertyDic = ConfigLoadManager.Instance.LoadTable<string, EquipPropertyVo>("equipproperty.txt");
+            _tuJianDic = ConfigLoadManager.Instance.LoadTable<string, TuJianVO>("tujian.txt");
         }
 
         /// <summary>物品基础配置</summary>

@@ -1,8 +1,6 @@
+using BrateLix.Core;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using ProtoBuf;
-using BrateLix.LocalData;
 using BrateLix.Scene.VO.map;
 using BralaVio.FightCorpse.VO.Player;
 
@@ -24,18 +22,10 @@ namespace BrateLix.Scene.Map
         /// <summary>初始化配置数据</summary>
         public void InitData()
         {
-            _cityDic = Load<int, CityVO>("map.txt");
-            _fuBenAwardDic = Load<string, FuBenAwardVO>("fubenaward.txt");
-            _completeTypeDic = Load<int, MapCompleteTypeVO>("mapcompletetype.txt");
-            _careerDic = Load<int, CareerVO>("career.txt");
-        }
-
-        private static Dictionary<K, V> Load<K, V>(string file)
-        {
-            using (Stream fs = LocalDataManager.Instance.LoadProtoBufFile(file))
-            {
-                return Serializer.Deserialize<Dictionary<K, V>>(fs) ?? new Dictionary<K, V>();
-            }
+            _cityDic = ConfigLoadManager.Instance.LoadTable<int, CityVO>("map.txt");
+            _fuBenAwardDic = ConfigLoadManager.Instance.LoadTable<string, FuBenAwardVO>("fubenaward.txt");
+            _completeTypeDic = ConfigLoadManager.Instance.LoadTable<int, MapCompleteTypeVO>("mapcompletetype.txt");
+            _careerDic = ConfigLoadManager.Instance.LoadTable<int, CareerVO>("career.txt");
         }
 
         /// <summary>全部章节，章节 id 为键</summary>
