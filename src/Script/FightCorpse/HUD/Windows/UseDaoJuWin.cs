@@ -1,7 +1,7 @@
 namespace BralaVio.FightCorpse.HUD.Windows
 {
     using ReceiveNetWorkData = BrateLix.Net.NetManager.ReceiveNetWorkData;
-using UnityEngine;
+    using UnityEngine;
     using BralaVio.FightCorpse.Audio;
     using BralaVio.FightCorpse.Common;
     using BrateLix.HUD.Windows;

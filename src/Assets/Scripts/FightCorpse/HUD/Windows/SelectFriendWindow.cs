@@ -1,7 +1,7 @@
 namespace BralaVio.FightCorpse.HUD.Windows
 {
     using ReceiveNetWorkData = BrateLix.Net.NetManager.ReceiveNetWorkData;
-using System;
+    using System;
     using System.Collections.Generic;
     using UnityEngine;
     using BralaVio.FightCorpse.Common;
