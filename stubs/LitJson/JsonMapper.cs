@@ -203,25 +203,15 @@ namespace LitJson
                 return ReadWrapper(reader);
             }
 
+            IList list;
+            Type elem_type;
             if (typeof(JsonData).IsAssignableFrom(value_type))
             {
                 // LitJson fills the instance through IList.Add: an empty array leaves it untyped.
-                JsonData instance = (JsonData)CreateInstance(value_type);
-                while (true)
-                {
-                    NextToken(reader);
-                    if (reader.Token == JsonToken.ArrayEnd)
-                    {
-                        break;
-                    }
-                    instance.Add(ReadValueAt(typeof(JsonData), reader));
-                }
-                return instance;
+                list = (IList)CreateInstance(value_type);
+                elem_type = typeof(JsonData);
             }
-
-            IList list;
-            Type elem_type;
-            if (value_type.IsArray)
+            else if (value_type.IsArray)
             {
                 elem_type = value_type.GetElementType();
                 list = new List<object>();

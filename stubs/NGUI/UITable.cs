@@ -31,17 +31,20 @@ public class UITable : UIWidgetContainer
         enabled = false;
     }
 
-    public List<Transform> GetChildList()
+    public List<Transform> GetChildList() { return ChildList(transform, hideInactive, (int)sorting); }
+
+    /// <summary>The children a table or grid lays out, in its sorting order (the two Sorting enums share their values).</summary>
+    internal static List<Transform> ChildList(Transform parent, bool hideInactive, int sorting)
     {
         List<Transform> list = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < parent.childCount; i++)
         {
-            Transform t = transform.GetChild(i);
+            Transform t = parent.GetChild(i);
             if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
         }
-        if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
+        if (sorting == (int)Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        else if (sorting == (int)Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
+        else if (sorting == (int)Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
         return list;
     }
 
@@ -120,19 +123,7 @@ public class UIGrid : UIWidgetContainer
         enabled = false;
     }
 
-    public List<Transform> GetChildList()
-    {
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        }
-        if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-        return list;
-    }
+    public List<Transform> GetChildList() { return UITable.ChildList(transform, hideInactive, (int)sorting); }
 
     public virtual void Reposition()
     {
