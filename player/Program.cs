@@ -11,7 +11,7 @@ using BralaVio.FightCorpse.Main;
 
 public static class Program
 {
-    const string Help = "commands: show | click PATH | type PATH TEXT | key KEYCODE | wait SECONDS | quit";
+    const string Help = "commands: show | click PATH | touch NAME | hold PATH SECONDS DX DY | type PATH TEXT | key KEYCODE | wait SECONDS | quit";
 
     public static int Main(string[] args)
     {
@@ -39,6 +39,19 @@ public static class Program
                     GameObject target = parts.Length > 1 ? FindByPath(parts[1]) : null;
                     if (target == null || !UICamera.Click(target)) Console.WriteLine("nothing to click at " + (parts.Length > 1 ? parts[1] : ""));
                     EngineLoop.Run(1f);
+                    break;
+                case "touch":
+                    GameObject thing = parts.Length > 1 ? GameObject.Find(parts[1]) : null;
+                    if (thing == null || Camera.main == null) Console.WriteLine("nothing to touch at " + (parts.Length > 1 ? parts[1] : ""));
+                    else FingerGestures.Tap(Camera.main.WorldToScreenPoint(thing.transform.position));
+                    EngineLoop.Run(1f);
+                    break;
+                case "hold":
+                    GameObject pressed = parts.Length > 1 ? FindByPath(parts[1]) : null;
+                    float[] hold = (parts.Length > 2 ? parts[2] : "").Split(' ', StringSplitOptions.RemoveEmptyEntries)
+                        .Select(v => float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : float.NaN).Where(f => !float.IsNaN(f)).ToArray();
+                    if (hold.Length != 3) Console.WriteLine("hold PATH SECONDS DX DY");
+                    else if (!UICamera.Hold(pressed, hold[0], new Vector2(hold[1], hold[2]))) Console.WriteLine("nothing to hold at " + parts[1]);
                     break;
                 case "type":
                     GameObject field = parts.Length > 1 ? FindByPath(parts[1]) : null;

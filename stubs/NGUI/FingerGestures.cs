@@ -1,5 +1,5 @@
 // Stand-in for the FingerGestures input plugin (beside NGUI): the finger events the game listens
-// to. There are no fingers here, so nothing raises them.
+// to. There are no fingers here: Tap raises a finger's down and up at a screen point, as a tap does.
 using UnityEngine;
 
 public static class FingerGestures
@@ -11,4 +11,15 @@ public static class FingerGestures
     public static event FingerDownEventHandler OnFingerDown;
     public static event FingerUpEventHandler OnFingerUp;
     public static event FingerMoveEventHandler OnFingerMoveBegin;
+
+    /// <summary>A finger put down at fingerPos and lifted again; a listener's exception is logged, as the engine logs one thrown in an Update.</summary>
+    public static void Tap(Vector2 fingerPos)
+    {
+        try
+        {
+            if (OnFingerDown != null) OnFingerDown(0, fingerPos);
+            if (OnFingerUp != null) OnFingerUp(0, fingerPos, 0.1f);
+        }
+        catch (System.Exception e) { Debug.LogException(e); }
+    }
 }

@@ -1,7 +1,8 @@
 // Stand-in for NGUI's UICamera, the event system. There is no mouse: Click(go) does what a touch on
-// go does in NGUI (select it, OnPress true, OnPress false, OnClick), sending each message to every
-// script on go (SendMessage, DontRequireReceiver), so that UIEventListener, UIButton and the game's
-// own OnClick handlers run. Notify is NGUI's message sender. Return pressed sends OnSubmit to the
+// go does in NGUI (select it, OnPress true, OnPress false, OnClick), and Hold(go, seconds, move) what a
+// press held and moved does (OnPress, OnDragStart, OnDrag each frame, OnDragEnd, OnPress false),
+// sending each message to every script on go (SendMessage, DontRequireReceiver), so that
+// UIEventListener, UIButton and the game's own handlers run. Notify is NGUI's message sender. Return pressed sends OnSubmit to the
 // selected object, as NGUI's keyboard handling does.
 using System.Collections.Generic;
 using UnityEngine;
@@ -92,34 +93,77 @@ public class UICamera : MonoBehaviour
     /// <summary>A touch on go: false when go is missing or inactive, or all its colliders are disabled.</summary>
     public static bool Click(GameObject go)
     {
-        if (go == null || !go.activeInHierarchy) return false;
-        Collider[] colliders = go.GetComponents<Collider>();
-        if (colliders.Length > 0 && System.Array.TrueForAll(colliders, c => !c.enabled)) return false;
+        MouseOrTouch touch = Press(go);
+        if (touch == null) return false;
+        Send(touch, () => Notify(go, "OnPress", false));
+        Send(touch, () => Notify(go, "OnClick", null));
+        return true;
+    }
 
-        current = list.Count > 0 ? list[0] : null;
-        currentCamera = current != null ? current.cachedCamera : null;
-        Vector3 screen = currentCamera != null ? currentCamera.WorldToScreenPoint(go.transform.position) : Vector3.zero;
-        currentTouchID = -1;
-        currentTouch = new MouseOrTouch { pos = screen, lastPos = screen, current = go, pressed = go, last = go, pressedCam = currentCamera, clickTime = Time.unscaledTime };
+    /// <summary>
+    /// A press held on go for some seconds while it moves by move (screen pixels), then lifted: OnPress,
+    /// OnDragStart, OnDrag with each frame's share of the move, OnDragEnd, OnPress false. False as Click.
+    /// </summary>
+    public static bool Hold(GameObject go, float seconds, Vector2 move)
+    {
+        MouseOrTouch touch = Press(go);
+        if (touch == null) return false;
+        Send(touch, () => Notify(go, "OnDragStart", null));
+        int frames = Mathf.Max(1, Mathf.CeilToInt(seconds * 30f - 1e-3f));
+        Vector2 step = move / frames;
+        for (int i = 0; i < frames && !EngineLoop.HasQuit; i++)
+        {
+            touch.delta = step;
+            touch.lastPos = touch.pos;
+            touch.pos += step;
+            touch.totalDelta += step;
+            touch.dragStarted = true;
+            lastTouchPosition = touch.pos;
+            Send(touch, () => Notify(go, "OnDrag", step));
+            EngineLoop.Step();
+        }
+        Send(touch, () => Notify(go, "OnDragEnd", null));
+        Send(touch, () => Notify(go, "OnPress", false));
+        return true;
+    }
+
+    static MouseOrTouch Press(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy) return null;
+        Collider[] colliders = go.GetComponents<Collider>();
+        if (colliders.Length > 0 && System.Array.TrueForAll(colliders, c => !c.enabled)) return null;
+
+        UICamera cam = list.Count > 0 ? list[0] : null;
+        Camera camera = cam != null ? cam.cachedCamera : null;
+        Vector3 screen = camera != null ? camera.WorldToScreenPoint(go.transform.position) : Vector3.zero;
+        MouseOrTouch touch = new MouseOrTouch { pos = screen, lastPos = screen, current = go, pressed = go, last = go, pressedCam = camera, clickTime = Time.unscaledTime };
         lastTouchPosition = screen;
         lastHit = new RaycastHit { point = go.transform.position, normal = Vector3.back };
         lastHit.m_Collider = colliders.Length > 0 ? colliders[0] : null;
         hoveredObject = go;
-        try
+        Send(touch, () =>
         {
-            currentTouch.pressStarted = true;
+            touch.pressStarted = true;
             Notify(go, "OnPress", true);
             selectedObject = go;
-            if (currentTouch != null) currentTouch.pressStarted = false;
-            Notify(go, "OnPress", false);
-            Notify(go, "OnClick", null);
-        }
+            touch.pressStarted = false;
+        });
+        return touch;
+    }
+
+    /// <summary>Runs an event of the touch with currentTouch set, as NGUI does while it sends one.</summary>
+    static void Send(MouseOrTouch touch, System.Action send)
+    {
+        current = list.Count > 0 ? list[0] : null;
+        currentCamera = touch.pressedCam;
+        currentTouchID = -1;
+        currentTouch = touch;
+        try { send(); }
         finally
         {
             currentTouch = null;
             currentTouchID = -100;
             current = null;
         }
-        return true;
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Application: data paths inside EngineLoop.DataFolder, Quit (ends the loop),
 // LoadLevel/LoadLevelAsync (there are no scene files: the next frame destroys every root object not
-// kept with DontDestroyOnLoad, then the level counts as loaded) and OpenURL (only recorded).
+// kept with DontDestroyOnLoad, instantiates the level's blank placeholders from Resources
+// "Scenes/<level>" when there are any, then the level counts as loaded) and OpenURL (only recorded).
 using System.Collections.Generic;
 using System.IO;
 

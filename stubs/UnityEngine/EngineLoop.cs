@@ -483,6 +483,8 @@ namespace UnityEngine
             s_PendingLevelOp = null;
             foreach (GameObject root in new List<GameObject>(RootObjects))
                 if (!root.m_DontDestroyOnLoad) DestroyNow(root);
+            GameObject scene = Resources.Load<GameObject>("Scenes/" + name);
+            if (scene != null) Object.Instantiate(scene).name = scene.name;
             Application.s_LoadedLevelName = name;
             Application.s_LoadedLevel++;
             op.m_IsDone = true;

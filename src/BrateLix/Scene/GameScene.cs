@@ -130,11 +130,16 @@ namespace BrateLix.Scene
         }
 
         /// <summary>
-        /// 离开场景：去掉监听，忘掉场景里的角色和窗口（对象随场景切换销毁）
+        /// 离开场景：去掉监听，关闭本场景的窗口（窗口的 OnClose 去掉自己的监听），忘掉场景里的角色（对象随场景切换销毁）
         /// </summary>
         public virtual void Dispose()
         {
             RemoveSceneEventListent();
+            foreach (GameObject win in new List<GameObject>(_winDic.Values))
+            {
+                BaseWindow window = win != null ? win.GetComponent<BaseWindow>() : null;
+                if (window != null) window.Close(true);
+            }
             modelWinList.Clear();
             _winDic.Clear();
             _monsterDic.Clear();
