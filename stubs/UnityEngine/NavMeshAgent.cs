@@ -1,6 +1,6 @@
 // Stand-in for Unity's NavMeshAgent: there is no navigation mesh; an enabled agent with a
 // destination walks straight to it at its speed each frame, turning to face its way, and stops
-// within stoppingDistance. Stop()/isStopped pause it, Resume() goes on.
+// within stoppingDistance. Stop()/isStopped pause it, Resume() or a new destination (Unity 4's rule) goes on.
 using System;
 
 namespace UnityEngine
@@ -57,6 +57,7 @@ namespace UnityEngine
             }
             m_Destination = target;
             m_HasPath = true;
+            m_IsStopped = false;
             return true;
         }
 

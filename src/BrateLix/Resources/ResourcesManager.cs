@@ -60,10 +60,16 @@ namespace BrateLix.Resources
             return InstantiateGameObject(HUD_Prefab_Path + "/" + name);
         }
 
+        /// <summary>
+        /// 实例化掉落物，没有模型时返回 null（调用方跳过）
+        /// </summary>
         public GameObject InstantiateDrop(string modelId, Vector3 pos)
         {
             GameObject go = InstantiateGameObject(Drop_Prefab_Path + "/" + modelId);
-            go.transform.position = pos;
+            if (go != null)
+            {
+                go.transform.position = pos;
+            }
             return go;
         }
 

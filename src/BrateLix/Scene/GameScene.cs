@@ -130,7 +130,7 @@ namespace BrateLix.Scene
         }
 
         /// <summary>
-        /// 离开场景：去掉监听，关闭本场景的窗口（窗口的 OnClose 去掉自己的监听），忘掉场景里的角色（对象随场景切换销毁）
+        /// 离开场景：去掉监听，关闭本场景的窗口（窗口的 OnClose 去掉自己的监听），忘掉场景里的角色（对象随场景切换销毁；主角留到场景销毁，胜利镜头还在看他）
         /// </summary>
         public virtual void Dispose()
         {
@@ -146,7 +146,6 @@ namespace BrateLix.Scene
             _npcDic.Clear();
             _playerDic.Clear();
             _robotDic.Clear();
-            _player = null;
             BaseAIController.monsterList.Clear();
             BaseAIController.playerList.Clear();
         }

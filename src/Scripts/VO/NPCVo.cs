@@ -12,7 +12,7 @@ namespace BrateLix.Scene.VO {
         [ProtoMember(2)]
         public int mid;
         [ProtoMember(3)]
-        public string name;
+        public new string name { get { return base.name; } set { base.name = value; } }//名字、血量、速度、攻击存在基类的字段里
         [ProtoMember(4)]
         public string modleId;
         [ProtoMember(5)]
@@ -54,13 +54,13 @@ namespace BrateLix.Scene.VO {
         public float height;
 
         [ProtoMember(19)]
-        public int hp;//血量
+        public new int hp { get { return base.hp; } set { base.hp = value; } }//血量
         [ProtoMember(20)]
-        public float speed;
+        public new float speed { get { return base.speed; } set { base.speed = value; } }
         [ProtoMember(21)]
         public float rotation;
         [ProtoMember(22)]
-        public int attack;
+        public new int attack { get { return base.attack; } set { base.attack = value; } }
         [ProtoMember(23)]
         public float att_speed;
         [ProtoMember(24)]

@@ -150,6 +150,11 @@ namespace BrateLix.Scene.Characters
             }
             else
             {
+                //不播出生动作：与出生结束时一样打开碰撞体（怪物在 Awake 里关掉了它）
+                if (collider != null)
+                {
+                    collider.enabled = true;
+                }
                 birthed = true;
             }
         }

@@ -64,13 +64,18 @@ namespace BrateLix.Scene.Map
             return list;
         }
 
-        /// <summary>关卡通关条件（每场战斗一份，计数会被改写）</summary>
+        /// <summary>关卡通关条件（每场战斗一份，计数会被改写）；目标 id 与数量取自 option（objId,objNum）</summary>
         public MapCompleteTypeVO GetMapCompleteTypeVO(int id)
         {
             MapCompleteTypeVO vo;
             if (!_completeTypeDic.TryGetValue(id, out vo))
                 return null;
-            return (MapCompleteTypeVO)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vo, null);
+            vo = (MapCompleteTypeVO)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vo, null);
+            string[] option = vo.option.Split(',');
+            int.TryParse(option[0], out vo.objId);
+            if (option.Length > 1)
+                int.TryParse(option[1], out vo.objNum);
+            return vo;
         }
 
         /// <summary>职业基础数据</summary>

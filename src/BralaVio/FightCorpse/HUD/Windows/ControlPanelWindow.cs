@@ -56,6 +56,11 @@ namespace BralaVio.FightCorpse.HUD.Windows
         {
             playerInfoBar.playerVo = RoleManager.Instance.roleBaseInfo;
             autoOn.SetActive(Player.isAutoFlight);
+            //主角进入区域：自动战斗中则放开加主角时锁住的 AI
+            if (Player.isAutoFlight)
+            {
+                Player.mPlayerAIController.UnLock();
+            }
             UPdateTaskTip();
             CancelInvoke("UpdateTime");
             if (TaskVo != null && TaskVo.time > 0)

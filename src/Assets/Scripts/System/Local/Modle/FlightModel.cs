@@ -983,7 +983,7 @@ namespace BrateLix.Local
 
             if (city_id != intval(C("LIMIT_FUBEN_CITYID")))
             {
-                RETURN_DATA["old_level"] = PLAYER_INFO["level"];
+                RETURN_DATA["old_level"] = PLAYER_LEVEL;
                 RETURN_DATA["old_energy"] = PLAYER_INFO["energy"];
                 PLAYER_INFO["exp"] = intval(PLAYER_INFO["exp"]) + giveExp;
 

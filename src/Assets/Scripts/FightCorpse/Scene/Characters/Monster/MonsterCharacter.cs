@@ -9,6 +9,7 @@ using BralaVio.FightCorpse.Scene.Flight;
 using BralaVio.FightCorpse.Common;
 using BralaVio.FightCorpse.Scene.Skill;
 using BralaVio.FightCorpse.Scene.NGUIEffect;
+using BralaVio.FightCorpse.HUD.DelegateClass;
 using BrateLix.Net.Command;
 using BrateLix.Net.Proto;
 using BrateLix.Resources;
@@ -575,6 +576,9 @@ namespace BralaVio.FightCorpse.Scene.Characters.Monster
 		{
 			base.DoBirth();
 			effect = EffectManager.Instance.ShowEffect(transform.position, "jiangshichusheng", Vector3.zero, false);
+			//BOSS 出场：出场面板与遮罩，出生特效收起时结束
+			DelegateFuben.Instance.RunAppear(true);
+			SceneManager.Instance.CurrentSence.ShowBossEffect(true);
 
 			Invoke("pushBack", 3.0f);
 		}
@@ -582,6 +586,8 @@ namespace BralaVio.FightCorpse.Scene.Characters.Monster
 		private void pushBack()
 		{
 			EffectManager.Instance.PushEffect(effect);
+			DelegateFuben.Instance.RunAppear(false);
+			SceneManager.Instance.CurrentSence.ShowBossEffect(false);
 		}
 
 		private GameObject effect;

@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using BralaVio.FightCorpse.Common;
+using BralaVio.FightCorpse.Scene.Characters.Player;
+using BralaVio.FightCorpse.Scene.Flight;
+using BrateLix.Local;
+using BrateLix.Net.Command;
+using BrateLix.Scene;
+using BrateLix.Scene.Characters;
+using BrateLix.Scene.Map;
+using BrateLix.Scene.Monster;
+using BrateLix.Scene.Skill;
+using BrateLix.Scene.VO;
+using BrateLix.Scene.VO.Fight;
+using BrateLix.Scene.VO.map;
+using BrateLix.Scene.VO.Player;
+using BrateLix.Scene.VO.Skill;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+namespace FightCorpse.Tests
+{
+    /// <summary>
+    /// The fight: the tutorial after a new role (map 603), a stage's fight, its result and its loss, and the rules
+    /// they rest on (FightCalculate, the finish conditions, FlightModel.OnSubmitFligthResult).
+    /// </summary>
+    [Collection(InProcess.Collection)]
+    public class FightTests
+    {
+        [Fact]
+        public void TutorialAfterANewRoleEndsInTheHomeSceneAndIsNotReplayed()
+        {
+            string data = Play.NewDataFolder();
+            string[] screens = Play.Run(data, Play.NoServer(), "click OpenGameWindow/Bg1/btnSkip1", "click StartWindow/btnStart", "wait 3",
+                "type CreateRoleWindow/txtName 勇者", "click CreateRoleWindow/btnCreate", "wait 2", "click NewStepWindow/offset/go/btnClick",
+                "wait 2", "click NewStepWindow/offset/go/btnClick", "wait 3", "wait 27", "click NewStepWindow/offset/go/btnClick").Split("> ");
+            Assert.Contains("scene NewStepScene", screens[6]);
+            Assert.Contains("NewStepWindow/message/labMessage: 长官，丧尸冲进训练场了！", screens[6]);
+            Assert.Contains("ControlPanelWindow/btnAuto/on: 自动战斗中", screens[6]);
+            Assert.Contains("NewStepWindow/message/labMessage: 自动战斗已开启，消灭它们！", screens[8]);
+            Assert.DoesNotContain("[NewStepWindow]", screens[10]);
+            Assert.Contains("CharacterHeadHUD/labName: 丧尸", screens[10]);
+            Assert.Contains("NewStepWindow/message/labMessage: 干得漂亮！回基地整顿吧。", screens[11]);
+            Assert.Contains("scene HomeScene", screens[12]);
+
+            string again = Play.Run(data, Play.NoServer(), "click StartWindow/btnStart", "wait 3");
+            Assert.Contains("scene HomeScene", again);
+            Assert.DoesNotContain("NewStep", again);
+        }
+
+        /// <summary>Enters a stage of city 1 from the in-process game's current scene, as the stage window's start does.</summary>
+        static void EnterStage(int mapId)
+        {
+            InProcess.EnterHome();
+            SceneManager.Instance.CurFubenLevel = 1;
+            SceneManager.Instance.RequestEnterScence(1, mapId);
+            EngineLoop.Run(1f);
+        }
+
+        /// <summary>Lets time pass, a second at a time, until done says so or seconds have passed; returns the screen.</summary>
+        static string RunUntil(Func<string, bool> done, float seconds)
+        {
+            string screen = Program.Screen();
+            for (float t = 0f; t < seconds && !done(screen); t += 1f)
+            {
+                EngineLoop.Run(1f);
+                screen = Program.Screen();
+            }
+            return screen;
+        }
+
+        static PlayerCharacter Player { get { return (PlayerCharacter)SceneManager.Instance.CurrentSence.Player; } }
+
+        static string Bullets(string screen)
+        {
+            int at = screen.IndexOf("Joystick/labBullet: ");
+            return screen.Substring(at + 20, screen.IndexOf('\n', at) - at - 20).Trim();
+        }
+
+        [Fact]
+        public void StageFightsWaveByWaveThroughTheDoorToTheBoss()
+        {
+            EnterStage(101);
+            string screen = Program.Screen();
+            Assert.Contains("ControlPanelWindow/btnAuto/on: 自动战斗中", screen);
+            Assert.Contains("ControlPanelWindow/task/labTaskTip: 消灭全部敌人", screen);
+            string full = Bullets(screen).Split('/')[1];
+            screen = RunUntil(s => Bullets(s) != full + "/" + full, 10f);
+            Assert.NotEqual(full + "/" + full, Bullets(screen));
+
+            Vector3 start = Player.transform.position;
+            Assert.True(UICamera.Hold(Program.FindByPath("Joystick/move/thumb"), 1f, new Vector2(0f, 80f)));
+            Assert.True(Player.transform.position.z > start.z + 3f, "the held joystick moves the player");
+            Assert.False(Player.isAutoFlight);
+            Assert.DoesNotContain("自动战斗中", InProcess.Click("Joystick/btnReload"));
+            Assert.Equal(full + "/" + full, Bullets(RunUntil(s => Bullets(s) == full + "/" + full, 3f)));
+            Assert.Contains("ControlPanelWindow/btnAuto/on: 自动战斗中", InProcess.Click("ControlPanelWindow/btnAuto"));
+
+            screen = RunUntil(s => s.Contains("ControlPanelWindow/boss/labName: 屠夫"), 40f);
+            Assert.Contains("ControlPanelWindow/boss/labName: 屠夫", screen);
+            Assert.Equal(2, SceneManager.Instance.CurrentSence.CurArea.id);
+            Assert.True(SceneManager.Instance.CurrentSence.SkillMonsterNum >= 5, "area 1's five zombies were killed");
+            Assert.NotEmpty(DropManager.Instance.DropList);
+            Assert.True(GameObject.Find("door101").GetComponent<BralaVio.FightCorpse.Scene.Effect.ExitGateEffect>() != null, "the cleared area opened its door");
+
+            SceneManager.Instance.EnterHomeScence();
+            EngineLoop.Run(3f);
+        }
+
+        [Fact]
+        public void WonStageShowsItsResultAndGoesBackHomeWithTheGold()
+        {
+            EnterStage(101);
+            int gold = RoleManager.Instance.roleBaseInfo.gold;
+            string screen = RunUntil(s => s.Contains("FightOverPanel/Anchor/offset/buttons/back/Label: 返回"), 60f);
+            Assert.Contains("[FightOverPanel]", screen);
+            Assert.Contains("FightOverPanel/Anchor/offset/ScoreConent/labExp: 50", screen);
+            Assert.Contains("StarContent/star1/star (sprite): star", screen);
+            int won = int.Parse(screen.Split("ScoreConent/labGold: ")[1].Split('\n')[0]);
+            Assert.True(won >= 100, "the stage's own 100 gold at least");
+
+            string home = InProcess.Click("FightOverPanel/Anchor/offset/buttons/back");
+            home = RunUntil(s => s.Contains("scene HomeScene"), 3f);
+            Assert.Contains("scene HomeScene", home);
+            Assert.Equal(gold + won, RoleManager.Instance.roleBaseInfo.gold);
+            Assert.Contains("value0/labValue: " + (gold + won), home);
+        }
+
+        [Fact]
+        public void DeathOpensReLifeWhoseUnpaidReviveGrantsNothingAndCancelGoesHome()
+        {
+            EnterStage(102);
+            string screen = RunUntil(s => s.Contains("[ReLifePanel]"), 30f);
+            Assert.Contains("ReLifePanel/Anchor/labMessage: 你倒下了", screen);
+            Assert.Contains("ControlPanelWindow/player/labHp: 0 /", screen);
+            Assert.True(Player.IsDeath);
+
+            string unpaid = InProcess.Click("ReLifePanel/Anchor/btnOK");
+            Assert.Contains("[ReLifePanel]", unpaid);
+            Assert.Contains("ControlPanelWindow/player/labHp: 0 /", unpaid);
+            Assert.True(Player.IsDeath);
+
+            InProcess.Click("ReLifePanel/Anchor/btnCancel");
+            Assert.Contains("scene HomeScene", RunUntil(s => s.Contains("scene HomeScene"), 3f));
+        }
+
+        [Fact]
+        public void DamageFallsWithDefenceAndCritsMultiplyIt()
+        {
+            InProcess.EnterHome();
+            FightCalculate.Start();
+            PlayerBaseVo player = RoleManager.Instance.roleBaseInfo;
+            player.LType = LiveThingType.Player;
+            SkillVo gun = SkillManager.Instance.GetSkillVOByTypeId(11000);
+            int attack = RoleManager.Instance.attack + DropManager.Instance.moreAct, baseAct = player.attack;
+            float penetration = player.penetration + RoleManager.Instance.AttributeVo.penetration;
+            float critHurt = player.crit_hurt + RoleManager.Instance.AttributeVo.crit_hurt;
+
+            foreach (int level in new[] { 1, 3 })
+            {
+                MonsterVo monster = MonsterManager.Instance.GetMonsterVo(10001, level);
+                monster.LType = LiveThingType.Monster;
+                int damage = (int)((attack - monster.def) * (1f - penetration));
+                int low = (int)(damage + baseAct * 0.2f / 1.2f), high = (int)(damage + baseAct * 0.6f / 1.6f);
+                List<int> plain = new List<int>(), crits = new List<int>();
+                int misses = 0;
+                for (int i = 0; i < 400; i++)
+                {
+                    HitedVo hit = FightCalculate.GetFlightResult(player, monster, gun);
+                    Assert.Equal(monster.hp - hit.damage, hit.hitedhp);
+                    if (hit.damage == 0) misses++;
+                    else if (hit.isBaoji) crits.Add(hit.damage);
+                    else plain.Add(hit.damage);
+                }
+                Assert.All(plain, d => Assert.InRange(d, low, high));
+                Assert.All(crits, d => Assert.InRange(d, (int)(low * critHurt), (int)(high * critHurt)));
+                Assert.NotEmpty(crits);
+                Assert.True(misses > 0 && misses < 200, "the monster's dodge makes some shots miss");
+                Assert.True(plain.Count > crits.Count, "crits are the rarer hits");
+            }
+
+            MonsterVo zombie = MonsterManager.Instance.GetMonsterVo(10001, 1);
+            zombie.LType = LiveThingType.Monster;
+            SkillVo bite = SkillManager.Instance.GetSkillVOByTypeId(12001);
+            int bitten = 0;
+            for (int i = 0; i < 50; i++) bitten = Math.Max(bitten, FightCalculate.GetFlightResult(zombie, player, bite).damage);
+            Assert.InRange(bitten, 1, zombie.attack * 3);
+        }
+
+        [Fact]
+        public void FinishConditionsReadTheirTargetsAndTimeRunningOutFails()
+        {
+            MapCompleteTypeVO timed = MapManager.Instance.GetMapCompleteTypeVO(2);
+            Assert.Equal(1, timed.type);
+            Assert.Equal(12, timed.objId);
+            Assert.Equal(12, timed.objNum);
+            Assert.Equal(0.5f, timed.time);
+            Assert.Equal(0, MapManager.Instance.GetMapCompleteTypeVO(0).objNum);
+            Assert.NotSame(timed, MapManager.Instance.GetMapCompleteTypeVO(2));
+
+            EnterStage(102);
+            Assert.Matches("ControlPanelWindow/task/labTime: 00:(30|29|28)", Program.Screen());
+            SceneManager.Instance.CurrentSence.mapCompleteTypeVO.lTime = 1;
+            string failed = RunUntil(s => s.Contains("[AlertWindow]"), 4f);
+            Assert.Contains("AlertWindow/labMessage: 任务失败，返回基地", failed);
+            Assert.Contains("ControlPanelWindow/task/labTime: 00:00", failed);
+            InProcess.Click("AlertWindow/btnOK");
+            Assert.Contains("scene HomeScene", RunUntil(s => s.Contains("scene HomeScene"), 3f));
+
+            FightCalculate.Reset();
+            FightCalculate.FightOver(1f, 900, 1200);
+            Assert.Equal(1000, FightCalculate.FinalScore().score);
+            Assert.Equal(2, FightCalculate.FinalScore().star);
+            FightCalculate.FightOver(1f, 900, 1000);
+            Assert.Equal(3, FightCalculate.FinalScore().star);
+            FightCalculate.FightOver(0.5f, 900, 1200);
+            Assert.Equal(1, FightCalculate.FinalScore().star);
+        }
+
+        static JsonData Handle(int cmd, BaseCommand data)
+        {
+            JsonData answer = JsonMapper.ToObject(LocalManager.Instance.HandleCMD(cmd, data));
+            EngineLoop.Run(0.5f);
+            return answer;
+        }
+
+        static int Int(JsonData value)
+        {
+            return int.Parse(value.ToString());
+        }
+
+        static JsonData PlayerMap(JsonData answer, int mapId)
+        {
+            for (int i = 0; i < answer["player_map"].Count; i++)
+                if (Int(answer["player_map"][i]["map_id"]) == mapId) return answer["player_map"][i];
+            return null;
+        }
+
+        [Fact]
+        public void SubmittedResultKeepsTheBestStarsPaysThePoolsGoldAndUnlocksTheNextStage()
+        {
+            InProcess.EnterHome();
+            int startLevel = RoleManager.Instance.roleBaseInfo.level, level = startLevel;
+            for (int round = 0; round < 3; round++)
+            {
+                JsonData entered = Handle(12005, new CCMD12005 { cityId = 1, mapId = 101, model = 1 });
+                Assert.Equal(1, Int(entered["result"]));
+                List<string> pool = new List<string>();
+                for (int i = 0; i < entered["drop"].Count; i++) pool.Add(entered["drop"][i].ToString());
+                int poolGold = pool.FindAll(id => id == "1").Count * 50;
+                // every drop the pool rolled was picked up, and one it never rolled is sent too
+                string picked = string.Join("|", pool.FindAll(id => id != "0")) + "|99";
+
+                int star = round == 0 ? 3 : 1;
+                JsonData result = Handle(15305, new CCMD15305 { cityId = 1, mapId = 101, areaId = 2, score = 950, star = star,
+                    goods_str = picked, level = 1, monster_num = 7 });
+                Assert.Equal(100 + poolGold, Int(result["gold"]));
+                Assert.Equal(50, Int(result["exp"]));
+                Assert.Equal(star, Int(result["star"]));
+                Assert.Equal(3, Int(PlayerMap(result, 101)["star_1"]));
+                Assert.Equal(2, Int(PlayerMap(result, 101)["status_1"]));
+                Assert.True(Int(PlayerMap(result, 102)["status_1"]) >= 1, "the next stage is open");
+                // both levels in the player's own form, as FightOverPanel compares them
+                JsonData info = result["playerinfo"];
+                Assert.Equal(level, Int(result["old_level"]));
+                level = Int(info["level"]) - Int(info["randnum"]);
+                Assert.Equal(level, Int(result["new_level"]));
+            }
+            if (startLevel == 1)
+                Assert.Equal(2, level);
+        }
+    }
+}
