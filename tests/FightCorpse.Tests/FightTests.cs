@@ -83,6 +83,7 @@ namespace FightCorpse.Tests
         {
             EnterStage(101);
             string screen = Program.Screen();
+            Assert.Contains("CharacterHeadHUD/labName: 幸存者", screen);
             Assert.Contains("ControlPanelWindow/btnAuto/on: 自动战斗中", screen);
             Assert.Contains("ControlPanelWindow/task/labTaskTip: 消灭全部敌人", screen);
             string full = Bullets(screen).Split('/')[1];
@@ -99,6 +100,10 @@ namespace FightCorpse.Tests
 
             screen = RunUntil(s => s.Contains("ControlPanelWindow/boss/labName: 屠夫"), 40f);
             Assert.Contains("ControlPanelWindow/boss/labName: 屠夫", screen);
+            Assert.NotNull(GameObject.Find("BoosAppearPanel"));
+            Assert.NotNull(GameObject.Find("BossEffectMask"));
+            RunUntil(s => GameObject.Find("BoosAppearPanel") == null, 4f);
+            Assert.Null(GameObject.Find("BossEffectMask"));
             Assert.Equal(2, SceneManager.Instance.CurrentSence.CurArea.id);
             Assert.True(SceneManager.Instance.CurrentSence.SkillMonsterNum >= 5, "area 1's five zombies were killed");
             Assert.NotEmpty(DropManager.Instance.DropList);

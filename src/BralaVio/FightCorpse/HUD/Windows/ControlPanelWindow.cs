@@ -37,6 +37,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
             labWave.text = string.Empty;
             labTime.text = string.Empty;
             UIEventListener.Get(btnAuto).onClick = OnAuto;
+            UIEventListener.Get(tryWeapon).onClick = OnTryWeapon;
         }
 
         private PlayerCharacter Player
@@ -149,6 +150,14 @@ namespace BralaVio.FightCorpse.HUD.Windows
         {
             tryWeaponIcon.mainTexture = vo.weaponVo.basic.goodsIcon();
             tryWeapon.SetActive(true);
+        }
+
+        /// <summary>
+        /// 点试用武器：场景询问是否购买
+        /// </summary>
+        private void OnTryWeapon(GameObject button)
+        {
+            SceneManager.Instance.CurrentSence.CheckTryEquip();
         }
 
         private void OnAuto(GameObject button)
