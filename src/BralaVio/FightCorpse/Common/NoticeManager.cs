@@ -25,7 +25,7 @@ namespace BralaVio.FightCorpse.Common
         /// <summary>角色等级上限</summary>
         public const int MAX_LEVEL = 100;
         /// <summary>系统邮件类型</summary>
-        public const int MAIL_TYPE_SYS = 1;
+        public const int MAIL_TYPE_SYS = 2;
         /// <summary>宝箱已领取</summary>
         public const int AWARD_GOT = 2;
 

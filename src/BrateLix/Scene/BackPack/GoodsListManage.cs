@@ -143,6 +143,9 @@ namespace BrateLix.Scene.BackPack
             return vo;
         }
 
+        /// <summary>图鉴配置与领取状态，键为 goods_id_star</summary>
+        public Dictionary<string, TuJianVO> TuJianDic { get { return _tuJianDic; } }
+
         /// <summary>服务器下发的图鉴领取状态</summary>
         public void UpdateTuJian(List<TuJianVO> list)
         {
