@@ -5,10 +5,12 @@ using BrateLix.Net;
 using BrateLix.Net.Command;
 using BrateLix.Scene;
 using BrateLix.Scene.BackPack;
+using BrateLix.Scene.Characters;
 using BrateLix.Scene.Shop;
 using BrateLix.Scene.Shop.Vo;
 using BrateLix.Scene.VO.BackPack;
 using BralaVio.FightCorpse.Common;
+using BralaVio.FightCorpse.HUD.DelegateClass;
 using BralaVio.FightCorpse.Scene;
 
 namespace BralaVio.FightCorpse.HUD.Windows
@@ -32,6 +34,9 @@ namespace BralaVio.FightCorpse.HUD.Windows
             UIEventListener.Get(btnPrev).onClick = OnPrev;
             UIEventListener.Get(btnNext).onClick = OnNext;
             NetManager.Instance.OnReceiveServerData += OnReceiveServerData;
+            //强化窗口打开时移出武器库，关闭时移回
+            DelegateBagWindow.Instance.AddHideWin(OnHideWin);
+            DelegateBagWindow.Instance.AddShowWin(OnShowWin);
             ShowItems();
         }
 
@@ -70,6 +75,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
         private EnhanceItem AddItem(bool isEquip)
         {
             GameObject go = InstantiateHUDObject("EnhanceItem");
+            go.name = "EnhanceItem" + items.Count;
             go.transform.parent = content;
             go.transform.localPosition = Vector3.zero;
             go.transform.localScale = Vector3.one;
@@ -120,18 +126,34 @@ namespace BralaVio.FightCorpse.HUD.Windows
             TweenPosition.Begin(content.gameObject, 0.3f, isShow ? Vector3.zero : new Vector3(0, -Screen.height, 0));
         }
 
+        private void OnHideWin()
+        {
+            OnPlayTweenPosition(false);
+        }
+
+        private void OnShowWin()
+        {
+            OnPlayTweenPosition(true);
+        }
+
         private void OnReceiveServerData(int cmd, BaseCommand data)
         {
-            //购买、装备后刷新
+            //购买、装备后刷新；装备后主城角色换上新枪
             if (cmd == 15019 || cmd == 15030)
             {
                 ShowItems();
+            }
+            if (cmd == 15030)
+            {
+                (SceneManager.Instance.CurrentSence as HomeScene).ChangePlayer(RoleManager.Instance.roleBaseInfo.gunBodyId);
             }
         }
 
         public override void OnClose(GameObject button)
         {
             NetManager.Instance.OnReceiveServerData -= OnReceiveServerData;
+            DelegateBagWindow.Instance.RemoveHideWin(OnHideWin);
+            DelegateBagWindow.Instance.RemoveShowWin(OnShowWin);
             (SceneManager.Instance.CurrentSence as HomeScene).PlayPosition(false);
             base.OnClose(button);
         }

@@ -5,6 +5,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 {
     using UnityEngine;
     using BralaVio.FightCorpse.Common;
+    using BralaVio.FightCorpse.HUD.DelegateClass;
     using BralaVio.FightCorpse.VO.Equip;
     using BrateLix.HUD.Windows;
     using BrateLix.Net;
@@ -54,6 +55,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
         {
             NetManager instance = NetManager.Instance;
             instance.OnReceiveServerData = (ReceiveNetWorkData)System.Delegate.Combine(instance.OnReceiveServerData, new ReceiveNetWorkData(this.OnReceiveServerData));
+            DelegateBagWindow.Instance.AddToSelOnBody(SelWeaponOnBody);
 
 
             CCMD15606 cmd = new CCMD15606();
@@ -242,6 +244,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
         {
             NetManager instance = NetManager.Instance;
             instance.OnReceiveServerData = (ReceiveNetWorkData)System.Delegate.Remove(instance.OnReceiveServerData, new ReceiveNetWorkData(this.OnReceiveServerData));
+            DelegateBagWindow.Instance.RemoveToSelOnBody(SelWeaponOnBody);
             base.OnClose(button);
         }
     }

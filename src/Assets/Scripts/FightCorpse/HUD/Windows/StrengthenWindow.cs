@@ -497,9 +497,14 @@ namespace BralaVio.FightCorpse.HUD.Windows
             AudioManager.Instance.PlaySound(audioVO, this.gameObject);
 
             ShowEquipInfo(_vo);
+            ShowChangeValue();
             AlertMessageTip(str);
             if (isSuccess)
             {
+                if (UpdateEquipInfo != null)
+                {
+                    UpdateEquipInfo(basic);
+                }
                 AudioManager.Instance.PlaySound(SoundsManager.Instance.GetAudioVoById(1139), this.gameObject);
             }
             else

@@ -334,6 +334,7 @@ namespace BrateLix.Local
                     int rand = UnityEngine.Random.Range(0, intval(C("PERCENT_BASE")));
                     if (rand > config.prob)
                     {
+                        AddRandNum(goods, true);
                         RETURN_DATA["result"] = "0";
                         array_push(updateIds, gid);
                         RETURN_DATA["goods"] = getPlayerGoodsList(updateIds);
@@ -943,9 +944,11 @@ namespace BrateLix.Local
                    array_push(update, matArrId);
                    SaveLog("ATCION_UPSTAR_GOODS", "物品：" + goods["goods_name"] + "，星级：" + goods["star"] + "->" + new_star);
                    goods["star"] = new_star;
+                   AddRandNum(goods, false);
                    goods["attack"] = UnityEngine.Mathf.Ceil(intval(goods["attack"]) * vo.attack);
                    goods["hit"] = UnityEngine.Mathf.Ceil(intval(goods["hit"]) * vo.hit);
                    goods["crit"] = UnityEngine.Mathf.Ceil(intval(goods["crit"]) * vo.crit);
+                   AddRandNum(goods, true);
                    goods["isUpStar"] = 1;
                    M("goods").Save();
                    array_push(update, gid);
