@@ -145,6 +145,8 @@ public static class Program
                 if (label != null && !string.IsNullOrEmpty(label.text)) text.AppendLine("  " + rel + ": " + System.Text.RegularExpressions.Regex.Replace(label.text, @"\[[0-9a-fA-F]{6}\]|\[-\]", "").Replace("\r", "").Replace("\n", " / "));
                 UISprite sprite = child.GetComponent<UISprite>();
                 if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) text.AppendLine("  " + rel + " (sprite): " + sprite.spriteName);
+                UITexture texture = child.GetComponent<UITexture>();
+                if (texture != null && texture.mainTexture != null) text.AppendLine("  " + rel + " (texture): " + texture.mainTexture.name);
                 UIInput input = child.GetComponent<UIInput>();
                 if (input != null) text.AppendLine("  " + rel + " (input): " + input.value);
                 if (child.GetComponent<UIEventListener>() != null || child.GetComponent<UIButton>() != null) buttons.Add(rel);

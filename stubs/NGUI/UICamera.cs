@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UICamera, the event system. There is no mouse: Click(go) does what a touch on
 // go does in NGUI (select it, OnPress true, OnPress false, OnClick), and Hold(go, seconds, move) what a
-// press held and moved does (OnPress, OnDragStart, OnDrag each frame, OnDragEnd, OnPress false),
+// press held and moved does (OnPress, OnDragStart, OnDrag each frame, OnDragEnd, OnPress false; the
+// drag messages go to currentTouch.dragged, which a drag-and-drop item may set to its clone),
 // sending each message to every script on go (SendMessage, DontRequireReceiver), so that
 // UIEventListener, UIButton and the game's own handlers run. Notify is NGUI's message sender. Return pressed sends OnSubmit to the
 // selected object, as NGUI's keyboard handling does.
@@ -108,6 +109,7 @@ public class UICamera : MonoBehaviour
     {
         MouseOrTouch touch = Press(go);
         if (touch == null) return false;
+        touch.dragged = go;
         Send(touch, () => Notify(go, "OnDragStart", null));
         int frames = Mathf.Max(1, Mathf.CeilToInt(seconds * 30f - 1e-3f));
         Vector2 step = move / frames;
@@ -119,10 +121,10 @@ public class UICamera : MonoBehaviour
             touch.totalDelta += step;
             touch.dragStarted = true;
             lastTouchPosition = touch.pos;
-            Send(touch, () => Notify(go, "OnDrag", step));
+            Send(touch, () => Notify(touch.dragged, "OnDrag", step));
             EngineLoop.Step();
         }
-        Send(touch, () => Notify(go, "OnDragEnd", null));
+        Send(touch, () => Notify(touch.dragged, "OnDragEnd", null));
         Send(touch, () => Notify(go, "OnPress", false));
         return true;
     }

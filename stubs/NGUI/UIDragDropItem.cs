@@ -1,6 +1,8 @@
 // Stand-in for NGUI's UIDragDropItem: an item that can be dragged and dropped. With no pointer the
-// drag is carried by the NGUI messages: OnDragStart, OnDrag(delta) moving the item, OnDragEnd dropping
-// it onto UICamera.hoveredObject through OnDragDropRelease(surface), which subclasses override.
+// drag is carried by the NGUI messages: OnDragStart (with cloneOnDrag, on a copy beside the item,
+// which becomes the touch's dragged object), OnDrag(delta) moving the item, OnDragEnd dropping it
+// onto UICamera.hoveredObject through OnDragDropRelease(surface), which subclasses override; a
+// dropped copy is destroyed.
 using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
@@ -20,6 +22,18 @@ public class UIDragDropItem : MonoBehaviour
     protected virtual void OnDragStart()
     {
         if (!enabled) return;
+        if (cloneOnDrag)
+        {
+            GameObject clone = NGUITools.AddChild(transform.parent.gameObject, gameObject);
+            clone.transform.localPosition = transform.localPosition;
+            if (UICamera.currentTouch != null) UICamera.currentTouch.dragged = clone;
+            clone.GetComponent<UIDragDropItem>().StartDragging();
+        }
+        else StartDragging();
+    }
+
+    void StartDragging()
+    {
         if (mTrans == null) mTrans = transform;
         mParent = mTrans.parent;
         mDragging = true;
@@ -47,6 +61,7 @@ public class UIDragDropItem : MonoBehaviour
 
     protected virtual void OnDragDropRelease(GameObject surface)
     {
-        if (mParent != null && mTrans.parent != mParent) mTrans.parent = mParent;
+        if (cloneOnDrag) Destroy(gameObject);
+        else if (mParent != null && mTrans.parent != mParent) mTrans.parent = mParent;
     }
 }

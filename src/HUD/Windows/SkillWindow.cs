@@ -24,6 +24,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 		public UIButton btnZDSkill;
 		public UIButton btnBDSkill;
 		private int curSelSkillType;
+		[SerializeField]
 		private List<UITexture> skillIcons;
 
 		public UIButton btnUpgrd;
@@ -228,6 +229,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 				transform.localPosition = new Vector3(0f, 0f, 0f);
 				transform.localScale = Vector3.one;
 				component.SetData(skillVo3);
+				((Component)component).gameObject.name = skillVo3.skill_id.ToString();
 				((Component)component).GetComponent<UIEventListener>().onClick = OnSelSkill;
 				if (selItem == null)
 				{

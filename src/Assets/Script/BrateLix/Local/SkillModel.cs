@@ -256,8 +256,10 @@ namespace BrateLix.Local
                 skill["status"] = 0;
             }
             M("skill").Save();
+            M("player").Save();
             skillQueue.AddData(skill);
             RETURN_DATA["skills"] = skillQueue;
+            SendPlayerInfo();
         }
     }
 }
