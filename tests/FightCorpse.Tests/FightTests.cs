@@ -116,14 +116,20 @@ namespace FightCorpse.Tests
         [Fact]
         public void WonStageShowsItsResultAndGoesBackHomeWithTheGold()
         {
+            // ten experience short of the next level, so that this win raises it
+            InProcess.EnterHome();
+            BaseModle save = new BaseModle();
+            LocalManager.Instance.UpdatePlayer("exp", (Int(save.PLAYER_INFO["exp_lim"]) - 10 + save.PLAYER_RAND_NUM).ToString());
             EnterStage(101);
-            int gold = RoleManager.Instance.roleBaseInfo.gold;
+            int gold = RoleManager.Instance.roleBaseInfo.gold, level = RoleManager.Instance.roleBaseInfo.level;
             string screen = RunUntil(s => s.Contains("FightOverPanel/Anchor/offset/buttons/back/Label: 返回"), 60f);
             Assert.Contains("[FightOverPanel]", screen);
             Assert.Contains("FightOverPanel/Anchor/offset/ScoreConent/labExp: 50", screen);
             Assert.Contains("StarContent/star1/star (sprite): star", screen);
             int won = int.Parse(screen.Split("ScoreConent/labGold: ")[1].Split('\n')[0]);
             Assert.True(won >= 100, "the stage's own 100 gold at least");
+            Assert.Contains("PlayerLevelUpWin/Anchor/labOldLevel: Lv." + level, screen);
+            Assert.Contains("PlayerLevelUpWin/Anchor/labNewLevel: Lv." + (level + 1), screen);
 
             string home = InProcess.Click("FightOverPanel/Anchor/offset/buttons/back");
             home = RunUntil(s => s.Contains("scene HomeScene"), 3f);
