@@ -35,6 +35,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
             foreach (FuBenAwardVO vo in list)
             {
                 GameObject go = InstantiateHUDObject("FubenAwardItem");
+                go.name = vo.cityid + "_" + vo.star;
                 go.transform.parent = listContent.transform;
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

@@ -47,6 +47,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
             foreach (MapVO vo in this.cityVO.maps)
             {
                 Transform fubenItem = MainManager.Instance.ResourcesManager.InstantiateGameObject(ResourcesManager.HUD_Prefab_Path + "/FubenListItem").transform;
+                fubenItem.name = vo.id.ToString();
                 
                 fubenItem.parent = this.transform;
                 fubenItem.localPosition = BralaVio.FightCorpse.Utils.VectorUtils.String2Vet3(vo.iconpos);

@@ -108,7 +108,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
         /// </summary>
         private void OnSelFuBenModel(int modle)
         {
-            selModel = modle;
+            selModel = SceneManager.Instance.CurFubenLevel = modle;
             modle = 15 + selModel;
             btnModel.transform.FindChild("Label").GetComponent<UILabel>().text = LanguageManager.Instance.GetValueByKey("LABEL" + modle);
 

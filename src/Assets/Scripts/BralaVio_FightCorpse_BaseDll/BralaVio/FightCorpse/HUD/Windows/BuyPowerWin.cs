@@ -30,6 +30,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
             }
             EquipVO equip=EquipManager.Instance.GetEquipByGoodsInfo(data);
             daoJuListItem.SetData(equip);
+            btnOK.AddComponent<UIEventListener>().onClick = OnOK;
 
         }
         void OnOK(GameObject btn)
