@@ -51,29 +51,41 @@ namespace FightCorpse.Tests
             return int.Parse(Regex.Match(screen, Regex.Escape(label) + @": (\d+)").Groups[1].Value);
         }
 
+        static void CopyFiles(string from, string to)
+        {
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true);
+        }
+
         /// <summary>
         /// A copy of the in-process role after both stages of chapter 1 were won with 3 stars on the
         /// easy level, by the local commands a fight sends (12005, then 15305): 6 stars, the elite level open.
+        /// The in-process save is then put back as it was, so that the other in-process tests see a role that never fought.
         /// </summary>
         static readonly Lazy<string> chapterWon = new Lazy<string>(() =>
         {
             InProcess.EnterHome();
+            LocalManager.Instance.HandleCMD(10060, null);
+            EngineLoop.Run(0.5f);
+            string before = Play.NewDataFolder(), won = Play.NewDataFolder();
+            CopyFiles(InProcess.Folder, before);
             foreach (int map in new[] { 101, 102 })
             {
                 Handle(12005, new CCMD12005 { cityId = 1, mapId = map, model = 1 });
                 Handle(15305, new CCMD15305 { cityId = 1, mapId = map, score = 100, star = 3, goods_str = "", level = 1 });
             }
-            string copy = Play.NewDataFolder();
+            CopyFiles(InProcess.Folder, won);
             foreach (string file in Directory.GetFiles(InProcess.Folder))
-                File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
-            return copy;
+                File.Delete(file);
+            CopyFiles(before, InProcess.Folder);
+            BaseModle.dbCacheDic.Clear();
+            return won;
         });
 
         static string ChapterWon()
         {
             string data = Play.NewDataFolder();
-            foreach (string file in Directory.GetFiles(chapterWon.Value))
-                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            CopyFiles(chapterWon.Value, data);
             return data;
         }
 
