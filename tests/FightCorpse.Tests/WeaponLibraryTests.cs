@@ -96,7 +96,7 @@ namespace FightCorpse.Tests
             Assert.Contains("pro/pro1/labNPro: 22", s[4]);
             Assert.Contains("materials/50001/txtItem1: 0/1", s[4]);
             Assert.Contains("buttons/labUGold1: 500", s[4]);
-            Assert.Contains("FlowFontTips/labMsg: 武器等级不能超过角色等级", s[5]);
+            Assert.Contains("FlowFontTips/labMsg: 角色等级不足", s[5]);
             Assert.Contains("[UseDaoJuWin]", s[5]);
             Assert.Contains("UseDaoJuWin/Anchor/labLevel: 等级：2", s[6]);
             Assert.Contains("FlowFontTips/labMsg: 强化材料不足", s[8]);
@@ -273,7 +273,7 @@ namespace FightCorpse.Tests
             SetReal(Player, "gold", 0);
             Assert.Equal("已强化到最高等级", Answer(Handle(15062, up), "error"));
             SetReal(gun, "stren_num", 2);
-            Assert.Equal("武器等级不能超过角色等级", Answer(Handle(15062, up), "error"));
+            Assert.Equal("角色等级不足", Answer(Handle(15062, up), "error"));
             gun["level"] = level - 1;
             Assert.Equal("强化材料不足", Answer(Handle(15062, up), "error"));
             SetReal(stones, "num", 10);
