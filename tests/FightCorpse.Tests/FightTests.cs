@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using BralaVio.FightCorpse.Common;
 using BralaVio.FightCorpse.Scene.Characters.Player;
 using BralaVio.FightCorpse.Scene.Flight;
@@ -85,7 +88,7 @@ namespace FightCorpse.Tests
             string screen = Program.Screen();
             Assert.Contains("CharacterHeadHUD/labName: 幸存者", screen);
             Assert.Contains("ControlPanelWindow/btnAuto/on: 自动战斗中", screen);
-            Assert.Contains("ControlPanelWindow/task/labTaskTip: 消灭全部敌人", screen);
+            Assert.Contains("ControlPanelWindow/task/labTaskTip: 击败屠夫 0/1", screen);
             string full = Bullets(screen).Split('/')[1];
             screen = RunUntil(s => Bullets(s) != full + "/" + full, 10f);
             Assert.NotEqual(full + "/" + full, Bullets(screen));
@@ -113,47 +116,92 @@ namespace FightCorpse.Tests
             EngineLoop.Run(3f);
         }
 
-        [Fact]
-        public void WonStageShowsItsResultAndGoesBackHomeWithTheGold()
+        static void CopyFiles(string from, string to)
         {
-            // ten experience short of the next level, so that this win raises it
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true);
+        }
+
+        /// <summary>
+        /// A copy of the in-process role after the stages were won on the easy level by the local commands a fight sends
+        /// (12005, then 15305), ten experience short of its next level; the in-process save is then put back as it was.
+        /// </summary>
+        static string StagesWon(params int[] maps)
+        {
             InProcess.EnterHome();
+            string before = Play.NewDataFolder(), won = Play.NewDataFolder();
+            CopyFiles(InProcess.Folder, before);
+            foreach (int map in maps)
+            {
+                Handle(12005, new CCMD12005 { cityId = map / 100, mapId = map, model = 1 });
+                Handle(15305, new CCMD15305 { cityId = map / 100, mapId = map, score = 100, star = 3, goods_str = "", level = 1 });
+            }
             BaseModle save = new BaseModle();
             LocalManager.Instance.UpdatePlayer("exp", (Int(save.PLAYER_INFO["exp_lim"]) - 10 + save.PLAYER_RAND_NUM).ToString());
-            EnterStage(101);
-            int gold = RoleManager.Instance.roleBaseInfo.gold, level = RoleManager.Instance.roleBaseInfo.level;
-            string screen = RunUntil(s => s.Contains("FightOverPanel/Anchor/offset/buttons/back/Label: 返回"), 60f);
-            Assert.Contains("[FightOverPanel]", screen);
-            Assert.Contains("FightOverPanel/Anchor/offset/ScoreConent/labExp: 50", screen);
-            Assert.Contains("StarContent/star1/star (sprite): star", screen);
-            int won = int.Parse(screen.Split("ScoreConent/labGold: ")[1].Split('\n')[0]);
-            Assert.True(won >= 100, "the stage's own 100 gold at least");
-            Assert.Contains("PlayerLevelUpWin/Anchor/labOldLevel: Lv." + level, screen);
-            Assert.Contains("PlayerLevelUpWin/Anchor/labNewLevel: Lv." + (level + 1), screen);
+            CopyFiles(InProcess.Folder, won);
+            foreach (string file in Directory.GetFiles(InProcess.Folder))
+                File.Delete(file);
+            CopyFiles(before, InProcess.Folder);
+            BaseModle.dbCacheDic.Clear();
+            return won;
+        }
 
-            string home = InProcess.Click("FightOverPanel/Anchor/offset/buttons/back");
-            home = RunUntil(s => s.Contains("scene HomeScene"), 3f);
+        /// <summary>Into the home scene, back to the owned career (HomeScene may preview another), the world map.</summary>
+        static readonly string[] HomeToMap = { "click StartWindow/btnStart", "wait 3", "click HomeInfoWnd/Bottom/btnPrev",
+            "click HomeInfoWnd/Bottom/btnPrev", "click HomeInfoWnd/Botton_Right/Map" };
+
+        static string[] PlayFromMap(string data, params string[] lines)
+        {
+            string[] screens = Play.Run(data, Play.NoServer(), HomeToMap.Concat(lines).ToArray()).Split("> ");
+            return screens.Skip(1 + HomeToMap.Length).ToArray();
+        }
+
+        static int Value(string screen, string label)
+        {
+            return int.Parse(Regex.Match(screen, Regex.Escape(label) + @": (\d+)").Groups[1].Value);
+        }
+
+        [Fact]
+        public void WonStageShowsItsResultAndTheWorldMapAgainWithItsStarsAndTheNextStageOpen()
+        {
+            string[] screens = PlayFromMap(StagesWon(101, 102), "click WorldMap/btnNext", "click CityItem/201",
+                "click FuBenWindow/Anchor_Left/MapInfo/btnStart", "click FuBenWindow/Anchor_Left/Other/btnStart", "wait 40",
+                "click FightOverPanel/Anchor/offset/buttons/back");
+            Assert.Contains("CityItem/202/spLock/labLock: 未开启", screens[1]);
+            int gold = Value(screens[1], "value0/labValue");
+            Assert.Contains("scene NGameSence", screens[3]);
+            string result = screens[4];
+            Assert.Contains("[FightOverPanel]", result);
+            Assert.Contains("ScoreConent/labExp: 70", result);
+            Assert.Contains("StarContent/star1/star (sprite): star", result);
+            int level = int.Parse(Regex.Match(result, @"labOldLevel: Lv\.(\d+)").Groups[1].Value);
+            Assert.Contains("PlayerLevelUpWin/Anchor/labNewLevel: Lv." + (level + 1), result);
+            int won = Value(result, "ScoreConent/labGold"), stars = Regex.Matches(result, @"star\d/star \(sprite\)").Count;
+            Assert.True(won >= 150, "the stage's own 150 gold at least");
+            Assert.InRange(Value(result, "ScoreConent/labScore"), 1, 200);
+
+            string home = screens[5];
             Assert.Contains("scene HomeScene", home);
-            Assert.Equal(gold + won, RoleManager.Instance.roleBaseInfo.gold);
-            Assert.Contains("value0/labValue: " + (gold + won), home);
+            Assert.Equal(gold + won, Value(home, "value0/labValue"));
+            Assert.Contains("[WorldMap]", home);
+            Assert.Equal(stars, Regex.Matches(home, @"CityItem/201/star\d \(sprite\): winstar01").Count);
+            Assert.DoesNotContain("CityItem/202/spLock", home);
         }
 
         [Fact]
         public void DeathOpensReLifeWhoseUnpaidReviveGrantsNothingAndCancelGoesHome()
         {
-            EnterStage(102);
-            string screen = RunUntil(s => s.Contains("[ReLifePanel]"), 30f);
-            Assert.Contains("ReLifePanel/Anchor/labMessage: 你倒下了", screen);
-            Assert.Contains("ControlPanelWindow/player/labHp: 0 /", screen);
-            Assert.True(Player.IsDeath);
-
-            string unpaid = InProcess.Click("ReLifePanel/Anchor/btnOK");
-            Assert.Contains("[ReLifePanel]", unpaid);
-            Assert.Contains("ControlPanelWindow/player/labHp: 0 /", unpaid);
-            Assert.True(Player.IsDeath);
-
-            InProcess.Click("ReLifePanel/Anchor/btnCancel");
-            Assert.Contains("scene HomeScene", RunUntil(s => s.Contains("scene HomeScene"), 3f));
+            string[] screens = PlayFromMap(StagesWon(101), "click CityItem/102", "click FuBenWindow/Anchor_Left/MapInfo/btnStart",
+                "click FuBenWindow/Anchor_Left/Other/btnStart", "wait 25", "click ReLifePanel/Anchor/btnOK", "click ReLifePanel/Anchor/btnCancel");
+            Assert.Contains("ControlPanelWindow/task/labTaskTip: 限时击杀丧尸", screens[2]);
+            string dead = screens[3];
+            Assert.Contains("ReLifePanel/Anchor/labMessage: 你倒下了", dead);
+            Assert.Contains("ReLifePanel/Anchor/btnOK/labReviveCost: 6元", dead);
+            Assert.Contains("ControlPanelWindow/player/labHp: 0 /", dead);
+            Assert.Contains("[ReLifePanel]", screens[4]);
+            Assert.Contains("ControlPanelWindow/player/labHp: 0 /", screens[4]);
+            Assert.Contains("scene HomeScene", screens[5]);
+            Assert.DoesNotContain("[WorldMap]", screens[5]);
         }
 
         [Fact]
@@ -219,14 +267,17 @@ namespace FightCorpse.Tests
             InProcess.Click("AlertWindow/btnOK");
             Assert.Contains("scene HomeScene", RunUntil(s => s.Contains("scene HomeScene"), 3f));
 
+            // the score: 60 for full hp, 10 a kill of the last combo, 0.2 off a second; against star2 60 and star3 90
             FightCalculate.Reset();
-            FightCalculate.FightOver(1f, 900, 1200);
-            Assert.Equal(1000, FightCalculate.FinalScore().score);
+            FightCalculate.FightOver(1f, 60, 90);
+            Assert.Equal(60, FightCalculate.FinalScore().score);
             Assert.Equal(2, FightCalculate.FinalScore().star);
-            FightCalculate.FightOver(1f, 900, 1000);
-            Assert.Equal(3, FightCalculate.FinalScore().star);
-            FightCalculate.FightOver(0.5f, 900, 1200);
+            FightCalculate.FightOver(0.5f, 60, 90);
             Assert.Equal(1, FightCalculate.FinalScore().star);
+            for (int i = 0; i < 3; i++) FightCalculate.KillMonster();
+            FightCalculate.FightOver(1f, 60, 90);
+            Assert.Equal(90, FightCalculate.FinalScore().score);
+            Assert.Equal(3, FightCalculate.FinalScore().star);
         }
 
         static JsonData Handle(int cmd, BaseCommand data)
