@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BralaVio.FightCorpse.Common;
+using BralaVio.FightCorpse.Scene;
 using BralaVio.FightCorpse.Scene.Characters.Player;
 using BralaVio.FightCorpse.Scene.Flight;
 using BrateLix.Local;
@@ -73,6 +74,18 @@ namespace FightCorpse.Tests
             return screen;
         }
 
+        /// <summary>
+        /// Waits for the home scene and turns its career preview (HomeScene.ShowOtherRole) back to the owned career,
+        /// as the other in-process tests expect to find it.
+        /// </summary>
+        static void BackHome()
+        {
+            Assert.Contains("scene HomeScene", RunUntil(s => s.Contains("scene HomeScene") && s.Contains("[HomeInfoWnd]"), 5f));
+            HomeScene home = (HomeScene)SceneManager.Instance.CurrentSence;
+            while (home.CurCareer > RoleManager.Instance.roleBaseInfo.career) InProcess.Click("HomeInfoWnd/Bottom/btnPrev");
+            while (home.CurCareer < RoleManager.Instance.roleBaseInfo.career) InProcess.Click("HomeInfoWnd/Bottom/btnNext");
+        }
+
         static PlayerCharacter Player { get { return (PlayerCharacter)SceneManager.Instance.CurrentSence.Player; } }
 
         static string Bullets(string screen)
@@ -113,7 +126,7 @@ namespace FightCorpse.Tests
             Assert.True(GameObject.Find("door101").GetComponent<BralaVio.FightCorpse.Scene.Effect.ExitGateEffect>() != null, "the cleared area opened its door");
 
             SceneManager.Instance.EnterHomeScence();
-            EngineLoop.Run(3f);
+            BackHome();
         }
 
         static void CopyFiles(string from, string to)
@@ -122,27 +135,42 @@ namespace FightCorpse.Tests
                 File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true);
         }
 
+        /// <summary>Runs the local commands of act on the in-process save, then puts the save back as it was.</summary>
+        static void OnTheSaveAndBack(Action act)
+        {
+            InProcess.EnterHome();
+            string before = Play.NewDataFolder();
+            CopyFiles(InProcess.Folder, before);
+            try { act(); }
+            finally
+            {
+                foreach (string file in Directory.GetFiles(InProcess.Folder))
+                    File.Delete(file);
+                CopyFiles(before, InProcess.Folder);
+                BaseModle.dbCacheDic.Clear();
+            }
+        }
+
         /// <summary>
         /// A copy of the in-process role after the stages were won on the easy level by the local commands a fight sends
-        /// (12005, then 15305), ten experience short of its next level; the in-process save is then put back as it was.
+        /// (12005, then 15305), ten experience short of its next level.
         /// </summary>
         static string StagesWon(params int[] maps)
         {
-            InProcess.EnterHome();
-            string before = Play.NewDataFolder(), won = Play.NewDataFolder();
-            CopyFiles(InProcess.Folder, before);
-            foreach (int map in maps)
+            string won = Play.NewDataFolder();
+            OnTheSaveAndBack(() =>
             {
-                Handle(12005, new CCMD12005 { cityId = map / 100, mapId = map, model = 1 });
-                Handle(15305, new CCMD15305 { cityId = map / 100, mapId = map, score = 100, star = 3, goods_str = "", level = 1 });
-            }
-            BaseModle save = new BaseModle();
-            LocalManager.Instance.UpdatePlayer("exp", (Int(save.PLAYER_INFO["exp_lim"]) - 10 + save.PLAYER_RAND_NUM).ToString());
-            CopyFiles(InProcess.Folder, won);
-            foreach (string file in Directory.GetFiles(InProcess.Folder))
-                File.Delete(file);
-            CopyFiles(before, InProcess.Folder);
-            BaseModle.dbCacheDic.Clear();
+                foreach (int map in maps)
+                {
+                    Handle(12005, new CCMD12005 { cityId = map / 100, mapId = map, model = 1 });
+                    Handle(15305, new CCMD15305 { cityId = map / 100, mapId = map, score = 100, star = 3, goods_str = "", level = 1 });
+                }
+                BaseModle save = new BaseModle();
+                LocalManager.Instance.UpdatePlayer("exp", (Int(save.PLAYER_INFO["exp_lim"]) - 10 + save.PLAYER_RAND_NUM).ToString());
+                LocalManager.Instance.HandleCMD(10060, null); // the save is written after a command
+                EngineLoop.Run(0.5f);
+                CopyFiles(InProcess.Folder, won);
+            });
             return won;
         }
 
@@ -161,30 +189,42 @@ namespace FightCorpse.Tests
             return int.Parse(Regex.Match(screen, Regex.Escape(label) + @": (\d+)").Groups[1].Value);
         }
 
+        static int Stars(string result)
+        {
+            return Regex.Matches(result, @"star\d/star \(sprite\)").Count;
+        }
+
         [Fact]
-        public void WonStageShowsItsResultAndTheWorldMapAgainWithItsStarsAndTheNextStageOpen()
+        public void WonStageShowsItsResultReplaysAndOpensTheWorldMapAgainWithItsStarsAndTheNextStage()
         {
             string[] screens = PlayFromMap(StagesWon(101, 102), "click WorldMap/btnNext", "click CityItem/201",
                 "click FuBenWindow/Anchor_Left/MapInfo/btnStart", "click FuBenWindow/Anchor_Left/Other/btnStart", "wait 40",
-                "click FightOverPanel/Anchor/offset/buttons/back");
+                "click FightOverPanel/Anchor/offset/buttons/OneMore", "wait 40", "click FightOverPanel/Anchor/offset/buttons/back");
             Assert.Contains("CityItem/202/spLock/labLock: 未开启", screens[1]);
             int gold = Value(screens[1], "value0/labValue");
             Assert.Contains("scene NGameSence", screens[3]);
             string result = screens[4];
-            Assert.Contains("[FightOverPanel]", result);
             Assert.Contains("ScoreConent/labExp: 70", result);
-            Assert.Contains("StarContent/star1/star (sprite): star", result);
+            Assert.InRange(Value(result, "ScoreConent/labScore"), 1, 200);
+            Assert.InRange(Stars(result), 1, 3);
             int level = int.Parse(Regex.Match(result, @"labOldLevel: Lv\.(\d+)").Groups[1].Value);
             Assert.Contains("PlayerLevelUpWin/Anchor/labNewLevel: Lv." + (level + 1), result);
-            int won = Value(result, "ScoreConent/labGold"), stars = Regex.Matches(result, @"star\d/star \(sprite\)").Count;
+            int won = Value(result, "ScoreConent/labGold");
             Assert.True(won >= 150, "the stage's own 150 gold at least");
-            Assert.InRange(Value(result, "ScoreConent/labScore"), 1, 200);
 
-            string home = screens[5];
+            Assert.Contains("scene NGameSence", screens[5]);
+            Assert.DoesNotContain("[FightOverPanel]", screens[5]);
+            Assert.Contains("ControlPanelWindow/task/labTaskTip: 击败屠夫 0/1", screens[5]);
+            string again = screens[6];
+            Assert.Contains("ScoreConent/labExp: 70", again);
+            Assert.DoesNotContain("[PlayerLevelUpWin]", again);
+            int wonAgain = Value(again, "ScoreConent/labGold");
+
+            string home = screens[7];
             Assert.Contains("scene HomeScene", home);
-            Assert.Equal(gold + won, Value(home, "value0/labValue"));
+            Assert.Equal(gold + won + wonAgain, Value(home, "value0/labValue"));
             Assert.Contains("[WorldMap]", home);
-            Assert.Equal(stars, Regex.Matches(home, @"CityItem/201/star\d \(sprite\): winstar01").Count);
+            Assert.Equal(Math.Max(Stars(result), Stars(again)), Regex.Matches(home, @"CityItem/201/star\d \(sprite\): winstar01").Count);
             Assert.DoesNotContain("CityItem/202/spLock", home);
         }
 
@@ -250,6 +290,7 @@ namespace FightCorpse.Tests
         [Fact]
         public void FinishConditionsReadTheirTargetsAndTimeRunningOutFails()
         {
+            InProcess.EnterHome();
             MapCompleteTypeVO timed = MapManager.Instance.GetMapCompleteTypeVO(2);
             Assert.Equal(1, timed.type);
             Assert.Equal(12, timed.objId);
@@ -265,7 +306,7 @@ namespace FightCorpse.Tests
             Assert.Contains("AlertWindow/labMessage: 任务失败，返回基地", failed);
             Assert.Contains("ControlPanelWindow/task/labTime: 00:00", failed);
             InProcess.Click("AlertWindow/btnOK");
-            Assert.Contains("scene HomeScene", RunUntil(s => s.Contains("scene HomeScene"), 3f));
+            BackHome();
 
             // the score: 60 for full hp, 10 a kill of the last combo, 0.2 off a second; against star2 60 and star3 90
             FightCalculate.Reset();
@@ -302,7 +343,11 @@ namespace FightCorpse.Tests
         [Fact]
         public void SubmittedResultKeepsTheBestStarsPaysThePoolsGoldAndUnlocksTheNextStage()
         {
-            InProcess.EnterHome();
+            OnTheSaveAndBack(SubmitThreeTimes);
+        }
+
+        static void SubmitThreeTimes()
+        {
             int startLevel = RoleManager.Instance.roleBaseInfo.level, level = startLevel;
             for (int round = 0; round < 3; round++)
             {

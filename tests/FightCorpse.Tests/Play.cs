@@ -19,19 +19,15 @@ namespace FightCorpse.Tests
             return dir;
         }
 
-        /// <summary>Creating the role 勇者 on a fresh folder, then the tutorial it is sent to, to the home scene.</summary>
-        public static readonly string[] NewRoleThroughTutorial = { "click OpenGameWindow/Bg1/btnSkip1", "click StartWindow/btnStart", "wait 3",
-            "type CreateRoleWindow/txtName 勇者", "click CreateRoleWindow/btnCreate", "wait 2", "click NewStepWindow/offset/go/btnClick", "wait 2",
-            "click NewStepWindow/offset/go/btnClick", "wait 30", "click NewStepWindow/offset/go/btnClick", "wait 2" };
-
         static readonly Lazy<string> roleFolder = new Lazy<string>(() =>
         {
             string data = NewDataFolder();
-            Run(data, NoServer(), NewRoleThroughTutorial);
+            Run(data, NoServer(), "click OpenGameWindow/Bg1/btnSkip1", "click StartWindow/btnStart", "wait 3",
+                "type CreateRoleWindow/txtName 勇者", "click CreateRoleWindow/btnCreate", "wait 2");
             return data;
         });
 
-        /// <summary>A fresh data folder holding a role named 勇者, made once by playing the role creation and the tutorial.</summary>
+        /// <summary>A fresh data folder holding a role named 勇者, made once by playing the role creation.</summary>
         public static string DataFolderWithRole()
         {
             string data = NewDataFolder();
