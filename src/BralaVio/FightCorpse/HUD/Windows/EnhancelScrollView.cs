@@ -51,7 +51,8 @@ namespace BralaVio.FightCorpse.HUD.Windows
             foreach (ShopGoodsVo vo in ShopManager.Instance.shopGoodsList)
             {
                 GoodsBasic basic = GoodsListManage.Instance.getBasicGood(vo.goods_id);
-                if (basic == null)
+                //商城窗口的商品（isShow 1）不在武器库里
+                if (basic == null || vo.isShow == 1)
                 {
                     continue;
                 }
