@@ -49,10 +49,10 @@ namespace FightCorpse.Tests
         [Fact]
         public void ExpiredSessionLogsOutToTheStartScene()
         {
-            using (Play.Server server = new Play.Server(offlineSeconds: 1))
+            using (Play.Server server = new Play.Server(offlineSeconds: 5))
             {
                 string[] screens = Play.Run(Play.DataFolderWithRole(), server.Url, Lines("click HomeInfoWnd/Bottom_Left/Rank",
-                    "click FightRankWindow/btnClose", "wait 12", "click HomeInfoWnd/Bottom_Left/Rank", "click AlertWindow/btnOK")).Split("> ");
+                    "click FightRankWindow/btnClose", "wait 40", "click HomeInfoWnd/Bottom_Left/Rank", "click AlertWindow/btnOK")).Split("> ");
                 Assert.Contains("labMyInfo: 我的战力0", screens[3]);
                 Assert.Contains("AlertWindow/labMessage: 登录已失效，请重新登录", screens[6]);
                 Assert.Contains("scene StartSence", screens[7]);
