@@ -130,7 +130,7 @@ namespace BrateLix.Local
             foreach (BasicDialyCheckVO vo in DialyCheckManager.Instance.DialyCheckDic.Values)
             {
                 string checkStr = string.Empty + vo.year + vo.month + vo.day;
-                if (checkStr == id)
+                if (checkStr == id && vo.year == DateTime.Now.Year && vo.month == DateTime.Now.Month)
                 {
                     dialycheckItem = new JsonData();
                     dialycheckItem["year"] = vo.year;
