@@ -124,6 +124,18 @@ namespace BrateLix.Scene.BackPack
             info.type = basic.type;
             info.subtype = basic.subtype;
             info.name = basic.goods_name;
+            //基础属性按本地存档 initgoodsInfo 的对应取
+            info.attack = basic.baseAttack;
+            info.def = basic.baseDef;
+            info.hp = basic.baseHP;
+            info.hit = basic.baseDex;
+            info.dodge = basic.baseDodge;
+            info.ten = basic.baseTenacity;
+            info.speed = basic.baseSpeed;
+            info.weapon_speed = basic.baseRate;
+            info.att_distan = (int)Math.Ceiling(basic.range);
+            info.bullet_num = basic.baseClip;
+            info.reload_speed = basic.reloadSpeed;
             return info;
         }
 

@@ -108,6 +108,8 @@ namespace BralaVio.FightCorpse.VO.Equip {
     /// </summary>
     [ProtoContract]
     public class EquipHoleVO {
+        [ProtoMember(1)]
+        public int star;//开孔所需武器星级
     }
 
     /// <summary>

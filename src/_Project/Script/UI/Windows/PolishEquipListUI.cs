@@ -96,6 +96,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
             uiList = new List<GameObject>();
 
             delegayeBag = DelegateBagWindow.Instance;
+            UIEventListener.Get(thisTrans.FindChild("btnDsty").gameObject).onClick = OnClickHandler;
 
             int startX = 775 - 118;
 

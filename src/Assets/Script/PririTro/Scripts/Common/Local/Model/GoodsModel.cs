@@ -698,10 +698,12 @@ namespace BrateLix.Local
                 if (!CheckPlayerGold(price))
                 {
                     RETURN_DATA["error"] = L("GOLD_NOT_ENOUGH");
+                    return;
                 }
                 else
                 {
                     CostPlayerGold(price);
+                    SendPlayerInfo();
                 }
                 JsonData temp = goods;
                 string parts = goods["parts"].ToString();
