@@ -32,7 +32,7 @@ namespace FightCorpse.Tests
         [Fact]
         public void TheZhiZunPackShowsATrialGunWithItsGiftsAndGrantsNothingUnpaid()
         {
-            string[] s = Home("click HomeInfoWnd/Right/ZhiZun", "click DOverZJ/btnPay", "click DOverZJ/btnClose");
+            string[] s = Home("click HomeInfoWnd/Right/ZhiZun", "hold DOverZJ/skills/skill0 0.5 0 0", "click DOverZJ/btnPay", "click DOverZJ/btnClose");
             string name = s[3].Split("DOverZJ/labWeaponName: ")[1].Split('\n')[0];
             Assert.Contains(name, TrialGuns);
             Assert.Contains("DOverZJ/labMsg: 6元得一把三星至尊武器，另送强化材料", s[3]);
@@ -40,10 +40,11 @@ namespace FightCorpse.Tests
             Assert.Contains("DOverZJ/DaoJuList/50002/labCount: x2", s[3]);
             Assert.DoesNotContain("攻击:0", s[3]);
             Assert.Contains("DOverZJ/btnPay/labPay: 购买", s[3]);
-            Assert.Contains("[DOverZJ]", s[4]);
-            Assert.DoesNotContain("购买成功", s[4]);
-            Assert.Contains(Gold + "5000", s[4]);
-            Assert.DoesNotContain("[DOverZJ]", s[5]);
+            Assert.Contains("SkillInfoTip/labName: ", s[4]);
+            Assert.Contains("[DOverZJ]", s[5]);
+            Assert.DoesNotContain("购买成功", s[5]);
+            Assert.Contains(Gold + "5000", s[5]);
+            Assert.DoesNotContain("[DOverZJ]", s[6]);
         }
 
         static void Touch(string name)
