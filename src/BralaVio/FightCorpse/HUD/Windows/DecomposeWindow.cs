@@ -40,28 +40,12 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         private void ShowList()
         {
-            for (int i = goodsList.transform.childCount - 1; i >= 0; i--)
-            {
-                GameObject old = goodsList.transform.GetChild(i).gameObject;
-                old.transform.parent = null;
-                Destroy(old);
-            }
+            WeaponWindow.Clear(goodsList);
             EquipVO sel = null;
             foreach (GoodsInfo info in GoodsListManage.Instance.BackPackGoodsList.Values)
             {
-                EquipVO vo = new EquipVO();
-                vo.id = info.id;
-                vo.basicId = info.goods_id;
-                vo.initProperties();
-                GameObject go = InstantiateHUDObject("WeaponItem");
-                go.name = info.goods_id.ToString();
-                go.transform.parent = goodsList.transform;
-                go.transform.localPosition = Vector3.zero;
-                go.transform.localScale = Vector3.one;
-                WeaponItem item = go.GetComponent<WeaponItem>();
-                item.showNum = true;
-                item.SetData(vo);
-                item.ClickItemDelegateEvent = OnSelectGoods;
+                EquipVO vo = WeaponWindow.MakeEquip(info);
+                WeaponWindow.AddGoodsItem(goodsList, vo, OnSelectGoods);
                 if (curGoods != null && curGoods.id == vo.id)
                 {
                     sel = vo;

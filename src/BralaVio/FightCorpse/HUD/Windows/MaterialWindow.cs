@@ -32,32 +32,16 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         private void ShowList()
         {
-            for (int i = materialList.transform.childCount - 1; i >= 0; i--)
-            {
-                GameObject old = materialList.transform.GetChild(i).gameObject;
-                old.transform.parent = null;
-                Destroy(old);
-            }
+            WeaponWindow.Clear(materialList);
             EquipVO sel = null;
             foreach (GoodsInfo info in GoodsListManage.Instance.BackPackGoodsList.Values)
             {
-                EquipVO vo = new EquipVO();
-                vo.id = info.id;
-                vo.basicId = info.goods_id;
-                vo.initProperties();
+                EquipVO vo = WeaponWindow.MakeEquip(info);
                 if (!vo.isMaterial())
                 {
                     continue;
                 }
-                GameObject go = InstantiateHUDObject("WeaponItem");
-                go.name = info.goods_id.ToString();
-                go.transform.parent = materialList.transform;
-                go.transform.localPosition = Vector3.zero;
-                go.transform.localScale = Vector3.one;
-                WeaponItem item = go.GetComponent<WeaponItem>();
-                item.showNum = true;
-                item.SetData(vo);
-                item.ClickItemDelegateEvent = OnSelectMaterial;
+                WeaponWindow.AddGoodsItem(materialList, vo, OnSelectMaterial);
                 if (sel == null || curMaterial != null && curMaterial.basicId == vo.basicId)
                 {
                     sel = vo;

@@ -5,6 +5,7 @@ using BrateLix.HUD.Windows;
 using BrateLix.Net;
 using BrateLix.Net.Command;
 using BrateLix.Net.Command.ClientCMD;
+using BrateLix.Resources;
 using BrateLix.Scene.BackPack;
 using BrateLix.Scene.VO.BackPack;
 using BralaVio.FightCorpse.Common;
@@ -42,7 +43,8 @@ namespace BralaVio.FightCorpse.HUD.Windows
             base.OnStart();
         }
 
-        private static void Clear(UITable table)
+        /// <summary>清空列表</summary>
+        internal static void Clear(UITable table)
         {
             for (int i = table.transform.childCount - 1; i >= 0; i--)
             {
@@ -52,9 +54,10 @@ namespace BralaVio.FightCorpse.HUD.Windows
             }
         }
 
-        private GameObject AddItem(UITable table, string prefab, EquipVO vo)
+        /// <summary>列表中加一项，以物品配置 id 命名</summary>
+        private static GameObject AddItem(UITable table, string prefab, EquipVO vo)
         {
-            GameObject go = InstantiateHUDObject(prefab);
+            GameObject go = ResourcesManager.Instance.InstantiateHUDObject(prefab);
             go.name = vo.basicId.ToString();
             go.transform.parent = table.transform;
             go.transform.localPosition = Vector3.zero;
@@ -62,7 +65,17 @@ namespace BralaVio.FightCorpse.HUD.Windows
             return go;
         }
 
-        private static EquipVO MakeEquip(GoodsInfo info)
+        /// <summary>物品（WeaponItem）一项，显示数量，点击回调</summary>
+        internal static WeaponItem AddGoodsItem(UITable table, EquipVO vo, ItemDelegateEvent onClick)
+        {
+            WeaponItem item = AddItem(table, "WeaponItem", vo).GetComponent<WeaponItem>();
+            item.showNum = true;
+            item.SetData(vo);
+            item.ClickItemDelegateEvent = onClick;
+            return item;
+        }
+
+        internal static EquipVO MakeEquip(GoodsInfo info)
         {
             EquipVO vo = new EquipVO();
             vo.id = info.id;
@@ -85,10 +98,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
                 }
                 else if (info.type == EquipManager.MATERIAL_TYPE && info.subtype <= SubType.GuardTimber && info.location == GoodsListManage.IN_BACKPACK)
                 {
-                    EquipVO vo = MakeEquip(info);
-                    WeaponItem part = AddItem(partList, "WeaponItem", vo).GetComponent<WeaponItem>();
-                    part.SetData(vo);
-                    part.ClickItemDelegateEvent = OnClickPart;
+                    AddGoodsItem(partList, MakeEquip(info), OnClickPart);
                 }
             }
             guns.Sort((a, b) => a.location != b.location ? a.location.CompareTo(b.location) : a.id.CompareTo(b.id));
