@@ -2,6 +2,8 @@
 // commands the client posts (`?c=<module>&cmd=<number>`, form fields) in the JSON shapes the
 // client's parsers read, with its state in memory. A player's session (the form's session_id) ends
 // when it has been idle longer than the offline interval; the next command then answers NOT_LOGIN.
+// Every other answer tells the session its player id (top-level pid). The players, their friends
+// and the chat live in Players.cs, Friends.cs and Chat.cs; each part answers its own commands.
 // Start: dotnet run --project stubs/GameServer -- [port] [offline interval in seconds, default 300]
 using System;
 using System.Collections.Generic;
@@ -64,26 +66,24 @@ public static class GameServer
     {
         if (cmd != "20001" && !Touch(form))
             return new Dictionary<string, object> { { "error", "NOT_LOGIN" } };
-        switch (cmd)
-        {
-            case "20001": // version and the server list
-                return new Dictionary<string, object>
-                {
-                    { "version", "1.0.0" },
-                    { "servers", new object[]
-                        {
-                            new { id = 1, sn = 1, name = "风暴要塞", state = 1, isnew = 0 },
-                            new { id = 2, sn = 2, name = "烈焰峡谷", state = 2, isnew = 1 },
-                        } },
-                };
-            case "30017": // fight ranks: nobody else has played on this server
-                return new Dictionary<string, object>
-                {
-                    { "ffriendList", new object[0] }, { "worldList", new object[0] },
-                    { "myFData", 0 }, { "myFriendRank", 0 }, { "myWorldRank", 0 },
-                };
-            default:
-                return new Dictionary<string, object> { { "error", "" } };
-        }
+        if (cmd == "20001") // version and the server list
+            return new Dictionary<string, object>
+            {
+                { "version", "1.0.0" },
+                { "servers", new object[]
+                    {
+                        new { id = 1, sn = 1, name = "风暴要塞", state = 1, isnew = 0 },
+                        new { id = 2, sn = 2, name = "烈焰峡谷", state = 2, isnew = 1 },
+                    } },
+            };
+        Player me = Players.Learn(form);
+        if (me == null)
+            return new Dictionary<string, object> { { "error", "" } };
+        Dictionary<string, object> answer = Players.Answer(cmd, me) ?? Friends.Answer(cmd, me, form)
+            ?? Chat.Answer(cmd, me, form) ?? new Dictionary<string, object> { { "error", "" } };
+        answer["pid"] = me.Id;
+        if (!answer.ContainsKey("friend_apply") && me.Applications.Count > 0) // the applications waiting, as every answer brings them
+            answer["friend_apply"] = Friends.Waiting(me);
+        return answer;
     }
 }

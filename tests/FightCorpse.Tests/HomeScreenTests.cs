@@ -53,7 +53,7 @@ namespace FightCorpse.Tests
             {
                 string[] screens = Play.Run(Play.DataFolderWithRole(), server.Url, Lines("click HomeInfoWnd/Bottom_Left/Rank",
                     "click FightRankWindow/btnClose", "wait 12", "click HomeInfoWnd/Bottom_Left/Rank", "click AlertWindow/btnOK")).Split("> ");
-                Assert.Contains("labMyInfo: 我的战力0", screens[3]);
+                Assert.True(screens[3].Contains("labMyInfo: 我的战力1310"), screens[3]);
                 Assert.Contains("AlertWindow/labMessage: 登录已失效，请重新登录", screens[6]);
                 Assert.Contains("scene StartSence", screens[7]);
                 Assert.Contains("[StartWindow]", screens[7]);

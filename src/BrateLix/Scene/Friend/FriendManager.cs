@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BrateLix.Net;
 using BrateLix.Net.Command;
 using BrateLix.Scene.Friend.Vo;
 using BrateLix.Scene.VO.Friend;
@@ -28,6 +29,34 @@ namespace BrateLix.Scene.Friend
         /// <summary>本场出战的好友</summary>
         public List<PlayerBaseVo> FightFriends = new List<PlayerBaseVo>();
 
+        private FriendManager()
+        {
+            NetManager.Instance.OnReceiveServerData += OnReceiveServerData;
+        }
+
+        /// <summary>
+        /// 好友面板、申请列表、同意、删除的返回带的是整表：空表 NetManager 不处理，在这里清空
+        /// </summary>
+        public override void OnReceiveServerData(int cmd, BaseCommand data)
+        {
+            switch (cmd)
+            {
+                case 15600:
+                    recommList = data.friendRecommondList;
+                    UpdateFriendList(data.friendList);
+                    UpdateFriendApplyList(data.friendApplyList);
+                    break;
+                case 15604:
+                case 15605:
+                    UpdateFriendList(data.friendList);
+                    UpdateFriendApplyList(data.friendApplyList);
+                    break;
+                case 15601:
+                    UpdateFriendApplyList(data.friendApplyList);
+                    break;
+            }
+        }
+
         /// <summary>服务器下发的好友列表（整表）</summary>
         public void UpdateFriendList(List<FriendVO> list)
         {
@@ -50,20 +79,44 @@ namespace BrateLix.Scene.Friend
             SendDataToServer(15603, new FriendCommand(uid));
         }
 
-        /// <summary>好友操作请求包：对方玩家 id</summary>
+        /// <summary>同意好友申请</summary>
+        public void AgreeFriend(int uid)
+        {
+            SendDataToServer(15604, new FriendCommand(uid));
+        }
+
+        /// <summary>删除好友或拒绝申请</summary>
+        public void DeleteFriend(int uid)
+        {
+            SendDataToServer(15605, new FriendCommand(uid));
+        }
+
+        /// <summary>按名字搜索玩家</summary>
+        public void SearchFriend(string nickname)
+        {
+            SendDataToServer(15602, new FriendCommand("nickname", nickname));
+        }
+
+        /// <summary>好友操作请求包：对方玩家 id（或搜索的名字）</summary>
         private class FriendCommand : BaseCommand
         {
-            private int _uid;
+            private string _key;
+            private string _value;
 
-            public FriendCommand(int uid)
+            public FriendCommand(int uid) : this("uid", uid.ToString())
             {
-                _uid = uid;
+            }
+
+            public FriendCommand(string key, string value)
+            {
+                _key = key;
+                _value = value;
             }
 
             public override Dictionary<string, string> paramData()
             {
                 Dictionary<string, string> dic = new Dictionary<string, string>();
-                dic.Add("uid", _uid.ToString());
+                dic.Add(_key, _value);
                 return dic;
             }
         }

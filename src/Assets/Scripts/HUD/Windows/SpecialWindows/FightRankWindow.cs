@@ -129,6 +129,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 			if (friendVO.player_id == RoleManager.Instance.roleBaseInfo.id) {
 				trans.FindChild("selectedbg").gameObject.SetActive(true);
 			}
+			go.AddComponent<UIEventListener>().onClick = OnShowUserInfo;
 			go.AddComponent<UIDragScrollView>().scrollView = sc;
 			trans.parent = tableCont.transform;
 			trans.localPosition = Vector3.zero;

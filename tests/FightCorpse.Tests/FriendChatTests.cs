@@ -1,0 +1,180 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace FightCorpse.Tests
+{
+    /// <summary>
+    /// Friends, player profiles, chat and fight ranks through the game server stand-in: two players, 勇者 and
+    /// 鹰眼, each with their own data folder, play one after the other against one server, which learns each
+    /// of them from what their client sends. Ids are given in the order the server first hears of a player.
+    /// </summary>
+    public class FriendChatTests
+    {
+        static readonly Lazy<string> secondRole = new Lazy<string>(() =>
+        {
+            string data = Play.NewDataFolder();
+            Play.Run(data, Play.NoServer(), "click OpenGameWindow/Bg1/btnSkip1", "click StartWindow/btnStart", "wait 3",
+                "type CreateRoleWindow/txtName 鹰眼", "click CreateRoleWindow/btnCreate", "wait 2");
+            return data;
+        });
+
+        /// <summary>A fresh data folder holding a role named 鹰眼 (its own account).</summary>
+        static string SecondPlayer()
+        {
+            string data = Play.NewDataFolder();
+            foreach (string file in Directory.GetFiles(secondRole.Value))
+                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            return data;
+        }
+
+        /// <summary>Enters the home scene, plays the lines and returns the screen after each (the typed line left out).</summary>
+        static string[] Home(string data, Play.Server server, params string[] more)
+        {
+            return Play.Run(data, server.Url, new[] { "click StartWindow/btnStart", "wait 3" }.Concat(more).ToArray()).Split("> ").Skip(3)
+                .Select(screen => screen.Substring(screen.IndexOf('\n') + 1)).ToArray();
+        }
+
+        const string List = "FriendWindow/Anchor/listView/listContent/";
+        const string FriendDot = "HomeInfoWnd/Left/Friend/notice (sprite): redpoint";
+
+        [Fact]
+        public void AskedPlayerSeesTheRedDotAndAgrees()
+        {
+            using (Play.Server server = new Play.Server())
+            {
+                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                Home(b, server, "click HomeInfoWnd/Left/Friend");
+                string[] asking = Home(a, server, "touch beizi01", "click FriendWindow/Anchor/tabs/btnRecommend", "click " + List + "1/buttons/btnAdd");
+                Assert.Contains("[FriendWindow]", asking[0]);
+                Assert.Contains(List + "1/labName: 鹰眼", asking[1]);
+                Assert.Contains(List + "1/buttons/btnAdd/labSel: 添加", asking[1]);
+                Assert.Contains("FlowFontTips/labMsg: 好友申请已发送", asking[2]);
+
+                string[] asked = Home(b, server, "wait 8", "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply",
+                    "click " + List + "2/buttons/btnViewInfo", "click FriendWindow/Anchor/tabs/btnFriend", "click FriendWindow/Anchor/btnClose");
+                Assert.Contains(FriendDot, asked[0]);
+                Assert.Contains(List + "2/labName: 勇者", asked[2]);
+                Assert.Contains(List + "2/buttons/btnViewInfo/labSel: 同意", asked[2]);
+                Assert.Contains(List + "2/buttons/btnGive/labSel: 拒绝", asked[2]);
+                Assert.DoesNotContain(List + "2/", asked[3]);
+                Assert.Contains(List + "2/labName: 勇者", asked[4]);
+                Assert.Contains(List + "2/buttons/btnViewInfo/labSel: 删除", asked[4]);
+                Assert.DoesNotContain(FriendDot, asked[5]);
+
+                string[] friends = Home(a, server, "click HomeInfoWnd/Left/Friend");
+                Assert.Contains(List + "1/labName: 鹰眼", friends[0]);
+            }
+        }
+
+        [Fact]
+        public void FightRankRowOpensTheProfileWithItsAddButton()
+        {
+            using (Play.Server server = new Play.Server())
+            {
+                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                Home(b, server, "click HomeInfoWnd/Bottom_Left/Rank");
+                string[] screens = Home(a, server, "click HomeInfoWnd/Bottom_Left/Rank", "click FightRankWindow/listView2/listContent2/1",
+                    "click UserInfoWindow/Anchor_TOP/PlayerMsg/btnAddFriend");
+                string profile = screens[1];
+                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/labName: 名字：鹰眼", profile);
+                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/labID: ID：1", profile);
+                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/labLevel: 等级：1", profile);
+                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/expPro/txtProg: 0/100", profile);
+                Assert.Contains("labMsg: 攻击 : 130 / 生命 : 1100 / 防御 : 55 / ", profile);
+                Assert.Contains("UserInfoWindow/Anchor_TOP/PlayerMsg/gun1/WeaponItem/labEquip: E", profile);
+                Assert.Contains("FlowFontTips/labMsg: 好友申请已发送", screens[2]);
+            }
+        }
+
+        [Fact]
+        public void ChatLineReachesTheOtherPlayerWithTheSendersName()
+        {
+            using (Play.Server server = new Play.Server())
+            {
+                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                string[] sent = Home(a, server, "click HomeInfoWnd/Bottom_Left/Chat", "type ChatWindow/Input/Input 大家好", "click ChatWindow/Input/Input/btnSend");
+                Assert.Contains("[ChatWindow]", sent[0]);
+                Assert.Contains("ChatWindow/messageList/messageContent/1/Labmessage: 勇者:大家好", sent[2]);
+                Assert.Contains("ChatWindow/Input/Input (input): " + Environment.NewLine, sent[2]);
+
+                string[] read = Home(b, server, "click HomeInfoWnd/Bottom_Left/Chat", "click ChatWindow/messageList/messageContent/1");
+                Assert.Contains("ChatWindow/messageList/messageContent/1/Labmessage: 勇者:大家好", read[0]);
+                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/labName: 名字：勇者", read[1]);
+            }
+        }
+
+        [Fact]
+        public void FightRanksOrderThePlayersByTheirReportedPower()
+        {
+            using (Play.Server server = new Play.Server())
+            {
+                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                Home(b, server, "click HomeInfoWnd/Bottom/btnUpgrade", "click UseDaoJuWin/Anchor/btnOK"); // level 2 from the next login on
+                Home(a, server, "click HomeInfoWnd/Bottom_Left/Rank");
+                string rank = Home(b, server, "click HomeInfoWnd/Bottom_Left/Rank")[0];
+                Assert.Contains("FightRankWindow/labMyInfo: 我的战力1425 好友排名1 世界排名1", rank);
+                Assert.Contains("FightRankWindow/listView1/listContent1/1/labName: 鹰眼", rank);
+                Assert.DoesNotContain("listContent1/2/", rank);
+                string world = rank.Substring(rank.IndexOf("listContent2"));
+                Assert.True(world.IndexOf("listContent2/1/labName: 鹰眼") < world.IndexOf("listContent2/2/labName: 勇者"), world);
+                Assert.Contains("listContent2/1/buttons/ranknum (sprite): arenajz01", world);
+                Assert.Contains("listContent2/1/labJingJi: 1425", world);
+                Assert.Contains("listContent2/2/buttons/ranknum (sprite): arenajz02", world);
+                Assert.Contains("listContent2/2/labJingJi: 1310", world);
+            }
+        }
+
+        [Fact]
+        public void AskingOneselfOrAFriendIsRefusedAndRefusingOrDeletingClearsTheLists()
+        {
+            using (Play.Server server = new Play.Server())
+            {
+                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                string[] search = { "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnSearch", "type FriendWindow/Anchor/search/txtName 勇者",
+                    "click FriendWindow/Anchor/search/btnSearch" };
+                Home(b, server, "click HomeInfoWnd/Left/Friend");
+                string[] self = Home(a, server, search.Concat(new[] { "click " + List + "2/buttons/btnAdd", "type FriendWindow/Anchor/search/txtName 鹰眼",
+                    "click FriendWindow/Anchor/search/btnSearch", "click " + List + "1/buttons/btnAdd" }).ToArray());
+                Assert.Contains(List + "2/labName: 勇者", self[3]);
+                Assert.Contains("FlowFontTips/labMsg: 不能添加自己为好友", self[4]);
+                Assert.Contains("FlowFontTips/labMsg: 好友申请已发送", self[7]);
+
+                string[] refused = Home(b, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply",
+                    "click " + List + "2/buttons/btnGive", "click FriendWindow/Anchor/btnClose");
+                Assert.Contains(List + "2/labName: 勇者", refused[1]);
+                Assert.DoesNotContain(List + "2/", refused[2]);
+                Assert.DoesNotContain(FriendDot, refused[3]);
+
+                Home(a, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnRecommend", "click " + List + "1/buttons/btnAdd");
+                Home(b, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply", "click " + List + "2/buttons/btnViewInfo");
+                string[] again = Home(a, server, search.Concat(new[] { "type FriendWindow/Anchor/search/txtName 鹰眼", "click FriendWindow/Anchor/search/btnSearch",
+                    "click " + List + "1/buttons/btnAdd", "click FriendWindow/Anchor/tabs/btnFriend", "click " + List + "1/buttons/btnViewInfo" }).ToArray());
+                Assert.Contains("FlowFontTips/labMsg: 对方已经是你的好友", again[6]);
+                Assert.Contains(List + "1/labName: 鹰眼", again[7]);
+                Assert.DoesNotContain(List + "1/", again[8]);
+
+                string[] deleted = Home(b, server, "click HomeInfoWnd/Left/Friend");
+                Assert.DoesNotContain(List + "2/", deleted[0]);
+            }
+        }
+
+        [Fact]
+        public void ChatLineIsTrimmedFilteredAndCutAndAnEmptyOneIsNotSent()
+        {
+            using (Play.Server server = new Play.Server())
+            {
+                string line = "这一行一共有六十个字这一行一共有六十个字这一行一共有六十个字这一行一共有六十个字这一行一共有六十个字这一行一共有六十个字";
+                string[] screens = Home(Play.DataFolderWithRole(), server, "click HomeInfoWnd/Bottom_Left/Chat",
+                    "type ChatWindow/Input/Input \u3000\u3000你这个笨蛋", "click ChatWindow/Input/Input/btnSend",
+                    "click ChatWindow/Input/Input/btnSend", "type ChatWindow/Input/Input " + line, "click ChatWindow/Input/Input/btnSend");
+                string content = "ChatWindow/messageList/messageContent/1/Labmessage: ";
+                Assert.Contains(content + "勇者:你这个**" + Environment.NewLine, screens[2]);
+                Assert.Equal(1, screens[3].Split(content).Length - 1);
+                Assert.Contains(content + "勇者:" + line.Substring(0, 50) + Environment.NewLine, screens[5]);
+                Assert.Equal(2, screens[5].Split(content).Length - 1);
+            }
+        }
+    }
+}
