@@ -89,6 +89,26 @@ namespace FightCorpse.Tests
         }
 
         [Fact]
+        public void StageListsTheFriendsAndChoosingOneWithoutVipOpensVipWindow()
+        {
+            using (Play.Server server = new Play.Server())
+            {
+                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                Home(b, server, "click HomeInfoWnd/Left/Friend");
+                Home(a, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnRecommend", "click " + List + "1/buttons/btnAdd");
+                Home(b, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply", "click " + List + "2/buttons/btnViewInfo");
+                string[] screens = Home(a, server, "click HomeInfoWnd/Bottom/btnPrev", "click HomeInfoWnd/Bottom/btnPrev", "click HomeInfoWnd/Botton_Right/Map",
+                    "click CityItem/101", "click FuBenWindow/Anchor_Left/MapInfo/btnStart", "click SelectFriendWindow/Anchor/offset/friendList/ListView/ListContent/item_0");
+                string item = "SelectFriendWindow/Anchor/offset/friendList/ListView/ListContent/item_0/";
+                Assert.Contains(item + "labName: 鹰眼", screens[4]);
+                Assert.Contains(item + "labId: 1", screens[4]);
+                Assert.Contains(item + "labLevel: Lv1", screens[4]);
+                Assert.Contains("FlowFontTips/labMsg: 成为VIP后才能邀请好友助战", screens[5]);
+                Assert.Contains("[VipWindow]", screens[5]);
+            }
+        }
+
+        [Fact]
         public void ChatLineReachesTheOtherPlayerWithTheSendersName()
         {
             using (Play.Server server = new Play.Server())

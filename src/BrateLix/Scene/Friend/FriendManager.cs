@@ -35,7 +35,7 @@ namespace BrateLix.Scene.Friend
         }
 
         /// <summary>
-        /// 好友面板、申请列表、同意、删除的返回带的是整表：空表 NetManager 不处理，在这里清空
+        /// 好友面板、申请列表、同意、删除、出战好友列表的返回带的是整表：空表 NetManager 不处理，在这里清空
         /// </summary>
         public override void OnReceiveServerData(int cmd, BaseCommand data)
         {
@@ -53,6 +53,9 @@ namespace BrateLix.Scene.Friend
                     break;
                 case 15601:
                     UpdateFriendApplyList(data.friendApplyList);
+                    break;
+                case 30013:
+                    UpdateFriendList(data.friendList);
                     break;
             }
         }
