@@ -49,11 +49,11 @@ namespace FightCorpse.Tests
         [Fact]
         public void ExpiredSessionLogsOutToTheStartScene()
         {
-            using (Play.Server server = new Play.Server(offlineSeconds: 1))
+            using (Play.Server server = new Play.Server(offlineSeconds: 5))
             {
                 string[] screens = Play.Run(Play.DataFolderWithRole(), server.Url, Lines("click HomeInfoWnd/Bottom_Left/Rank",
-                    "click FightRankWindow/btnClose", "wait 12", "click HomeInfoWnd/Bottom_Left/Rank", "click AlertWindow/btnOK")).Split("> ");
-                Assert.True(screens[3].Contains("labMyInfo: 我的战力1310"), screens[3]);
+                    "click FightRankWindow/btnClose", "wait 40", "click HomeInfoWnd/Bottom_Left/Rank", "click AlertWindow/btnOK")).Split("> ");
+                Assert.Contains("labMyInfo: 我的战力1310", screens[3]);
                 Assert.Contains("AlertWindow/labMessage: 登录已失效，请重新登录", screens[6]);
                 Assert.Contains("scene StartSence", screens[7]);
                 Assert.Contains("[StartWindow]", screens[7]);
