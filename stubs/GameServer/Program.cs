@@ -1,7 +1,8 @@
 // Stand-in for FightCorpse's HTTP game server: a plain server on 127.0.0.1 that answers the
 // commands the client posts (`?c=<module>&cmd=<number>`, form fields) in the JSON shapes the
 // client's parsers read, with its state in memory. A player's session (the form's session_id) ends
-// when it has been idle longer than the offline interval; the next command then answers NOT_LOGIN.
+// when it has been idle longer than the offline interval; the next command then answers NOT_LOGIN
+// (the home screen's notice poll, 15500, is no player's doing: it neither keeps nor ends a session).
 // Every other answer tells the session its player id (top-level pid). The players, their friends
 // and the chat live in Players.cs, Friends.cs and Chat.cs; each part answers its own commands.
 // Start: dotnet run --project stubs/GameServer -- [port] [offline interval in seconds, default 300]
@@ -64,7 +65,7 @@ public static class GameServer
 
     static object Answer(string cmd, Dictionary<string, string> form)
     {
-        if (cmd != "20001" && !Touch(form))
+        if (cmd != "20001" && cmd != "15500" && !Touch(form))
             return new Dictionary<string, object> { { "error", "NOT_LOGIN" } };
         if (cmd == "20001") // version and the server list
             return new Dictionary<string, object>
