@@ -14,6 +14,7 @@ public static class Friends
 
     public static Dictionary<string, object> Answer(string cmd, Player me, Dictionary<string, string> form)
     {
+        if (me.Row == null) return null; // only a player the server knows takes part
         string text;
         int uid = form.TryGetValue("uid", out text) && int.TryParse(text, out uid) ? uid : 0;
         Player other = Players.Find(uid);

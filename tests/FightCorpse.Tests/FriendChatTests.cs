@@ -37,6 +37,15 @@ namespace FightCorpse.Tests
         }
 
         const string List = "FriendWindow/Anchor/listView/listContent/";
+
+        /// <summary>鹰眼 (id 1) is heard of first; 勇者 (id 2) asks from the recommended players, 鹰眼 agrees.</summary>
+        static void Befriend(string a, string b, Play.Server server)
+        {
+            Home(b, server, "click HomeInfoWnd/Left/Friend");
+            Home(a, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnRecommend", "click " + List + "1/buttons/btnAdd");
+            Home(b, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply", "click " + List + "2/buttons/btnViewInfo");
+        }
+
         const string FriendDot = "HomeInfoWnd/Left/Friend/notice (sprite): redpoint";
 
         [Fact]
@@ -52,7 +61,7 @@ namespace FightCorpse.Tests
                 Assert.Contains(List + "1/buttons/btnAdd/labSel: 添加", asking[1]);
                 Assert.Contains("FlowFontTips/labMsg: 好友申请已发送", asking[2]);
 
-                string[] asked = Home(b, server, "wait 8", "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply",
+                string[] asked = Home(b, server, "wait 10", "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply",
                     "click " + List + "2/buttons/btnViewInfo", "click FriendWindow/Anchor/tabs/btnFriend", "click FriendWindow/Anchor/btnClose");
                 Assert.Contains(FriendDot, asked[0]);
                 Assert.Contains(List + "2/labName: 勇者", asked[2]);
@@ -63,8 +72,10 @@ namespace FightCorpse.Tests
                 Assert.Contains(List + "2/buttons/btnViewInfo/labSel: 删除", asked[4]);
                 Assert.DoesNotContain(FriendDot, asked[5]);
 
-                string[] friends = Home(a, server, "click HomeInfoWnd/Left/Friend");
+                string[] friends = Home(a, server, "click HomeInfoWnd/Left/Friend", "click " + List + "1/buttons/btnGive");
                 Assert.Contains(List + "1/labName: 鹰眼", friends[0]);
+                Assert.Contains(List + "1/buttons/btnGive/labSel: 资料", friends[0]);
+                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/labName: 名字：鹰眼", friends[1]);
             }
         }
 
@@ -94,9 +105,7 @@ namespace FightCorpse.Tests
             using (Play.Server server = new Play.Server())
             {
                 string a = Play.DataFolderWithRole(), b = SecondPlayer();
-                Home(b, server, "click HomeInfoWnd/Left/Friend");
-                Home(a, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnRecommend", "click " + List + "1/buttons/btnAdd");
-                Home(b, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply", "click " + List + "2/buttons/btnViewInfo");
+                Befriend(a, b, server);
                 string[] screens = Home(a, server, "click HomeInfoWnd/Bottom/btnPrev", "click HomeInfoWnd/Bottom/btnPrev", "click HomeInfoWnd/Botton_Right/Map",
                     "click CityItem/101", "click FuBenWindow/Anchor_Left/MapInfo/btnStart", "click SelectFriendWindow/Anchor/offset/friendList/ListView/ListContent/item_0");
                 string item = "SelectFriendWindow/Anchor/offset/friendList/ListView/ListContent/item_0/";
@@ -167,8 +176,7 @@ namespace FightCorpse.Tests
                 Assert.DoesNotContain(List + "2/", refused[2]);
                 Assert.DoesNotContain(FriendDot, refused[3]);
 
-                Home(a, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnRecommend", "click " + List + "1/buttons/btnAdd");
-                Home(b, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply", "click " + List + "2/buttons/btnViewInfo");
+                Befriend(a, b, server);
                 string[] again = Home(a, server, search.Concat(new[] { "type FriendWindow/Anchor/search/txtName 鹰眼", "click FriendWindow/Anchor/search/btnSearch",
                     "click " + List + "1/buttons/btnAdd", "click FriendWindow/Anchor/tabs/btnFriend", "click " + List + "1/buttons/btnViewInfo" }).ToArray());
                 Assert.Contains("FlowFontTips/labMsg: 对方已经是你的好友", again[6]);
