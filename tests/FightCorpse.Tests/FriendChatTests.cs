@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace FightCorpse.Tests
@@ -118,7 +119,7 @@ namespace FightCorpse.Tests
         }
 
         [Fact]
-        public void ChatLineReachesTheOtherPlayerWithTheSendersName()
+        public void ChatLineReachesTheOtherPlayerWithTheSendersNameAndARareLotteryWinIsANotice()
         {
             using (Play.Server server = new Play.Server())
             {
@@ -128,9 +129,14 @@ namespace FightCorpse.Tests
                 Assert.Contains("ChatWindow/messageList/messageContent/1/Labmessage: 勇者:大家好", sent[2]);
                 Assert.Contains("ChatWindow/Input/Input (input): " + Environment.NewLine, sent[2]);
 
-                string[] read = Home(b, server, "click HomeInfoWnd/Bottom_Left/Chat", "click ChatWindow/messageList/messageContent/1");
-                Assert.Contains("ChatWindow/messageList/messageContent/1/Labmessage: 勇者:大家好", read[0]);
-                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/labName: 名字：勇者", read[1]);
+                string[] read = Home(b, server, "touch zuozi02", "click BetWindow/Anchor/bets/cash/btnOne", "click MainInfoWindow/Anchor_back/Container/btnBack",
+                    "click HomeInfoWnd/Bottom_Left/Chat", "click ChatWindow/messageList/messageContent/1", "click UserInfoWindow/Anchor_TOP/btnClose",
+                    "click ChatWindow/messageList/messageContent/MessageItem/goods");
+                string won = Regex.Match(read[1], "goodsList/WeaponItem/labCount: (.+)").Groups[1].Value;
+                Assert.Contains("ChatWindow/messageList/messageContent/1/Labmessage: 勇者:大家好", read[3]);
+                Assert.Contains("ChatWindow/messageList/messageContent/MessageItem/Labmessage: 鹰眼 在抽奖中获得了5星" + won, read[3]);
+                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/labName: 名字：勇者", read[4]);
+                Assert.Contains("WeaponTip/labName: " + won + Environment.NewLine, read[6]);
             }
         }
 
