@@ -78,7 +78,7 @@ namespace FightCorpse.Tests
         /// Waits for the home scene and turns its career preview (HomeScene.ShowOtherRole) back to the owned career,
         /// as the other in-process tests expect to find it.
         /// </summary>
-        static void BackHome()
+        internal static void BackHome()
         {
             Assert.Contains("scene HomeScene", RunUntil(s => s.Contains("scene HomeScene") && s.Contains("[HomeInfoWnd]"), 5f));
             HomeScene home = (HomeScene)SceneManager.Instance.CurrentSence;
@@ -136,7 +136,7 @@ namespace FightCorpse.Tests
         }
 
         /// <summary>Runs the local commands of act on the in-process save, then puts the save back as it was.</summary>
-        static void OnTheSaveAndBack(Action act)
+        internal static void OnTheSaveAndBack(Action act)
         {
             InProcess.EnterHome();
             string before = Play.NewDataFolder();

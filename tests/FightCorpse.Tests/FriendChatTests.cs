@@ -2,6 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using BralaVio.FightCorpse.Scene.Characters.OtherPlayer;
+using BralaVio.FightCorpse.Scene.Skill;
+using BralaVio.FightCorpse.Scene.State;
+using BrateLix.Scene;
+using BrateLix.Scene.Friend;
+using BrateLix.Scene.VO.Player;
+using UnityEngine;
 using Xunit;
 
 namespace FightCorpse.Tests
@@ -10,7 +17,9 @@ namespace FightCorpse.Tests
     /// Friends, player profiles, chat and fight ranks through the game server stand-in: two players, 勇者 and
     /// 鹰眼, each with their own data folder, play one after the other against one server, which learns each
     /// of them from what their client sends. Ids are given in the order the server first hears of a player.
+    /// A friend in a stage needs VIP, which only a payment gives: that test plays 勇者 in the test's own process.
     /// </summary>
+    [Collection(InProcess.Collection)]
     public class FriendChatTests
     {
         static readonly Lazy<string> secondRole = new Lazy<string>(() =>
@@ -115,6 +124,52 @@ namespace FightCorpse.Tests
                 Assert.Contains(item + "labLevel: Lv1", screens[4]);
                 Assert.Contains("FlowFontTips/labMsg: 成为VIP后才能邀请好友助战", screens[5]);
                 Assert.Contains("[VipWindow]", screens[5]);
+            }
+        }
+
+        [Fact]
+        public void ChosenFriendOfAVipFightsBesideThePlayerInTheStage()
+        {
+            using (Play.Server server = new Play.Server())
+            {
+                string b = SecondPlayer();
+                Home(b, server, "click HomeInfoWnd/Left/Friend");
+                InProcess.EnterHome();
+                EngineLoop.ServerAddress = server.Url;
+                try
+                {
+                    ShopTests.KeepingVip(() =>
+                    {
+                        InProcess.Click("HomeInfoWnd/Right/Vip");
+                        ShopTests.Paid("VipWindow/Anchor/btnOK");
+                        foreach (string path in new[] { "VipWindow/Anchor/btnClose", "HomeInfoWnd/Left/Friend", "FriendWindow/Anchor/tabs/btnRecommend",
+                            List + "1/buttons/btnAdd", "FriendWindow/Anchor/btnClose" })
+                            InProcess.Click(path);
+                        Home(b, server, "click HomeInfoWnd/Left/Friend", "click FriendWindow/Anchor/tabs/btnApply", "click " + List + "2/buttons/btnViewInfo");
+                        FightTests.BackHome();
+                        foreach (string path in new[] { "HomeInfoWnd/Botton_Right/Map", "CityItem/101", "FuBenWindow/Anchor_Left/MapInfo/btnStart" })
+                            InProcess.Click(path);
+                        string chosen = InProcess.Click("SelectFriendWindow/Anchor/offset/friendList/ListView/ListContent/item_0");
+                        Assert.Contains("SelectFriendWindow/Anchor/offset/selected/level1: Lv.1", chosen);
+                        Assert.DoesNotContain("[VipWindow]", chosen);
+
+                        Assert.Contains("scene NGameSence", InProcess.Click("FuBenWindow/Anchor_Left/Other/btnStart"));
+                        PlayerBaseVo fighter = Assert.Single(FriendManager.Instance.FightFriends);
+                        Assert.Equal("鹰眼", fighter.name);
+                        OtherPlayerCharacter friend = GameObject.Find("other_player_1").GetComponent<OtherPlayerCharacter>();
+                        Assert.Same(SceneManager.Instance.CurrentSence.Player, friend.GetComponent<FriendAIController>().followTarget);
+                        BaseAct act = friend.GetComponent<BaseAct>();
+                        for (int frame = 0; frame < 300 && act.SkillID != 11000; frame++) EngineLoop.Run(1f / 30);
+                        Assert.Equal(11000, act.SkillID); // the rifle's shot at a monster
+                        SceneManager.Instance.EnterHomeScence();
+                        FightTests.BackHome();
+                    });
+                }
+                finally
+                {
+                    EngineLoop.ServerAddress = Play.NoServer();
+                    FriendManager.Instance.FightFriends.Clear();
+                }
             }
         }
 

@@ -246,7 +246,7 @@ namespace FightCorpse.Tests
         /// Runs steps that pay and puts the save's VIP level and recharge total back afterwards, so that the other
         /// in-process tests keep a player without VIP.
         /// </summary>
-        static void KeepingVip(Action steps)
+        internal static void KeepingVip(Action steps)
         {
             MData total = BaseModle.StaticM("pay_total");
             string sum = total.Count > 0 ? total["total"].ToString() : "0";
@@ -259,7 +259,7 @@ namespace FightCorpse.Tests
             }
         }
 
-        static string Paid(string path)
+        internal static string Paid(string path)
         {
             PayManager.AnswerPaid = true;
             try { return InProcess.Click(path); }

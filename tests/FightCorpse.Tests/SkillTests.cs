@@ -1,8 +1,15 @@
 using System.Collections.Generic;
+using System.Linq;
 using BralaVio.FightCorpse.Common;
+using BralaVio.FightCorpse.HUD.Windows;
+using BralaVio.FightCorpse.Scene.Skill;
+using BralaVio.FightCorpse.Scene.State;
 using BrateLix.Local;
 using BrateLix.Net.Command;
+using BrateLix.Scene;
+using BrateLix.Scene.Characters;
 using BrateLix.Scene.Skill;
+using BrateLix.Scene.VO;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -11,7 +18,8 @@ namespace FightCorpse.Tests
 {
     /// <summary>
     /// The skill window from the home scene (skills 20001-20005 active, 30001-30002 passive, 18 cash each):
-    /// buying (30016), equipping (15303 type 3) and upgrading (15303 type 2 for gold, type 1 for cash).
+    /// buying (30016), equipping (15303 type 3) and upgrading (15303 type 2 for gold, type 1 for cash), and an equipped
+    /// skill's button in a stage.
     /// </summary>
     [Collection(InProcess.Collection)]
     public class SkillTests
@@ -115,6 +123,54 @@ namespace FightCorpse.Tests
             Assert.Contains("value0/labValue: 4000", screens[13]);
             Assert.Contains(L + "20001/labLevel: Lv3", screens[13]);
             Assert.Contains(W + "right/txtNowLV: 等级：3", screens[13]);
+        }
+
+        [Fact]
+        public void EquippedSkillsButtonInTheStageHitsTheMonsterInReachAndCoolsDown()
+        {
+            FightTests.OnTheSaveAndBack(() =>
+            {
+                model = new SkillModel();
+                model.M("skill").Clear(); // the in-process role as a new one: no skills, cash for one
+                SkillManager.Instance.PlayerSkillList.Clear();
+                Player("cash", 18);
+                Player("energy", 30);
+                FightTests.BackHome();
+                foreach (string path in new[] { "HomeInfoWnd/Bottom/Skill", W + "right/btnBuy", W + "right/btnEquip", W + "btnClose",
+                    "HomeInfoWnd/Botton_Right/Map", "CityItem/101", "FuBenWindow/Anchor_Left/MapInfo/btnStart" })
+                    InProcess.Click(path);
+                Assert.Contains("buttons: Joystick/skill1  Joystick/btnReload", InProcess.Click("FuBenWindow/Anchor_Left/Other/btnStart"));
+                SkillButton button = Program.FindByPath("Joystick/skill1").GetComponent<SkillButton>();
+                Assert.Equal(20001, button.SkillId);
+
+                // a zombie within the skill's 4 m (its dodge taken away, so that the hit can't miss)
+                Character player = SceneManager.Instance.CurrentSence.Player, zombie = null;
+                for (int frame = 0; frame < 600 && zombie == null; frame++)
+                {
+                    EngineLoop.Run(1f / 30);
+                    zombie = BaseAIController.monsterList.FirstOrDefault(m => m != null && !m.IsDeath && !m.IsBirth
+                        && Vector3.Distance(m.transform.position, player.transform.position) < 3.5f);
+                }
+                Assert.NotNull(zombie);
+                ((MonsterVo)zombie.DataVo).dodge = 0;
+                int hp = zombie.DataVo.hp;
+                UISprite cd = button.transform.Find("cd").GetComponent<UISprite>();
+                Assert.True(UICamera.Click(button.gameObject));
+                EngineLoop.Run(0.5f);
+                Assert.Equal(20001, player.GetComponent<BaseAct>().SkillID);
+                Assert.True(zombie.DataVo.hp < hp, "the skill's hit 0.3 s after the press");
+                Assert.InRange(cd.fillAmount, 0.85f, 0.95f); // 5 s of cooldown
+
+                Assert.True(UICamera.Click(button.gameObject));
+                EngineLoop.Run(0.5f);
+                Assert.InRange(cd.fillAmount, 0.75f, 0.85f); // pressed in its cooldown, it casts nothing
+                EngineLoop.Run(4.2f);
+                Assert.Equal(0f, cd.fillAmount);
+                SceneManager.Instance.EnterHomeScence();
+                FightTests.BackHome();
+            });
+            SkillManager.Instance.PlayerSkillList.Clear();
+            SkillManager.Instance.GetEquipSkill();
         }
 
         static SkillModel model;
