@@ -99,7 +99,7 @@ public static class Players
         row.Remove("randnum");
     }
 
-    static string Decrypt(string hex)
+    public static string Decrypt(string hex)
     {
         using (DES des = DES.Create())
         {

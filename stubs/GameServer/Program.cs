@@ -4,8 +4,10 @@
 // when it has been idle longer than the offline interval; the next command then answers NOT_LOGIN
 // (the home screen's notice poll, 15500, is no player's doing: it neither keeps nor ends a session).
 // Every other answer tells the session its player id (top-level pid). The players, their friends
-// and the chat live in Players.cs, Friends.cs and Chat.cs; each part answers its own commands.
+// and the chat live in Players.cs, Friends.cs and Chat.cs, the arena and the endless challenge in Arena.cs
+// and Challenge.cs; each part answers its own commands.
 // Start: dotnet run --project stubs/GameServer -- [port] [offline interval in seconds, default 300]
+//   [arena challenges a player has, default 10]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +21,7 @@ public static class GameServer
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8650;
         offlineSeconds = args.Length > 1 ? double.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture) : 300;
+        if (args.Length > 2) Arena.Challenges = int.Parse(args[2]);
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
@@ -81,7 +84,7 @@ public static class GameServer
         if (me == null)
             return new Dictionary<string, object> { { "error", "" } };
         Dictionary<string, object> answer = Players.Answer(cmd, me) ?? Friends.Answer(cmd, me, form)
-            ?? Chat.Answer(cmd, me, form) ?? new Dictionary<string, object> { { "error", "" } };
+            ?? Chat.Answer(cmd, me, form) ?? Arena.Answer(cmd, me, form) ?? Challenge.Answer(cmd, me, form) ?? new Dictionary<string, object> { { "error", "" } };
         answer["pid"] = me.Id;
         if (!answer.ContainsKey("friend_apply") && me.Applications.Count > 0) // the applications waiting, as every answer brings them
             answer["friend_apply"] = Friends.Waiting(me);

@@ -441,7 +441,10 @@ namespace BrateLix.Net.Command
                 for (int i = 0; i < list.Count; i++)
                 {
                     ChallengeRankVO vo = new ChallengeRankVO();
+                    vo.player_id = ReadInt(list[i]["player_id"]);
                     vo.nickname = ReadString(list[i]["nickname"]);
+                    vo.level = ReadInt(list[i]["level"]);
+                    vo.score = ReadInt(list[i]["score"]);
                     challengeRankList.Add(vo);
                 }
             }

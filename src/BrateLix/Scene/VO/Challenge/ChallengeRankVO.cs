@@ -4,7 +4,10 @@ namespace BrateLix.Scene.VO.Challenge {
     /// 无限挑战排行的一名玩家
     /// </summary>
     public class ChallengeRankVO {
+        public int player_id;
         public string nickname = string.Empty;
+        public int level;
+        public int score;//最高积分
     }
 
     /// <summary>

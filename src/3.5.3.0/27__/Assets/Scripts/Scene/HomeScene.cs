@@ -723,7 +723,7 @@ namespace BralaVio.FightCorpse.Scene
         public void OnShowArenaWin()
         {
             winTran = ShowWindow("ArenaWindow").transform;
-            HideBack(false);
+            HideBack();
         }
 
         public void OnShowChallengeWin()
