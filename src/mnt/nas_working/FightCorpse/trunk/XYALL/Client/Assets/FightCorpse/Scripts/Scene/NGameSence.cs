@@ -120,7 +120,7 @@ namespace BralaVio.FightCorpse.Scene
         {
             base.OnSceneLoaded();
 
-            FightCalculate.isPvP = false;
+            FightCalculate.isPvP = BrateLix.Scene.SceneManager.Instance.CurSceneInfoVo.type == 2;
             this._sceneType = 1;
             this._curCityVO = MapManager.Instance.GetCityVOById(BrateLix.Scene.SceneManager.Instance.CurSceneInfoVo.cityId);
             this._curMapVO = this._curCityVO.GetMapVo(BrateLix.Scene.SceneManager.Instance.CurSceneInfoVo.id);
