@@ -88,13 +88,14 @@ namespace FightCorpse.Tests
             readonly Process process;
             public readonly string Url;
 
-            public Server(int offlineSeconds = 300)
+            public Server(int offlineSeconds = 300, int challenges = 10)
             {
                 int port = FreePort();
                 Url = "http://127.0.0.1:" + port;
                 ProcessStartInfo info = Dotnet("GameServer.dll");
                 info.ArgumentList.Add(port.ToString());
                 info.ArgumentList.Add(offlineSeconds.ToString());
+                info.ArgumentList.Add(challenges.ToString());
                 process = Process.Start(info);
                 process.StandardOutput.ReadLine();
             }
