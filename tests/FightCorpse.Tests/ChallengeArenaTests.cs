@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -8,27 +7,11 @@ namespace FightCorpse.Tests
     /// <summary>
     /// The endless challenge and the arena through the game server stand-in: two players, 勇者 and 鹰眼, each with their
     /// own data folder, play one after the other against one server, which learns each of them from what their client
-    /// sends and gives ids in the order it first hears of them (a list row is named by its player's id).
+    /// sends and gives ids in the order it first hears of them (a list row is named by its player's id); 鹰眼's role is
+    /// FriendChatTests'.
     /// </summary>
     public class ChallengeArenaTests
     {
-        static readonly Lazy<string> secondRole = new Lazy<string>(() =>
-        {
-            string data = Play.NewDataFolder();
-            Play.Run(data, Play.NoServer(), "click OpenGameWindow/Bg1/btnSkip1", "click StartWindow/btnStart", "wait 3",
-                "type CreateRoleWindow/txtName 鹰眼", "click CreateRoleWindow/btnCreate", "wait 2");
-            return data;
-        });
-
-        /// <summary>A fresh data folder holding a role named 鹰眼 (its own account).</summary>
-        static string SecondPlayer()
-        {
-            string data = Play.NewDataFolder();
-            foreach (string file in Directory.GetFiles(secondRole.Value))
-                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-            return data;
-        }
-
         /// <summary>Enters the home scene, turns back to the owned career, plays the lines and returns the screen after each.</summary>
         static string[] Home(string data, Play.Server server, params string[] more)
         {
@@ -72,7 +55,7 @@ namespace FightCorpse.Tests
         {
             using (Play.Server server = new Play.Server())
             {
-                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(b, server, ChallengeRun); // 鹰眼 (id 1) sets a score first
                 string[] screens = Home(a, server, new[] { "click HomeInfoWnd/Bottom/btnNext", Challenge, "click BuyRoleWindow/btnClose",
                     "click HomeInfoWnd/Bottom/btnPrev", "click HomeInfoWnd/Bottom/btnPrev" }.Concat(ChallengeRun).Concat(new[] { "click ChallengeWindow/Anchor/btnAward" }).ToArray());
@@ -106,7 +89,7 @@ namespace FightCorpse.Tests
         {
             using (Play.Server server = new Play.Server())
             {
-                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(b, server);
                 string[] fight = Fight("1");
                 string[] screens = Home(a, server, fight.Take(8).Concat(new[] { "click ArenaWindow/Anchor/List/tabs/btn2", "click ArenaWindow/Anchor/List/tabs/btn1" })
@@ -148,7 +131,7 @@ namespace FightCorpse.Tests
         {
             using (Play.Server server = new Play.Server())
             {
-                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(a, server);
                 string won = Home(b, server, Fight("1"))[13]; // 鹰眼 (id 2) beats 勇者 (id 1)
                 Assert.Contains(Result + "labTitle1: 胜利", won);
@@ -185,7 +168,7 @@ namespace FightCorpse.Tests
         {
             using (Play.Server server = new Play.Server(challenges: 1))
             {
-                string a = Play.DataFolderWithRole(), b = SecondPlayer();
+                string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(b, server);
                 string[] screens = Home(a, server, Fight("1").Concat(new[] { "click " + List + "ArenaFreshItem/btnViewInfo", "click " + List + "1/buttons/btnViewInfo" })
                     .ToArray()).Skip(6).ToArray();

@@ -22,7 +22,7 @@ namespace FightCorpse.Tests
         });
 
         /// <summary>A fresh data folder holding a role named 鹰眼 (its own account).</summary>
-        static string SecondPlayer()
+        internal static string SecondPlayer()
         {
             string data = Play.NewDataFolder();
             foreach (string file in Directory.GetFiles(secondRole.Value))
