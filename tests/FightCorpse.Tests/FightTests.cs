@@ -236,7 +236,7 @@ namespace FightCorpse.Tests
             Assert.Contains("ControlPanelWindow/task/labTaskTip: 限时击杀丧尸", screens[2]);
             string dead = screens[3];
             Assert.Contains("ReLifePanel/Anchor/labMessage: 你倒下了", dead);
-            Assert.Contains("ReLifePanel/Anchor/btnOK/labReviveCost: 6元", dead);
+            Assert.Contains("ReLifePanel/Anchor/btnOK/labReviveCost: ￥6", dead);
             Assert.Contains("ControlPanelWindow/player/labHp: 0 /", dead);
             Assert.Contains("[ReLifePanel]", screens[4]);
             Assert.Contains("ControlPanelWindow/player/labHp: 0 /", screens[4]);
