@@ -256,6 +256,10 @@ namespace FightCorpse.Tests
             {
                 total["total"] = float.Parse(sum);
                 Player["vip"] = vip;
+                total.Save();
+                Player.Save();
+                LocalManager.Instance.HandleCMD(10060, null); // written to the save's files, which a later test may copy back
+                EngineLoop.Run(0.5f);
             }
         }
 
