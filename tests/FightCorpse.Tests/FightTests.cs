@@ -123,6 +123,9 @@ namespace FightCorpse.Tests
             Assert.Equal(2, SceneManager.Instance.CurrentSence.CurArea.id);
             Assert.True(SceneManager.Instance.CurrentSence.SkillMonsterNum >= 5, "area 1's five zombies were killed");
             Assert.NotEmpty(DropManager.Instance.DropList);
+            GameObject dropped = BrateLix.Resources.ResourcesManager.Instance.InstantiateDrop("jinbi", new Vector3(70f, 0f, 50f));
+            EngineLoop.Run(0.5f);
+            Assert.True(Vector3.Distance(dropped.transform.position, new Vector3(70f, 1f, 50f)) < 1.5f, "a drop rises and falls where its monster died");
             Assert.True(GameObject.Find("door101").GetComponent<BralaVio.FightCorpse.Scene.Effect.ExitGateEffect>() != null, "the cleared area opened its door");
 
             SceneManager.Instance.EnterHomeScence();

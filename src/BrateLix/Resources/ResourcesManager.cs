@@ -32,13 +32,21 @@ namespace BrateLix.Resources
         /// </summary>
         public GameObject InstantiateGameObject(string path)
         {
+            return InstantiateGameObject(path, null);
+        }
+
+        /// <summary>
+        /// 实例化一个预设，给了位置时在该位置生成（Awake 里已是该位置）
+        /// </summary>
+        private GameObject InstantiateGameObject(string path, Vector3? pos)
+        {
             GameObject prefab = UnityEngine.Resources.Load<GameObject>(path);
             if (prefab == null)
             {
                 Debug.LogError("prefab not found: " + path);
                 return null;
             }
-            GameObject go = (GameObject)Object.Instantiate(prefab);
+            GameObject go = (GameObject)(pos.HasValue ? Object.Instantiate(prefab, pos.Value, prefab.transform.rotation) : Object.Instantiate(prefab));
             go.name = prefab.name;
             return go;
         }
@@ -65,12 +73,7 @@ namespace BrateLix.Resources
         /// </summary>
         public GameObject InstantiateDrop(string modelId, Vector3 pos)
         {
-            GameObject go = InstantiateGameObject(Drop_Prefab_Path + "/" + modelId);
-            if (go != null)
-            {
-                go.transform.position = pos;
-            }
-            return go;
+            return InstantiateGameObject(Drop_Prefab_Path + "/" + modelId, pos);
         }
 
         public GameObject InstantiateWeapon(string modelId, Vector3 pos)
