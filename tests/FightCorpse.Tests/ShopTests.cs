@@ -246,7 +246,7 @@ namespace FightCorpse.Tests
         /// Runs steps that pay and puts the save's VIP level and recharge total back afterwards, so that the other
         /// in-process tests keep a player without VIP.
         /// </summary>
-        static void KeepingVip(Action steps)
+        internal static void KeepingVip(Action steps)
         {
             MData total = BaseModle.StaticM("pay_total");
             string sum = total.Count > 0 ? total["total"].ToString() : "0";
@@ -256,10 +256,14 @@ namespace FightCorpse.Tests
             {
                 total["total"] = float.Parse(sum);
                 Player["vip"] = vip;
+                total.Save();
+                Player.Save();
+                LocalManager.Instance.HandleCMD(10060, null); // written to the save's files, which a later test may copy back
+                EngineLoop.Run(0.5f);
             }
         }
 
-        static string Paid(string path)
+        internal static string Paid(string path)
         {
             PayManager.AnswerPaid = true;
             try { return InProcess.Click(path); }
