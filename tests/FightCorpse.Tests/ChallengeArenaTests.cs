@@ -32,22 +32,20 @@ namespace FightCorpse.Tests
         static readonly string[] ChallengeRun = { Challenge, "click ChallengeWindow/Anchor/btnStart", "wait 5", "wait 12", "click ChallengeResultWindow/Anchor/btnOK" };
 
         /// <summary>
-        /// An arena fight from the challenge list: the countdown, the fight, the result and back home. The player fights
-        /// back automatically and shoots first, but two players of one level fight close: the winner first drinks the two
-        /// level-up potions of a new role.
+        /// The two level-up potions of a new role, drunk before a fight that the player is to win: the next login counts
+        /// the new level's attributes, and two players of one level fight too close to call.
         /// </summary>
-        static string[] Fight(string row, params string[] during)
+        static void DrinkPotions(string data, Play.Server server)
         {
-            return new[] { "click HomeInfoWnd/Bottom/btnUpgrade", "click UseDaoJuWin/Anchor/btnOK", "click PlayerLevelUpWin/Anchor/btnOK",
-                "click UseDaoJuWin/Anchor/btnOK", "click PlayerLevelUpWin/Anchor/btnOK", "click UseDaoJuWin/Anchor/btnClose",
-                Challenge, Arena, "click " + List + row + "/buttons/btnViewInfo", "wait 1", "wait 1", "wait 1", "wait 1" }
-                .Concat(during).Concat(new[] { "wait 10", "click " + Result + "btnOK" }).ToArray();
+            Home(data, server, "click HomeInfoWnd/Bottom/btnUpgrade", "click UseDaoJuWin/Anchor/btnOK", "click PlayerLevelUpWin/Anchor/btnOK",
+                "click UseDaoJuWin/Anchor/btnOK", "click PlayerLevelUpWin/Anchor/btnOK");
         }
 
-        /// <summary>The same fight without the potions, for the player who is to lose it.</summary>
-        static string[] Lose(string row, params string[] during)
+        /// <summary>An arena fight from the challenge list: the countdown, the fight (the player fights back automatically), the result and back home.</summary>
+        static string[] Fight(string row, params string[] during)
         {
-            return Fight(row, during).Skip(6).ToArray();
+            return new[] { Challenge, Arena, "click " + List + row + "/buttons/btnViewInfo", "wait 1", "wait 1", "wait 1", "wait 1" }
+                .Concat(during).Concat(new[] { "wait 25", "click " + Result + "btnOK" }).ToArray();
         }
 
         [Fact]
@@ -91,9 +89,10 @@ namespace FightCorpse.Tests
             {
                 string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(b, server);
+                DrinkPotions(a, server);
                 string[] fight = Fight("1");
-                string[] screens = Home(a, server, fight.Take(8).Concat(new[] { "click ArenaWindow/Anchor/List/tabs/btn2", "click ArenaWindow/Anchor/List/tabs/btn1" })
-                    .Concat(fight.Skip(8)).ToArray()).Skip(6).ToArray();
+                string[] screens = Home(a, server, fight.Take(2).Concat(new[] { "click ArenaWindow/Anchor/List/tabs/btn2", "click ArenaWindow/Anchor/List/tabs/btn1" })
+                    .Concat(fight.Skip(2)).ToArray());
                 Assert.Contains(List + "1/labName: 鹰眼", screens[1]);
                 Assert.Contains(List + "1/buttons/btnViewInfo/labTianZhan: 挑战", screens[1]);
                 Assert.Contains(List + "ArenaFreshItem/btnViewInfo/Label: 换一批", screens[1]);
@@ -133,12 +132,13 @@ namespace FightCorpse.Tests
             {
                 string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(a, server);
-                string won = Home(b, server, Fight("1"))[13]; // 鹰眼 (id 2) beats 勇者 (id 1)
+                DrinkPotions(b, server);
+                string won = Home(b, server, Fight("1"))[7]; // 鹰眼 (id 2) beats 勇者 (id 1)
                 Assert.Contains(Result + "labTitle1: 胜利", won);
 
                 // 勇者 takes revenge from the fight records, lets go of the auto fight (the joystick) and falls
                 string[] screens = Home(a, server, new[] { Challenge, Arena, "click ArenaWindow/Anchor/List/tabs/btn3" }
-                    .Concat(Lose("2", "hold Joystick/move/thumb 0.3 60 60").Skip(2)).Concat(new[] { "click ArenaWindow/Anchor/List/tabs/btn2" }).ToArray());
+                    .Concat(Fight("2", "hold Joystick/move/thumb 0.3 60 60").Skip(2)).Concat(new[] { "click ArenaWindow/Anchor/List/tabs/btn2" }).ToArray());
                 Assert.Contains(Mine + "labScore: 积分：990", screens[1]);
                 Assert.Contains(Mine + "labRank: 排名：2", screens[1]);
                 Assert.Contains(List + "2/labName: 鹰眼", screens[2]);
@@ -170,8 +170,9 @@ namespace FightCorpse.Tests
             {
                 string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(b, server);
+                DrinkPotions(a, server);
                 string[] screens = Home(a, server, Fight("1").Concat(new[] { "click " + List + "ArenaFreshItem/btnViewInfo", "click " + List + "1/buttons/btnViewInfo" })
-                    .ToArray()).Skip(6).ToArray();
+                    .ToArray());
                 Assert.Contains(ChallengesLeft + "1/10", screens[1]);
                 Assert.Contains(Result + "labTitle1: 胜利", screens[7]);
                 Assert.Contains(ChallengesLeft + "0/10", screens[8]);
