@@ -10,6 +10,7 @@ using LitJson;
 using SDK.Pay;
 using UnityEngine;
 using Xunit;
+using static FightCorpse.Tests.InProcess;
 
 namespace FightCorpse.Tests
 {
@@ -58,17 +59,7 @@ namespace FightCorpse.Tests
             Assert.Equal(2, RoleManager.Instance.roleBaseInfo.career);
         }
 
-        static JsonData Handle(int cmd, BaseCommand data)
-        {
-            JsonData answer = JsonMapper.ToObject(LocalManager.Instance.HandleCMD(cmd, data));
-            EngineLoop.Run(0.5f);
-            return answer;
-        }
 
-        static int Int(JsonData value)
-        {
-            return int.Parse(value.ToString());
-        }
 
         [Fact]
         public void ChangeCareerRecalculatesAndLiBaoGrantsItsGoods()

@@ -22,6 +22,7 @@ using BrateLix.Scene.VO.Skill;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static FightCorpse.Tests.InProcess;
 
 namespace FightCorpse.Tests
 {
@@ -324,17 +325,7 @@ namespace FightCorpse.Tests
             Assert.Equal(3, FightCalculate.FinalScore().star);
         }
 
-        static JsonData Handle(int cmd, BaseCommand data)
-        {
-            JsonData answer = JsonMapper.ToObject(LocalManager.Instance.HandleCMD(cmd, data));
-            EngineLoop.Run(0.5f);
-            return answer;
-        }
 
-        static int Int(JsonData value)
-        {
-            return int.Parse(value.ToString());
-        }
 
         static JsonData PlayerMap(JsonData answer, int mapId)
         {

@@ -1,5 +1,8 @@
 using System;
 using BralaVio.FightCorpse.Main;
+using BrateLix.Local;
+using BrateLix.Net.Command;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +56,25 @@ namespace FightCorpse.Tests
             Assert.True(target != null && UICamera.Click(target), "nothing to click at " + path);
             EngineLoop.Run(1f);
             return Program.Screen();
+        }
+
+        /// <summary>Hands a command to the local models, as NetManager does, and lets the answer arrive.</summary>
+        public static JsonData Handle(int cmd, BaseCommand data)
+        {
+            JsonData answer = JsonMapper.ToObject(LocalManager.Instance.HandleCMD(cmd, data));
+            EngineLoop.Run(0.5f);
+            return answer;
+        }
+
+        public static int Int(JsonData value)
+        {
+            return int.Parse(value.ToString());
+        }
+
+        /// <summary>A save row's number without the row's random offset.</summary>
+        public static int Real(JsonData row, string field)
+        {
+            return Int(row[field]) - Int(row["randnum"]);
         }
     }
 }

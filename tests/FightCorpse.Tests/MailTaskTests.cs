@@ -8,6 +8,7 @@ using LitJson;
 using SDK.Pay;
 using UnityEngine;
 using Xunit;
+using static FightCorpse.Tests.InProcess;
 
 namespace FightCorpse.Tests
 {
@@ -148,12 +149,6 @@ namespace FightCorpse.Tests
             Assert.Contains(TaskDot, screens[13]);
         }
 
-        static JsonData Handle(int cmd, BaseCommand data)
-        {
-            JsonData answer = JsonMapper.ToObject(LocalManager.Instance.HandleCMD(cmd, data));
-            EngineLoop.Run(0.5f);
-            return answer;
-        }
 
         /// <summary>How many goods an answer says were gained (an empty list is left out of the answer).</summary>
         static int Got(JsonData answer)
@@ -161,10 +156,6 @@ namespace FightCorpse.Tests
             return ((System.Collections.IDictionary)answer).Contains("gotGoods") ? answer["gotGoods"].Count : 0;
         }
 
-        static int Int(JsonData value)
-        {
-            return int.Parse(value.ToString());
-        }
 
         static int Player(string field)
         {

@@ -16,6 +16,7 @@ using LitJson;
 using SDK.Pay;
 using UnityEngine;
 using Xunit;
+using static FightCorpse.Tests.InProcess;
 
 namespace FightCorpse.Tests
 {
@@ -214,10 +215,6 @@ namespace FightCorpse.Tests
 
         static MData Player { get { return BaseModle.StaticM("player"); } }
 
-        static int Int(JsonData value)
-        {
-            return int.Parse(value.ToString());
-        }
 
         /// <summary>A saved field without the check number the save adds to it; Set writes one.</summary>
         static int Real(string field)
@@ -230,12 +227,6 @@ namespace FightCorpse.Tests
             Player[field] = value + Int(Player["randnum"]);
         }
 
-        static JsonData Handle(int cmd, BaseCommand data)
-        {
-            JsonData answer = JsonMapper.ToObject(LocalManager.Instance.HandleCMD(cmd, data));
-            EngineLoop.Run(0.5f);
-            return answer;
-        }
 
         static string Answer(JsonData answer, string key)
         {

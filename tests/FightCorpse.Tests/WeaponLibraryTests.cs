@@ -9,6 +9,7 @@ using BrateLix.Scene.Characters;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static FightCorpse.Tests.InProcess;
 
 namespace FightCorpse.Tests
 {
@@ -126,17 +127,7 @@ namespace FightCorpse.Tests
             Assert.Contains("WeaponTip/labIntro: 强化武器所需的材料", s[7]);
         }
 
-        static JsonData Handle(int cmd, BaseCommand data)
-        {
-            JsonData answer = JsonMapper.ToObject(LocalManager.Instance.HandleCMD(cmd, data));
-            EngineLoop.Run(0.5f);
-            return answer;
-        }
 
-        static int Int(JsonData value)
-        {
-            return int.Parse(value.ToString());
-        }
 
         static string Answer(JsonData answer, string key)
         {
@@ -159,11 +150,6 @@ namespace FightCorpse.Tests
             return row => Int(row[name]) == value;
         }
 
-        /// <summary>A saved field without the check number the save adds to it.</summary>
-        static int Real(JsonData row, string field)
-        {
-            return Int(row[field]) - Int(row["randnum"]);
-        }
 
         static void SetReal(JsonData row, string field, int value)
         {

@@ -10,6 +10,7 @@ using LitJson;
 using SDK.Pay;
 using UnityEngine;
 using Xunit;
+using static FightCorpse.Tests.InProcess;
 
 namespace FightCorpse.Tests
 {
@@ -169,17 +170,7 @@ namespace FightCorpse.Tests
             Assert.Contains("MaterialWindow/Anchor/materialList/50002/labCount: 1", s[16]);
         }
 
-        static JsonData Handle(int cmd, BaseCommand data)
-        {
-            JsonData answer = JsonMapper.ToObject(LocalManager.Instance.HandleCMD(cmd, data));
-            EngineLoop.Run(0.5f);
-            return answer;
-        }
 
-        static int Int(JsonData value)
-        {
-            return int.Parse(value.ToString());
-        }
 
         static string Answer(JsonData answer, string key)
         {
@@ -196,10 +187,6 @@ namespace FightCorpse.Tests
             return null;
         }
 
-        static int Real(JsonData row, string field)
-        {
-            return Int(row[field]) - Int(row["randnum"]);
-        }
 
         static void SetReal(JsonData row, string field, int value)
         {

@@ -8,6 +8,7 @@ using BrateLix.Scene;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static FightCorpse.Tests.InProcess;
 
 namespace FightCorpse.Tests
 {
@@ -27,12 +28,6 @@ namespace FightCorpse.Tests
             return screens.Skip(lines.Length == 0 ? Home.Length : 1 + Home.Length).ToArray();
         }
 
-        static JsonData Handle(int cmd, BaseCommand data)
-        {
-            JsonData answer = JsonMapper.ToObject(LocalManager.Instance.HandleCMD(cmd, data));
-            EngineLoop.Run(0.5f);
-            return answer;
-        }
 
         /// <summary>The local save's player value without its random offset.</summary>
         static int Player(string field)
