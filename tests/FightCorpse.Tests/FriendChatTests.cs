@@ -42,7 +42,7 @@ namespace FightCorpse.Tests
         /// <summary>Enters the home scene, plays the lines and returns the screen after each (the typed line left out).</summary>
         static string[] Home(string data, Play.Server server, params string[] more)
         {
-            return Play.Run(data, server.Url, new[] { "click StartWindow/btnStart", "wait 3" }.Concat(more).ToArray()).Split("> ").Skip(3)
+            return Play.Home(data, server.Url, more).Skip(3)
                 .Select(screen => screen.Substring(screen.IndexOf('\n') + 1)).ToArray();
         }
 

@@ -20,14 +20,9 @@ namespace FightCorpse.Tests
     [Collection(InProcess.Collection)]
     public class MailTaskTests
     {
-        static string[] Home(params string[] more)
-        {
-            return new[] { "click StartWindow/btnStart", "wait 3" }.Concat(more).ToArray();
-        }
-
         static string[] PlayHome(params string[] more)
         {
-            return Play.Run(Play.DataFolderWithRole(), Play.NoServer(), Home(more)).Split("> ");
+            return Play.Home(Play.DataFolderWithRole(), Play.NoServer(), more);
         }
 
         const string TaskDot = "HomeInfoWnd/Left/Task/notice (sprite): redpoint";

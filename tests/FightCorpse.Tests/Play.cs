@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 
@@ -80,6 +81,12 @@ namespace FightCorpse.Tests
                 if (!process.WaitForExit(120000)) process.Kill();
                 return output;
             }
+        }
+
+        /// <summary>Enters the home scene from the start window, plays the lines and returns the screens.</summary>
+        public static string[] Home(string dataFolder, string server, params string[] lines)
+        {
+            return Run(dataFolder, server, new[] { "click StartWindow/btnStart", "wait 3" }.Concat(lines).ToArray()).Split("> ");
         }
 
         /// <summary>The game server stand-in, on a free port of this machine, for one test.</summary>

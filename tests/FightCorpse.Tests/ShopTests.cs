@@ -27,14 +27,9 @@ namespace FightCorpse.Tests
     [Collection(InProcess.Collection)]
     public class ShopTests
     {
-        static string[] Home(string data, string server, params string[] lines)
-        {
-            return Play.Run(data, server, new[] { "click StartWindow/btnStart", "wait 3" }.Concat(lines).ToArray()).Split("> ");
-        }
-
         static string[] PlayHome(params string[] lines)
         {
-            return Home(Play.DataFolderWithRole(), Play.NoServer(), lines);
+            return Play.Home(Play.DataFolderWithRole(), Play.NoServer(), lines);
         }
 
         const string Gold = "value0/labValue: ", Cash = "value1/labValue: ", List = "listContent/ShopItem/";
@@ -97,7 +92,7 @@ namespace FightCorpse.Tests
         public void GiftPacksShowTheirGoodsAndGrantNothingUnpaid()
         {
             string data = Play.DataFolderWithRole();
-            string[] s = Home(data, Play.NoServer(), "click HomeInfoWnd/Right/XinShou", "click XinShowLiBao/btnGet", "click XinShowLiBao/btnClose",
+            string[] s = Play.Home(data, Play.NoServer(), "click HomeInfoWnd/Right/XinShou", "click XinShowLiBao/btnGet", "click XinShowLiBao/btnClose",
                 "click HomeInfoWnd/Right/ZuanShi", "click ZuanShiLiBao/btnClose", "click MainInfoWindow/Anchor/Container/valueInfo/value0/btnAdd",
                 "click JinBiLiBao/btnClose", "click HomeInfoWnd/Bottom/btnUpgrade", "click UseDaoJuWin/Anchor/btnOne", "click PlayerUpLevelLiBao/btnGet",
                 "click PlayerUpLevelLiBao/btnClose", "click UseDaoJuWin/Anchor/btnClose", "click HomeInfoWnd/Right/TongGuan", "click DropJinXi/Anchor/btnPay",
@@ -167,7 +162,7 @@ namespace FightCorpse.Tests
             string[] s;
             using (RecordingServer server = new RecordingServer())
             {
-                s = Home(Play.DataFolderWithRole(), server.Url, "touch zuozi02", "click BetWindow/Anchor/bets/gold/btnOne", "click BetWindow/Anchor/bets/cash/btnOne",
+                s = Play.Home(Play.DataFolderWithRole(), server.Url, "touch zuozi02", "click BetWindow/Anchor/bets/gold/btnOne", "click BetWindow/Anchor/bets/cash/btnOne",
                     "click BetWindow/Anchor/bets/cash/btnOne", "click ZuanShiLiBao/btnClose", "click BetWindow/Anchor/bets/love/btnOne",
                     "click MainInfoWindow/Anchor_back/Container/btnBack", "click HomeInfoWnd/Bottom/Weapon");
                 string won = Regex.Match(s[5], "goodsList/WeaponItem/labCount: (.+)").Groups[1].Value;
@@ -191,9 +186,9 @@ namespace FightCorpse.Tests
         public void TheDailyCheckInIsClaimedOnceAndStaysClaimed()
         {
             string data = Play.DataFolderWithRole();
-            string[] s = Home(data, Play.NoServer(), "click HomeInfoWnd/Left/Dialy", "click DialyCheckWindow/Anchor/listView/listContent/day1/btnGet",
+            string[] s = Play.Home(data, Play.NoServer(), "click HomeInfoWnd/Left/Dialy", "click DialyCheckWindow/Anchor/listView/listContent/day1/btnGet",
                 "click GetGoodsWin/clickbg");
-            string[] again = Home(data, Play.NoServer(), "click HomeInfoWnd/Left/Dialy");
+            string[] again = Play.Home(data, Play.NoServer(), "click HomeInfoWnd/Left/Dialy");
             int days = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
             Assert.Contains("DialyCheckWindow/Anchor/labTotal: 本月已签到0天", s[3]);
             Assert.Contains("listContent/day" + days + "/labDay: 第" + days + "天", s[3]);

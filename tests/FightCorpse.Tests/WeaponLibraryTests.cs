@@ -22,7 +22,7 @@ namespace FightCorpse.Tests
     {
         static string[] Home(string data, params string[] lines)
         {
-            return Play.Run(data, Play.NoServer(), new[] { "click StartWindow/btnStart", "wait 3" }.Concat(lines).ToArray()).Split("> ");
+            return Play.Home(data, Play.NoServer(), lines);
         }
 
         const string Gold = "value0/labValue: ", Cash = "value1/labValue: ";

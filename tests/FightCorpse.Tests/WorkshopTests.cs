@@ -24,7 +24,7 @@ namespace FightCorpse.Tests
     {
         static string[] Home(params string[] lines)
         {
-            return Play.Run(Play.DataFolderWithRole(), Play.NoServer(), new[] { "click StartWindow/btnStart", "wait 3" }.Concat(lines).ToArray()).Split("> ");
+            return Play.Home(Play.DataFolderWithRole(), Play.NoServer(), lines);
         }
 
         const string Gold = "value0/labValue: ", Cash = "value1/labValue: ", Back = "click MainInfoWindow/Anchor_back/Container/btnBack";

@@ -59,10 +59,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
             {
                 return;
             }
-            for (int i = 0; i < goodsList.transform.childCount; i++)
-            {
-                Destroy(goodsList.transform.GetChild(i).gameObject);
-            }
+            Clear(goodsList);
             foreach (GoodsInfo info in data.goodsList)
             {
                 WeaponItem item = InstantiateHUDObject("WeaponItem").GetComponent<WeaponItem>();

@@ -59,12 +59,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
         // 排行：前三名用名次图标
         private void ShowRankList()
         {
-            for (int i = listContent.transform.childCount - 1; i >= 0; i--)
-            {
-                GameObject old = listContent.transform.GetChild(i).gameObject;
-                old.transform.parent = null;
-                Destroy(old);
-            }
+            Clear(listContent);
             int rankNum = 1;
             foreach (ChallengeRankVO vo in ChallengeManager.Instance.challengeRankList)
             {

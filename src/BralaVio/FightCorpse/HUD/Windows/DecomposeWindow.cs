@@ -40,7 +40,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         private void ShowList()
         {
-            WeaponWindow.Clear(goodsList);
+            Clear(goodsList);
             EquipVO sel = null;
             foreach (GoodsInfo info in GoodsListManage.Instance.BackPackGoodsList.Values)
             {

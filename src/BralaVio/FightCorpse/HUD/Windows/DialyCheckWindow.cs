@@ -27,10 +27,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         private void ShowList()
         {
-            for (int i = 0; i < listContent.transform.childCount; i++)
-            {
-                Destroy(listContent.transform.GetChild(i).gameObject);
-            }
+            Clear(listContent);
             labTotal.text = LanguageManager.Instance.GetValueByKey("DIALY_CHECK_TOTAL").Replace("#", DialyCheckManager.Instance.totalDay.ToString());
             int day = 0;
             foreach (DialyCheckVO vo in DialyCheckManager.Instance.dialyCheckList)

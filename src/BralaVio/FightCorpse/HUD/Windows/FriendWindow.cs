@@ -92,12 +92,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         private void ShowList(List<FriendVO> list)
         {
-            for (int i = listContent.transform.childCount - 1; i >= 0; i--)
-            {
-                GameObject old = listContent.transform.GetChild(i).gameObject;
-                old.transform.parent = null;
-                Destroy(old);
-            }
+            Clear(listContent);
             foreach (FriendVO vo in list)
             {
                 GameObject go = InstantiateHUDObject("FriendItem");

@@ -32,7 +32,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         private void ShowList()
         {
-            WeaponWindow.Clear(materialList);
+            Clear(materialList);
             EquipVO sel = null;
             foreach (GoodsInfo info in GoodsListManage.Instance.BackPackGoodsList.Values)
             {

@@ -25,12 +25,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         private void ShowTaskList()
         {
-            for (int i = listContent.transform.childCount - 1; i >= 0; i--)
-            {
-                GameObject old = listContent.transform.GetChild(i).gameObject;
-                old.transform.parent = null;
-                Destroy(old);
-            }
+            Clear(listContent);
             List<TaskVO> list = new List<TaskVO>(TaskManager.Instance.playerTaskDic.Values);
             list.Sort((a, b) => a.state == TaskState.TASK_FINISH != (b.state == TaskState.TASK_FINISH) ? (a.state == TaskState.TASK_FINISH ? -1 : 1) : a.task_id.CompareTo(b.task_id));
             foreach (TaskVO vo in list)

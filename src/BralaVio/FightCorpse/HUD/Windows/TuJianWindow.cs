@@ -31,12 +31,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         private void ShowTuJianList()
         {
-            for (int i = listContent.transform.childCount - 1; i >= 0; i--)
-            {
-                GameObject old = listContent.transform.GetChild(i).gameObject;
-                old.transform.parent = null;
-                Destroy(old);
-            }
+            Clear(listContent);
             List<TuJianVO> list = new List<TuJianVO>();
             foreach (TuJianVO vo in GoodsListManage.Instance.TuJianDic.Values)
             {

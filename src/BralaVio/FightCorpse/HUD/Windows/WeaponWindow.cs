@@ -43,17 +43,6 @@ namespace BralaVio.FightCorpse.HUD.Windows
             base.OnStart();
         }
 
-        /// <summary>清空列表</summary>
-        internal static void Clear(UITable table)
-        {
-            for (int i = table.transform.childCount - 1; i >= 0; i--)
-            {
-                GameObject old = table.transform.GetChild(i).gameObject;
-                old.transform.parent = null;
-                Destroy(old);
-            }
-        }
-
         /// <summary>列表中加一项，以物品配置 id 命名</summary>
         private static GameObject AddItem(UITable table, string prefab, EquipVO vo)
         {

@@ -159,6 +159,17 @@ namespace BrateLix.HUD.Windows
          return   MainManager.Instance.ResourcesManager.InstantiateGameObject(ResourcesManager.HUD_Prefab_Path + "/" + name);
         }
 
+        /// <summary>清空列表</summary>
+        internal static void Clear(UITable table)
+        {
+            for (int i = table.transform.childCount - 1; i >= 0; i--)
+            {
+                GameObject old = table.transform.GetChild(i).gameObject;
+                old.transform.parent = null;
+                Destroy(old);
+            }
+        }
+
         public override void OnStart()
         {  
             float animTime = 0.2f;
