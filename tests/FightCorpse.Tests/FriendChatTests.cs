@@ -184,14 +184,15 @@ namespace FightCorpse.Tests
                 Assert.Contains("ChatWindow/messageList/messageContent/1/Labmessage: 勇者:大家好", sent[2]);
                 Assert.Contains("ChatWindow/Input/Input (input): " + Environment.NewLine, sent[2]);
 
-                string[] read = Home(b, server, "touch zuozi02", "click BetWindow/Anchor/bets/cash/btnOne", "click MainInfoWindow/Anchor_back/Container/btnBack",
+                // the home screen's first poll (10 s) brings the line before anything else makes ChatManager (the lottery's notice does)
+                string[] read = Home(b, server, "wait 10", "touch zuozi02", "click BetWindow/Anchor/bets/cash/btnOne", "click MainInfoWindow/Anchor_back/Container/btnBack",
                     "click HomeInfoWnd/Bottom_Left/Chat", "click ChatWindow/messageList/messageContent/1", "click UserInfoWindow/Anchor_TOP/btnClose",
                     "click ChatWindow/messageList/messageContent/MessageItem/goods");
-                string won = Regex.Match(read[1], "goodsList/WeaponItem/labCount: (.+)").Groups[1].Value;
-                Assert.Contains("ChatWindow/messageList/messageContent/1/Labmessage: 勇者:大家好", read[3]);
-                Assert.Contains("ChatWindow/messageList/messageContent/MessageItem/Labmessage: 鹰眼 在抽奖中获得了5星" + won, read[3]);
-                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/labName: 名字：勇者", read[4]);
-                Assert.Contains("WeaponTip/labName: " + won + Environment.NewLine, read[6]);
+                string won = Regex.Match(read[2], "goodsList/WeaponItem/labCount: (.+)").Groups[1].Value;
+                Assert.Contains("ChatWindow/messageList/messageContent/1/Labmessage: 勇者:大家好", read[4]);
+                Assert.Contains("ChatWindow/messageList/messageContent/MessageItem/Labmessage: 鹰眼 在抽奖中获得了5星" + won, read[4]);
+                Assert.Contains("UserInfoWindow/Anchor_TOP/Right/msgBox/labName: 名字：勇者", read[5]);
+                Assert.Contains("WeaponTip/labName: " + won + Environment.NewLine, read[7]);
             }
         }
 

@@ -116,6 +116,7 @@ namespace FightCorpse.Tests
             Assert.Contains(Cash + "90", s[6]);
             Assert.Contains("EquipPolishWindow/Anchor/labNewPro: 新属性：", s[6]);
             Assert.DoesNotContain("labNewPro: 新属性：\n", s[6]);
+            Assert.Contains("EquipPolishWindow/Anchor/labCost: 消耗：精炼强化石 x2 或 钻石20", s[6]); // polished once at quality 1: the next polish is quality 2's, 90 -> 70
             string pro = s[6].Split("labNewPro: 新属性：")[1].Split('\n')[0];
             Assert.Contains("EquipPolishWindow/Anchor/labPolishPro: 属性：" + pro, s[7]);
             Assert.Contains("EquipPolishWindow/Anchor/labQuality: 品质：2", s[8]);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using BrateLix.Scene;
 using BrateLix.Scene.BackPack;
 using BrateLix.Scene.Characters;
+using BrateLix.Scene.Chat;
 using BrateLix.Scene.Friend;
 using BrateLix.Scene.Mail;
 using BrateLix.Scene.Map;
@@ -34,6 +35,9 @@ namespace BralaVio.FightCorpse.Common
 
         /// <summary>有未领取的系统邮件（CheckMailNotice 时刷新）</summary>
         public bool MAIL_NOTICE1;
+
+        /// <summary>接收公告与聊天消息的 ChatManager，第一次请求前建好，聊天窗口打开前收到的消息也留下</summary>
+        private readonly ChatManager chatManager = ChatManager.Instance;
 
         /// <summary>请求公告与聊天消息（返回由 ChatManager 接收）</summary>
         public void GetAllNotice()

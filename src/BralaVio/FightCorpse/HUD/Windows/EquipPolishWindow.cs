@@ -78,6 +78,9 @@ namespace BralaVio.FightCorpse.HUD.Windows
             labPolishPro.text = LanguageManager.Instance.GetValueByKey("POLISH_PRO") + ProText(info.polishPro);
             labNewPro.text = LanguageManager.Instance.GetValueByKey("POLISH_NEW_PRO") + ProText(info.newPolishPro);
             EquipPolishVO polish = EquipManager.Instance.GetEquipPolish(info.type + "_" + quality);
+            // 本品质的打磨次数已满且等级够时，模型先升一品质再按新品质扣费（最高品质没有下一行，仍按本品质）
+            if (polish != null && polish.polishCount <= info.polish_num && polish.equiplevel <= info.level)
+                polish = EquipManager.Instance.GetEquipPolish(info.type + "_" + (quality + 1)) ?? polish;
             EquipPolishStarVO star = EquipManager.Instance.GetEquipPolishStar(info.type + "_" + info.star);
             GoodsBasic material = polish != null ? GoodsListManage.Instance.getBasicGood(polish.material) : null;
             labCost.text = polish == null || star == null || material == null ? string.Empty : LanguageManager.Instance.GetValueByKey("POLISH_COST")
