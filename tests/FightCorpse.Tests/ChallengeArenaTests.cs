@@ -35,9 +35,9 @@ namespace FightCorpse.Tests
         /// The two level-up potions of a new role, drunk before a fight that the player is to win: the next login counts
         /// the new level's attributes, and two players of one level fight too close to call.
         /// </summary>
-        static void DrinkPotions(string data, Play.Server server)
+        internal static void DrinkPotions(string data, string server)
         {
-            Home(data, server, "click HomeInfoWnd/Bottom/btnUpgrade", "click UseDaoJuWin/Anchor/btnOK", "click PlayerLevelUpWin/Anchor/btnOK",
+            Play.Home(data, server, "click HomeInfoWnd/Bottom/btnUpgrade", "click UseDaoJuWin/Anchor/btnOK", "click PlayerLevelUpWin/Anchor/btnOK",
                 "click UseDaoJuWin/Anchor/btnOK", "click PlayerLevelUpWin/Anchor/btnOK");
         }
 
@@ -89,7 +89,7 @@ namespace FightCorpse.Tests
             {
                 string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(b, server);
-                DrinkPotions(a, server);
+                DrinkPotions(a, server.Url);
                 string[] fight = Fight("1");
                 string[] screens = Home(a, server, fight.Take(2).Concat(new[] { "click ArenaWindow/Anchor/List/tabs/btn2", "click ArenaWindow/Anchor/List/tabs/btn1" })
                     .Concat(fight.Skip(2)).ToArray());
@@ -132,7 +132,7 @@ namespace FightCorpse.Tests
             {
                 string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(a, server);
-                DrinkPotions(b, server);
+                DrinkPotions(b, server.Url);
                 string won = Home(b, server, Fight("1"))[7]; // 鹰眼 (id 2) beats 勇者 (id 1)
                 Assert.Contains(Result + "labTitle1: 胜利", won);
 
@@ -170,7 +170,7 @@ namespace FightCorpse.Tests
             {
                 string a = Play.DataFolderWithRole(), b = FriendChatTests.SecondPlayer();
                 Home(b, server);
-                DrinkPotions(a, server);
+                DrinkPotions(a, server.Url);
                 string[] screens = Home(a, server, Fight("1").Concat(new[] { "click " + List + "ArenaFreshItem/btnViewInfo", "click " + List + "1/buttons/btnViewInfo" })
                     .ToArray());
                 Assert.Contains(ChallengesLeft + "1/10", screens[1]);

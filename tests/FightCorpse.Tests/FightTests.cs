@@ -7,6 +7,7 @@ using BralaVio.FightCorpse.Common;
 using BralaVio.FightCorpse.Scene;
 using BralaVio.FightCorpse.Scene.Characters.Player;
 using BralaVio.FightCorpse.Scene.Flight;
+using BralaVio.FightCorpse.Scene.State;
 using BrateLix.Local;
 using BrateLix.Net.Command;
 using BrateLix.Scene;
@@ -55,10 +56,10 @@ namespace FightCorpse.Tests
         }
 
         /// <summary>Enters a stage of city 1 from the in-process game's current scene, as the stage window's start does.</summary>
-        static void EnterStage(int mapId)
+        static void EnterStage(int mapId, int difficulty = 1)
         {
             InProcess.EnterHome();
-            SceneManager.Instance.CurFubenLevel = 1;
+            SceneManager.Instance.CurFubenLevel = difficulty;
             SceneManager.Instance.RequestEnterScence(1, mapId);
             EngineLoop.Run(1f);
         }
@@ -129,6 +130,19 @@ namespace FightCorpse.Tests
             Assert.True(Vector3.Distance(dropped.transform.position, new Vector3(70f, 1f, 50f)) < 1.5f, "a drop rises and falls where its monster died");
             Assert.True(GameObject.Find("door101").GetComponent<BralaVio.FightCorpse.Scene.Effect.ExitGateEffect>() != null, "the cleared area opened its door");
 
+            SceneManager.Instance.EnterHomeScence();
+            BackHome();
+        }
+
+        [Fact]
+        public void EliteLevelFightsTheMonstersOfTheMapsAddedLevel()
+        {
+            EnterStage(101, 2);
+            RunUntil(s => BaseAIController.monsterList.Count > 0, 5f);
+            MonsterVo zombie = (MonsterVo)BaseAIController.monsterList[0].DataVo;
+            Assert.Equal(1 + MapManager.Instance.GeMapVOById(1, 101).middle, zombie.lv); // area 1's first wave is of level 1
+            Assert.Equal(MonsterManager.Instance.GetMonsterVo(10001, zombie.lv).hp, zombie.maxHp);
+            Assert.True(zombie.maxHp > MonsterManager.Instance.GetMonsterVo(10001, 1).hp, "the elite level's row, not level 1's");
             SceneManager.Instance.EnterHomeScence();
             BackHome();
         }
@@ -233,19 +247,43 @@ namespace FightCorpse.Tests
         }
 
         [Fact]
+        public void SecondStageIsWonFromTheWorldMapAfterThePotionsAndOpensTheEliteLevelAndChapterTwo()
+        {
+            string data = StagesWon(101);
+            ChallengeArenaTests.DrinkPotions(data, Play.NoServer()); // the next login counts the new level's attributes
+            // with no level-up potion left, FuBenDetail names its MapInfo after the potion it shows: start from Other
+            string[] screens = PlayFromMap(data, "click CityItem/102", "click FuBenWindow/Anchor_Left/Other/btnStart", "wait 30",
+                "click FightOverPanel/Anchor/offset/buttons/back", "click HomeInfoWnd/Botton_Right/Map", "click CityItem/101",
+                "click FuBenWindow/Anchor_Left/MapList/top/btnModel");
+            Assert.Contains("ControlPanelWindow/player/labHp: 1300 /1300", screens[1]);
+            Assert.Contains("ControlPanelWindow/task/labTaskTip: 限时击杀丧尸 0/12", screens[1]);
+            string won = screens[2];
+            Assert.Contains("ControlPanelWindow/task/labTaskTip: 限时击杀丧尸 12/12", won);
+            Assert.Contains("FightOverPanel/Anchor/offset/victory (sprite): victory", won);
+            Assert.InRange(Stars(won), 1, 3);
+            Assert.Contains("CityItem/201/labName", screens[4]);
+            Assert.DoesNotContain("CityItem/201/spLock", screens[4]);
+            Assert.Contains("FuBenModelWindow/btnModel2/Label: 精英", screens[6]);
+            Assert.DoesNotContain("btnModel2/Background (sprite): wtsmb03_dis", screens[6]);
+            Assert.Contains("btnModel3/Background (sprite): wtsmb03_dis", screens[6]);
+        }
+
+        [Fact]
         public void DeathOpensReLifeWhoseUnpaidReviveGrantsNothingAndCancelGoesHome()
         {
+            // an unlevelled player who stands still (auto-fight off): the first wave's zombies kill them before the 30 s run out
             string[] screens = PlayFromMap(StagesWon(101), "click CityItem/102", "click FuBenWindow/Anchor_Left/MapInfo/btnStart",
-                "click FuBenWindow/Anchor_Left/Other/btnStart", "wait 25", "click ReLifePanel/Anchor/btnOK", "click ReLifePanel/Anchor/btnCancel");
+                "click FuBenWindow/Anchor_Left/Other/btnStart", "click ControlPanelWindow/btnAuto", "wait 25", "click ReLifePanel/Anchor/btnOK",
+                "click ReLifePanel/Anchor/btnCancel");
             Assert.Contains("ControlPanelWindow/task/labTaskTip: 限时击杀丧尸", screens[2]);
-            string dead = screens[3];
+            string dead = screens[4];
             Assert.Contains("ReLifePanel/Anchor/labMessage: 你倒下了", dead);
             Assert.Contains("ReLifePanel/Anchor/btnOK/labReviveCost: ￥6", dead);
             Assert.Contains("ControlPanelWindow/player/labHp: 0 /", dead);
-            Assert.Contains("[ReLifePanel]", screens[4]);
-            Assert.Contains("ControlPanelWindow/player/labHp: 0 /", screens[4]);
-            Assert.Contains("scene HomeScene", screens[5]);
-            Assert.DoesNotContain("[WorldMap]", screens[5]);
+            Assert.Contains("[ReLifePanel]", screens[5]);
+            Assert.Contains("ControlPanelWindow/player/labHp: 0 /", screens[5]);
+            Assert.Contains("scene HomeScene", screens[6]);
+            Assert.DoesNotContain("[WorldMap]", screens[6]);
         }
 
         [Fact]
