@@ -253,19 +253,19 @@ namespace FightCorpse.Tests
             ChallengeArenaTests.DrinkPotions(data, Play.NoServer()); // the next login counts the new level's attributes
             // with no level-up potion left, FuBenDetail names its MapInfo after the potion it shows: start from Other
             string[] screens = PlayFromMap(data, "click CityItem/102", "click FuBenWindow/Anchor_Left/Other/btnStart", "wait 30",
-                "click FightOverPanel/Anchor/offset/buttons/back", "click HomeInfoWnd/Botton_Right/Map", "click CityItem/101",
-                "click FuBenWindow/Anchor_Left/MapList/top/btnModel");
+                "click FightOverPanel/Anchor/offset/buttons/back", "click HomeInfoWnd/Bottom/btnPrev", "click HomeInfoWnd/Bottom/btnPrev",
+                "click HomeInfoWnd/Botton_Right/Map", "click CityItem/101", "click FuBenWindow/Anchor_Left/MapList/top/btnModel");
             Assert.Contains("ControlPanelWindow/player/labHp: 1300 /1300", screens[1]);
             Assert.Contains("ControlPanelWindow/task/labTaskTip: 限时击杀丧尸 0/12", screens[1]);
             string won = screens[2];
             Assert.Contains("ControlPanelWindow/task/labTaskTip: 限时击杀丧尸 12/12", won);
             Assert.Contains("FightOverPanel/Anchor/offset/victory (sprite): victory", won);
             Assert.InRange(Stars(won), 1, 3);
-            Assert.Contains("CityItem/201/labName", screens[4]);
-            Assert.DoesNotContain("CityItem/201/spLock", screens[4]);
-            Assert.Contains("FuBenModelWindow/btnModel2/Label: 精英", screens[6]);
-            Assert.DoesNotContain("btnModel2/Background (sprite): wtsmb03_dis", screens[6]);
-            Assert.Contains("btnModel3/Background (sprite): wtsmb03_dis", screens[6]);
+            Assert.Contains("CityItem/201/labName", screens[6]);
+            Assert.DoesNotContain("CityItem/201/spLock", screens[6]);
+            Assert.Contains("FuBenModelWindow/btnModel2/Label: 精英", screens[8]);
+            Assert.DoesNotContain("btnModel2/Background (sprite): wtsmb03_dis", screens[8]);
+            Assert.Contains("btnModel3/Background (sprite): wtsmb03_dis", screens[8]);
         }
 
         [Fact]
