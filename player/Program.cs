@@ -126,7 +126,10 @@ public static class Program
         Console.Write(Screen());
     }
 
-    /// <summary>Each open window with its labels and the objects that take a click.</summary>
+    /// <summary>
+    /// Each open window with its labels and the objects that take a click; and the other HUD objects on the windows'
+    /// panel (a character's head texts, SmallTip lines), with their labels.
+    /// </summary>
     public static string Screen()
     {
         StringBuilder text = new StringBuilder();
@@ -134,7 +137,7 @@ public static class Program
         text.AppendLine("== screen (t=" + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "s, scene " + scene + ") ==");
         foreach (GameObject go in AllActive())
         {
-            if (go.GetComponent<BaseWindow>() == null) continue;
+            if (go.GetComponent<BaseWindow>() == null && (go.transform.parent == null || go.transform.parent.gameObject != BrateLix.HUD.HUDManager.windowsPanel)) continue;
             text.AppendLine("[" + go.name + "]");
             List<string> buttons = new List<string>();
             foreach (GameObject child in Walk(go))

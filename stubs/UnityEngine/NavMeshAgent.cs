@@ -1,5 +1,6 @@
 // Stand-in for Unity's NavMeshAgent: there is no navigation mesh; an enabled agent with a
-// destination walks straight to it at its speed each frame, turning to face its way, and stops
+// destination walks straight to it at its speed each frame, on the level ground (it keeps its height,
+// as an agent stays on the mesh when its destination lies above it), turning to face its way, and stops
 // within stoppingDistance. Stop()/isStopped pause it, Resume() or a new destination (Unity 4's rule) goes on.
 using System;
 
@@ -74,6 +75,7 @@ namespace UnityEngine
             if (!enabled || !m_HasPath || m_IsStopped || dt <= 0f) { m_Velocity = Vector3.zero; return; }
             Transform t = transform;
             Vector3 pos = t.position, to = m_Destination - pos;
+            to.y = 0f;
             float dist = to.magnitude;
             if (dist <= Math.Max(m_StoppingDistance, 1e-3f)) { m_Velocity = Vector3.zero; return; }
             float step = Math.Min(m_Speed * dt, dist - m_StoppingDistance);

@@ -173,7 +173,7 @@ namespace FightCorpse.Tests
         /// A copy of the in-process role after the stages were won on the easy level by the local commands a fight sends
         /// (12005, then 15305), ten experience short of its next level.
         /// </summary>
-        static string StagesWon(params int[] maps)
+        internal static string StagesWon(params int[] maps)
         {
             string won = Play.NewDataFolder();
             OnTheSaveAndBack(() =>
@@ -196,7 +196,7 @@ namespace FightCorpse.Tests
         static readonly string[] HomeToMap = { "click StartWindow/btnStart", "wait 3", "click HomeInfoWnd/Bottom/btnPrev",
             "click HomeInfoWnd/Bottom/btnPrev", "click HomeInfoWnd/Botton_Right/Map" };
 
-        static string[] PlayFromMap(string data, params string[] lines)
+        internal static string[] PlayFromMap(string data, params string[] lines)
         {
             string[] screens = Play.Run(data, Play.NoServer(), HomeToMap.Concat(lines).ToArray()).Split("> ");
             return screens.Skip(1 + HomeToMap.Length).ToArray();

@@ -540,6 +540,7 @@ namespace BralaVio.FightCorpse.Scene.Characters.NPC
                         {
                             GetComponent<Drop.DropItem>().OnTouch(transform.position);
                             ShowProgressBar(false);
+                            enabled = false;//已采集，本帧的下一次 FixedUpdate 不再采集
                             return;
                         }
                         else
