@@ -147,7 +147,7 @@ namespace FightCorpse.Tests
             BackHome();
         }
 
-        static void CopyFiles(string from, string to)
+        internal static void CopyFiles(string from, string to)
         {
             foreach (string file in Directory.GetFiles(from))
                 File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -31,7 +30,7 @@ namespace FightCorpse.Tests
         static string[] Stage(int map, params string[] lines)
         {
             string data = Play.NewDataFolder();
-            foreach (string file in Directory.GetFiles(won.Value)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            FightTests.CopyFiles(won.Value, data);
             return FightTests.PlayFromMap(data, new[] { "click WorldMap/btnNext", "click CityItem/" + map,
                 "click FuBenWindow/Anchor_Left/MapInfo/btnStart", "click FuBenWindow/Anchor_Left/Other/btnStart" }.Concat(lines).ToArray()).Skip(3).ToArray();
         }
