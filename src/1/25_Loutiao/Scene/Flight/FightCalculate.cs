@@ -325,7 +325,7 @@ namespace BralaVio.FightCorpse.Scene.Flight
 					hitTotle = hitBase;
 				}
 				if (_ran.Next (0, hitTotle) < hit) {
-					damage = (int)((_actterVo.attack - _hitterVo.def) * (1f - _actterVo.penetration));
+					damage = (int)(_actterVo.attack - _hitterVo.def * (1f - _actterVo.penetration));
 					if (damage < 0) {
 						damage = 0;
 					}
@@ -543,7 +543,7 @@ namespace BralaVio.FightCorpse.Scene.Flight
 			} else {
 				_countKill = 1;
 			}
-			maxKill = _countKill;
+			maxKill = Math.Max (maxKill, _countKill);
 			killTime = Time.time;
 			return isBaoji;
 		}
