@@ -83,6 +83,7 @@ namespace BralaVio.FightCorpse.Scene.Effect
         }
         protected virtual void parPlay()
         {
+            CancelInvoke("OnBecameInvisible");
             gameObject.SetActive(true);
             if(list==null)return;
             foreach (ParticleSystem ps in list)
