@@ -203,6 +203,18 @@ namespace FightCorpse.Tests
             Assert.Equal("2", added["star"].ToString());
             Assert.Equal(0, Got(Handle(61001, new CCMD61001 { id = -1 })));
             Assert.Equal(cash + 50, Player("cash"));
+
+            // a full bag stops the claim at the gun: the cash before it is given and told, the gun's mail stays
+            model.PushGoodsInMail(2, "t", "c", "2", 30, "", "");
+            model.PushGoodsInMail(2, "t", "c", "40100|2", 1, "", "");
+            player["cell_num"] = 0;
+            JsonData part;
+            try { part = Handle(61001, new CCMD61001 { id = -1 }); }
+            finally { player["cell_num"] = cells; }
+            Assert.False(((System.Collections.IDictionary)part).Contains("error"));
+            Assert.Equal(1, Got(part));
+            Assert.Equal(cash + 80, Player("cash"));
+            Assert.Equal(1, Got(Handle(61001, new CCMD61001 { id = -1 })));
         }
 
         [Fact]

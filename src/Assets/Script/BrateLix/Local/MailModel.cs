@@ -144,8 +144,16 @@ namespace BrateLix.Local
                         GoodsBasic goods = GoodsListManage.Instance.getBasicGood(intval(goodsId));
                         if (!CheckIsMaterial(goods.type, goods.subtype) && !CheckPlayerBackPack(goodsNum))
                         {
-                            RETURN_DATA["error"] = L("BACKPACK_IS_FULL");
-                            return;
+                            if (goodsInfo.Count == 0)
+                            {
+                                RETURN_DATA["error"] = L("BACKPACK_IS_FULL");
+                                return;
+                            }
+                            while (goodsList.Count > i)
+                            {
+                                goodsList.Remove(goodsList[i]);
+                            }
+                            break;
                         }
 
                         data3 = new JsonData();
