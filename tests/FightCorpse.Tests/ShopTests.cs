@@ -309,7 +309,7 @@ namespace FightCorpse.Tests
             Set("energy", 10);
             Handle(15019, new CCMD15019 { id = 101 });
             Assert.Equal(10 + Int(Player["max_energy"]), Real("energy"));
-            Assert.Equal(potions + 1, GoodsCount(10000));
+            Assert.Equal(potions, GoodsCount(10000));
             Assert.Equal(0, Real("gold"));
             Assert.Equal(100, Real("cash"));
         }

@@ -188,7 +188,7 @@ namespace BrateLix.Local
 
                     RETURN_DATA["info"] = L("BUY_ENERGY_SUCCESS") + energy;
                 }
-                if (goodsId == intval(C("AP_GOODS_ID")))
+                else if (goodsId == intval(C("AP_GOODS_ID")))
                 {
                     CCMD15019 tempData=new CCMD15019();
                     tempData.type=type;
