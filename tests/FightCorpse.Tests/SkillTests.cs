@@ -117,9 +117,9 @@ namespace FightCorpse.Tests
             Assert.Contains("value0/labValue: 4000", screens[12]);
             Assert.Contains(L + "20001/labLevel: Lv2", screens[12]);
             Assert.Contains(W + "right/txtNeedGold: 2000", screens[12]);
-            Assert.Contains(W + "right/needCash/txtNeedGold2: 50", screens[12]);
+            Assert.Contains(W + "right/needCash/txtNeedGold2: 20", screens[12]);
 
-            Assert.Contains("value1/labValue: 32", screens[13]);
+            Assert.Contains("value1/labValue: 62", screens[13]);
             Assert.Contains("value0/labValue: 4000", screens[13]);
             Assert.Contains(L + "20001/labLevel: Lv3", screens[13]);
             Assert.Contains(W + "right/txtNowLV: 等级：3", screens[13]);

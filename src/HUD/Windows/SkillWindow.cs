@@ -408,7 +408,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 				txtNeedGold.text = ((levVO == null) ? "0" : levVO.gold.ToString());
 				txtNeedGold2.text = txtNeedGold.text;
 				int num = 0;
-				for (int i = selSkill.level; i < RoleManager.Instance.roleBaseInfo.level + 1; i++)
+				for (int i = selSkill.level; i < RoleManager.Instance.roleBaseInfo.level; i++)
 				{
 					levVO = SkillManager.Instance.GetLevelVo(selSkill, i + 1);
 					if (levVO != null)

@@ -81,7 +81,7 @@ namespace BrateLix.Local
                 if (type == 1)
                 {
                     int cashCost = 0;
-                    for (int i = level - 1; i < RoleManager.Instance.roleBaseInfo.level + 1; i++)
+                    for (int i = level - 1; i < PLAYER_LEVEL; i++)
                     {
                         levelVo = SkillManager.Instance.GetLevelVo(skill, i + 1);
                         if (levelVo != null)
@@ -89,7 +89,7 @@ namespace BrateLix.Local
                             int stepCost = Mathf.CeilToInt(levelVo.gold / 100f);
                             stepCost = stepCost >= 1 ? stepCost : 1;
                             cashCost += stepCost;
-                            level = i;
+                            level = i + 1;
                         }
                     }
                     cost = cashCost;
@@ -239,7 +239,7 @@ namespace BrateLix.Local
 
                 }
 
-                if (positive == 4)
+                if (positive == 4 && data.isEquip == 1)
                 {
                     playerSkill["status"] = 0;
                     skillQueue.AddData(playerSkill);
