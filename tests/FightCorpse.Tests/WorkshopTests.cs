@@ -322,6 +322,20 @@ namespace FightCorpse.Tests
         }
 
         [Fact]
+        public void OnSaleGoodsPaysEachUnitSold()
+        {
+            InProcess.EnterHome();
+            int stones = Give("50001"), gold = Real(Player, "gold");
+            SetReal(Goods(stones), "num", 3);
+            CCMD15306 sell = new CCMD15306 { type = 1 };
+            sell.goodsIdList.Add(stones);
+            sell.goodsNumList.Add(2);
+            Assert.Equal("出售成功", Answer(Handle(15306, sell), "info"));
+            Assert.Equal(gold + 40, Real(Player, "gold"));
+            Assert.Equal(1, Real(Goods(stones), "num"));
+        }
+
+        [Fact]
         public void OnComposeGoodsSpendsNumTimesTheMaterialsAndGold()
         {
             InProcess.EnterHome();

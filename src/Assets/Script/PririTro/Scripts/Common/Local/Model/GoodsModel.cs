@@ -271,8 +271,8 @@ namespace BrateLix.Local
                 StrengthVO config = null;
                 EquipManager.Instance.ResetStrengthConfig();
                 config = EquipManager.Instance.GetStrengthVO(goods["type"].ToString() + "_" + goods["subtype"].ToString() + "_" + lvl);
-                List<int> materialList = config.goodsList;
-                List<int> materialNumList = config.goodsNumList;
+                List<int> materialList = config != null ? config.goodsList : new List<int>();
+                List<int> materialNumList = config != null ? config.goodsNumList : new List<int>();
                 int index = 0;
                 List<int> updateIds = new List<int>();
                 if (type == 0)
@@ -535,14 +535,14 @@ namespace BrateLix.Local
                     }
                     goods["new_polish_pro"] = string.Empty;
                     string first = string.Empty;
-                    for (int i = 0; i < changeNum; i++)
+                    for (int i = 0; i < my_arr.Count; i++)
                     {
                         if (!empty(my_arr[i]))
                         {
                             first = first + my_arr[i] + "|" + my_arr_value[i] + ",";
                         }
                     }
-                    goods["new_polish_pro"] = first.Substring(0, first.Length - 1);
+                    goods["new_polish_pro"] = first.Length > 0 ? first.Substring(0, first.Length - 1) : string.Empty;
                     goods["polish_num"] = polish_num;
                     goods["quality"] = quality;
                     AddRandNum(goods, true);
@@ -767,8 +767,9 @@ namespace BrateLix.Local
                     {
                         num = randNum;
                     }
+                    int soldNum = intval(goods["num"]) - num;
                     goods["num"] = num;
-                    totalPrice += intval(goods["sell_price"]);
+                    totalPrice += intval(goods["sell_price"]) * soldNum;
                     array_push(update, data.goodsIdList[i]);
                     names = names + goods["goods_name"] + ";";
                 }
@@ -804,7 +805,7 @@ namespace BrateLix.Local
                         star = 1;
                     }
                     EquipManager.Instance.ResetDeComposeEquipConfig();
-                    DeComposeEquipVO vo = EquipManager.Instance.GetDeComposeEquipVO(goods["type"] + "_" + goods["subtype"] + "_" + goods["star"]);
+                    DeComposeEquipVO vo = EquipManager.Instance.GetDeComposeEquipVO(goods["type"] + "_" + goods["subtype"] + "_" + star);
                     if (!empty(vo))
                     {
                         string[] pro_arr = explode(",", vo.pro);
