@@ -169,7 +169,10 @@ namespace BralaVio.FightCorpse.Scene.Characters.NPC
                 lookAtTarget = Quaternion.LookRotation(SceneManager.Instance.CurrentSence.Player.transform.position - tr.position, Vector3.up);
                 tr.rotation = lookAtTarget;
 
-                GetComponent<CapsuleCollider>().enabled = true;
+                if (capsule != null)
+                {
+                    capsule.enabled = birthed;
+                }
 
                 showBloodBar = true;
                 autoHiddenbooldbar = false;
