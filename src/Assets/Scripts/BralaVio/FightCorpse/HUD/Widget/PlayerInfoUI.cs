@@ -350,7 +350,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
             playerCls.ShowPlayer();
             foreach (WeaponItem item in weaponItemList)
             {
-                if (item.transform != null)
+                if (item != null)
                 {
                     item.ReFresh();
                 }
