@@ -689,7 +689,7 @@ namespace BralaVio.FightCorpse.Scene.Skill
                 if (_skillVO.area == 1)
                 {
                     p1 = transform.position;
-                    p2 = p1 + Vector3.forward * _skillVO.attarea;
+                    p2 = p1 + transform.forward * _skillVO.attarea;
                     RaycastHit[] hitList = 
                         Physics.CapsuleCastAll(p1, p2, _skillVO.radius, transform.forward, _skillVO.attarea,layerMask);
                     foreach (RaycastHit item in hitList)
@@ -749,7 +749,7 @@ namespace BralaVio.FightCorpse.Scene.Skill
             else 
             {
                 p1 = transform.position;
-                p2 = p1 + Vector3.forward * _skillVO.attarea;
+                p2 = p1 + transform.forward * _skillVO.attarea;
                 
                 if (Physics.CapsuleCast(p1, p2, _skillVO.radius, transform.forward, out hitInfo, _skillVO.attarea,layerMask))
                 {
