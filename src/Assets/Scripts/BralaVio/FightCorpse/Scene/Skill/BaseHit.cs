@@ -96,6 +96,7 @@ namespace BralaVio.FightCorpse.Scene.Skill
                 if (stepVO.isworld == 0 && _effObj != null)
                 {
                     EffectManager.Instance.PushEffect(_effObj);
+                    _effObj = null;
                 }
             }
         }
@@ -240,6 +241,7 @@ namespace BralaVio.FightCorpse.Scene.Skill
                 }
                 TweenPosition.Begin(_effObj, stepVO.time, arrivePos);
             }
+            float stepTime = stepVO.time;
             if (stepVO.speed!=0f)
             {
                 p1 = transform.position;
@@ -248,15 +250,15 @@ namespace BralaVio.FightCorpse.Scene.Skill
                 if (Physics.Linecast(p1, arrivePos, out hitInfo, layerMap))
                 {
                     p2 = hitInfo.point+transform.forward;
-                    stepVO.time = Vector3.Distance(p1, p2) / Vector3.Distance(p1, arrivePos) * stepVO.time;
+                    stepTime = Vector3.Distance(p1, p2) / Vector3.Distance(p1, arrivePos) * stepVO.time;
                     arrivePos = p2;
                 }
-                TweenPosition.Begin(gameObject, stepVO.time, arrivePos);
+                TweenPosition.Begin(gameObject, stepTime, arrivePos);
             }
             
-            if (stepVO.time>0)
+            if (stepTime>0)
             {
-                Invoke("OneStepOver", stepVO.time);
+                Invoke("OneStepOver", stepTime);
             }
             else 
             {
@@ -287,6 +289,7 @@ namespace BralaVio.FightCorpse.Scene.Skill
             if(stepVO.isworld == 0 && _effObj != null)
             {
                 EffectManager.Instance.PushEffect(_effObj);
+                _effObj = null;
             }
             if (stepVO.speed!=0f)
             {
@@ -309,8 +312,8 @@ namespace BralaVio.FightCorpse.Scene.Skill
                     fireTrans.localPosition = _bStepVo.effectPos;
                     _bEffObj = EffectManager.Instance.ShowEffect(fireTrans.position,
                                                                _bStepVo.effect, transform.forward, _bStepVo.isworld == 1);
-                    _bEffect = _bEffObj.GetComponent<BasicEffect>();
-                    if (_bStepVo.effectlife != 0)
+                    _bEffect = _bEffObj != null ? _bEffObj.GetComponent<BasicEffect>() : null;
+                    if (_bStepVo.effectlife != 0 && _bEffect != null)
                     {
                         _bEffect.Stop(_bStepVo.effectlife);
                     }
