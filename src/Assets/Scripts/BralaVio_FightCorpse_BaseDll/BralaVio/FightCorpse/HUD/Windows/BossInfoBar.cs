@@ -27,6 +27,13 @@ namespace BralaVio.FightCorpse.HUD.Windows
         public void Show(MonsterVo vo)
         {
             monsterVo = vo;
+            for (int i = 0; i < proSpriteArr.Length; i++)
+            {
+                proSpriteArr[i].gameObject.SetActive(true);
+                proSpriteArr[i].width = 248;
+            }
+            proSprite = null;
+            preProSprite = null;
             labName.text = monsterVo.name;
             gameObject.SetActive(true);
             isShow = true;
