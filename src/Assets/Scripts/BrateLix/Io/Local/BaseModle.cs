@@ -312,9 +312,6 @@ public BaseModle()
 			Stream hashtableWriter = null;
 		
 			FileInfo info = new FileInfo(Path.Combine(persistentDataPath,fullFile));
-			if(info.Exists){
-				info.Delete();
-			}
 			try
 			{
                 string b = HashtableToString(hashtable);
@@ -329,10 +326,15 @@ public BaseModle()
 			   byte[] data = Encoding.UTF8.GetBytes(b);
 	
 				// Create And Write All Bytes
-				hashtableWriter = info.Create();
+				string tmpFile = info.FullName + ".tmp";
+				hashtableWriter = new FileInfo(tmpFile).Create();
 				hashtableWriter.Write(data, 0, data.Length);
 				hashtableWriter.Close();
 				hashtableWriter.Dispose();
+				if(info.Exists){
+					info.Delete();
+				}
+				File.Move(tmpFile, info.FullName);
 			}
 			catch (Exception ex)
 			{
