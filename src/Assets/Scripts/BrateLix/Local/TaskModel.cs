@@ -393,6 +393,19 @@ namespace BrateLix.Local
                     foreach (string item in awards)
                     {
                         string[] award = explode("|", item);
+                        if (award[0] == "goods")
+                        {
+                            GoodsBasic goodsBasic = GoodsListManage.Instance.getBasicGood(intval(award[1]));
+                            if (!CheckIsMaterial(goodsBasic.type, goodsBasic.subtype) && !CheckPlayerBackPack(intval(award[award.Length - 1])))
+                            {
+                                RETURN_DATA["error"] = L("BACKPACK_IS_FULL");
+                                return;
+                            }
+                        }
+                    }
+                    foreach (string item in awards)
+                    {
+                        string[] award = explode("|", item);
                         if (award[0] == "cash")
                         {
                             PLAYER_INFO["cash"] = intval(PLAYER_INFO["cash"]) + intval(award[1]);
@@ -446,6 +459,7 @@ namespace BrateLix.Local
                             if (!CheckIsMaterial(type, subType) && !CheckPlayerBackPack(intval(goodsNum)))
                             {
                                 RETURN_DATA["error"] = L("BACKPACK_IS_FULL");
+                                return;
                             }
                             goods = new JsonData();
                             goods["goods_id"] = goodsId;
