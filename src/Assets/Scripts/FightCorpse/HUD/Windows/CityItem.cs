@@ -42,6 +42,16 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         public void MakeMap()
         {
+            foreach (FuBenListItem oldItem in this.listItem)
+            {
+                if (oldItem != null)
+                {
+                    Destroy(oldItem.gameObject);
+                }
+            }
+            this.listItem.Clear();
+            lastOpenMap = -1;
+
             int index = 0;
             curModel = 1;
             foreach (MapVO vo in this.cityVO.maps)
