@@ -151,7 +151,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 			isclick = true;
 			index = int.Parse( go.name.Substring(4, 1) );
 			//### 换卡背
-			if (index != 0)
+			if (index != ie)
 			{
 				ChanageUI (cardGoItems [index], dropItem.items [ie], true);
 				ChanageUI (cardGoItems [ie], dropItem.items [index], false);
