@@ -262,7 +262,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 				Invoke ("ShowText", 0.1f);
 				AudioManager.Instance.PlaySound (SoundsManager.Instance.GetAudioVoById (1184), gameObject);
 			}
-			if (curIndex >= 2) {
+			if (curIndex >= 2 || _curNewStepVO.message.Length == 0) {
                 gameObject.GetComponent<UIEventListener>().onClick = OnDoClick;
 				btnClick.GetComponent<UIEventListener>().onClick = OnDoClick;
 				NGUITools.BringForward (btnClick);
