@@ -72,7 +72,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
                         itemGoGoods.GetComponent<UIEventListener>().onClick = OnShowGoodsInfo;
                         GoodsBasic goodsBasic = GoodsListManage.Instance.getBasicGood(goods_id);
                         GameObject itemGoGoodsIcon = itemGoGoods.transform.FindChild("icon").gameObject;
-                        itemGoGoodsIcon.GetComponent<UITexture>().mainTexture = goodsBasic.goodsIcon();
+                        if (goodsBasic != null) itemGoGoodsIcon.GetComponent<UITexture>().mainTexture = goodsBasic.goodsIcon();
                         itemGoGoods.AddComponent<UIButton>().tweenTarget = itemGoGoodsIcon;
 
                         if (itemArray.Length > 3)
