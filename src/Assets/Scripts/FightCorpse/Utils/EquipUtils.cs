@@ -353,7 +353,7 @@ namespace BralaVio.FightCorpse.Utils
             playerBaseVo.attack += isAddValue*equipVO.attack;
             playerBaseVo.weapon_speed += isAddValue*equipVO.weapon_speed;
             playerBaseVo.att_distan += isAddValue*equipVO.att_distan;
-            playerBaseVo.penetration += (isAddValue*equipVO.penetration) + (isAddValue*equipVO.penetration/10000f);
+            playerBaseVo.penetration += (isAddValue*equipVO.penetration/10000f);
             playerBaseVo.ant_penetration += isAddValue*equipVO.ant_penetration;
             playerBaseVo.bullet_num += isAddValue*equipVO.bullet_num;
             playerBaseVo.reload_speed += isAddValue*equipVO.reload_speed;
@@ -405,7 +405,7 @@ namespace BralaVio.FightCorpse.Utils
                                                             isAddValue*vo.weapon_speed;
                     playerBaseVo.attributeVo.att_distan = playerBaseVo.attributeVo.att_distan +
                                                           isAddValue*vo.att_distan;
-                    playerBaseVo.attributeVo.penetration = playerBaseVo.attributeVo.penetration + isAddValue*vo.exp_get/10000f;
+                    playerBaseVo.attributeVo.penetration = playerBaseVo.attributeVo.penetration + isAddValue*vo.penetration/10000f;
                     playerBaseVo.attributeVo.ant_penetration = playerBaseVo.attributeVo.ant_penetration +
                                                                isAddValue*vo.ant_penetration;
                     playerBaseVo.attributeVo.bullet_num = playerBaseVo.attributeVo.bullet_num +
@@ -416,7 +416,7 @@ namespace BralaVio.FightCorpse.Utils
                     playerBaseVo.attributeVo.exp_get = playerBaseVo.attributeVo.exp_get + isAddValue*vo.exp_get/10000f;
                     playerBaseVo.attributeVo.euip_drop = playerBaseVo.attributeVo.euip_drop + isAddValue*vo.euip_drop/10000f;
                     playerBaseVo.attributeVo.glod_get = playerBaseVo.attributeVo.glod_get + isAddValue*vo.glod_get/10000f;
-                    playerBaseVo.attributeVo.skill_cd = playerBaseVo.attributeVo.skill_cd + isAddValue*vo.skill_cd;
+                    playerBaseVo.attributeVo.skill_cd = playerBaseVo.attributeVo.skill_cd + isAddValue*vo.skill_cd/10000f;
                     playerBaseVo.attributeVo.skill_effct_delay = playerBaseVo.attributeVo.skill_effct_delay +
                                                                  isAddValue*vo.skill_effct_delay/10000f;
                     playerBaseVo.attributeVo.skill_tigger = playerBaseVo.attributeVo.skill_tigger +
