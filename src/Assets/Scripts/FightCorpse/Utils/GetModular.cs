@@ -44,7 +44,7 @@ namespace BralaVio.FightCorpse.Utils
                 Transform tran = finParent.Find(finName[i]);
                 if (tran == null)
                 {
-                    return;
+                    continue;
                 }
                 finTrans.Add(tran);
             }
