@@ -170,7 +170,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 						trans.GetComponent<UITexture>().mainTexture = basic.goodsIcon();
 						go.transform.FindChild("labNum").GetComponent<UILabel>().text = "x"+goods[1];
 						go.transform.FindChild("labID").GetComponent<UILabel>().text = id.ToString();
-						go.AddComponent<UIEventListener>().onClick = ShowGoodsInfo;
+						UIEventListener.Get(go).onClick = ShowGoodsInfo;
 						go.GetComponent<UIButton>().tweenTarget =  trans.gameObject as GameObject;
 
 					}

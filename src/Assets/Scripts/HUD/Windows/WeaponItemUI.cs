@@ -66,7 +66,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 			}
 			
 			if(_isclick){
-				trans.gameObject.AddComponent<UIEventListener>().onClick = OnClickHandler;
+				UIEventListener.Get(trans.gameObject).onClick = OnClickHandler;
 			}
 			basic = _equip.basic;
 			if(basic.color != 0){
