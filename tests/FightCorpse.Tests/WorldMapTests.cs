@@ -187,6 +187,12 @@ namespace FightCorpse.Tests
                 Assert.Equal(4, Player("energy"));
                 Assert.Contains("FlowFontTips/labMsg: 道具数量不足", InProcess.Click("BuyPowerWin/Anchor/btnOK"));
                 Assert.DoesNotContain("[BuyPowerWin]", InProcess.Click("BuyPowerWin/Anchor/btnClose"));
+
+                // six minutes bring back one point (one each five minutes), not a full bar
+                SetEnergy(0);
+                new BaseModle().PLAYER_INFO["last_energy_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 360;
+                Assert.Equal("体力不足", Handle(12005, new CCMD12005 { cityId = 1, mapId = 101, model = 1 })["error"].ToString());
+                Assert.Equal(1, Player("energy"));
             }
             finally
             {

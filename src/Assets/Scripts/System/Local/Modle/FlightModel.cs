@@ -702,7 +702,7 @@ namespace BrateLix.Local
                 if (add_num > 0)
                 {
                     energy += add_num;
-                    if (energy >= max_energy)
+                    if (energy - PLAYER_RAND_NUM >= max_energy)
                     {
                         energy = max_energy + PLAYER_RAND_NUM;
                         left_time = 0;
@@ -920,7 +920,6 @@ namespace BrateLix.Local
                     JsonData map_1 = maps[0];
                     if (map_1[str].ToJson() == "0")
                     {
-                        map_id = intval(map_1["map_id"]);
                         map_1[str] = 1;
                     }
                 }
