@@ -111,7 +111,7 @@ namespace BralaVio.FightCorpse.HUD.Windows {
             }
             
 
-            FuBenListItem fubenItem = cityItemArr[curIndex].GetlLastOpen();
+            FuBenListItem fubenItem = (curIndex > -1 && curIndex < cityItemArr.Count) ? cityItemArr[curIndex].GetlLastOpen() : null;
             if (fubenItem != null) {
 
 				focuceffect.transform.position = fubenItem.transform.position;
