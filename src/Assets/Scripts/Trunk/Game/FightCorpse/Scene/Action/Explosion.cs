@@ -62,6 +62,10 @@ namespace BralaVio.FightCorpse.Scene.Action
                 foreach (Collider col in arr)
                 {
                     chara = GetTargetCharacter((col as Collider).gameObject);
+                    if (chara == null)
+                    {
+                        continue;
+                    }
 					if(chara.CharacterType == CharacterType.PLAYER)
 					{
 						if(isPlayer)
