@@ -48,8 +48,9 @@ namespace BralaVio.FightCorpse.HUD.Windows
 		private void OnClickHandler (GameObject go){
 			switch(go.name){
 				case "btnBuy":
-					NetManager.Instance.OnReceiveServerData += OnReceiveServerData;
 					ShopGoodsVo shopVo = ShopManager.Instance.GetShopGoodsVO(_basic.goods_id);
+					if (shopVo == null) break;
+					NetManager.Instance.OnReceiveServerData += OnReceiveServerData;
 					CCMD15019 bean = new CCMD15019();
 					bean.type = shopVo.type;
 					bean.id = shopVo.id;
