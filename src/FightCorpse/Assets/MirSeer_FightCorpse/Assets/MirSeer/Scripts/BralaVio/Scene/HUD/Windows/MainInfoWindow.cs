@@ -262,10 +262,10 @@ namespace BralaVio.FightCorpse.HUD.Windows
             if (powerValueIndex > -1)
             {
                 hourAndMinutes = RoleManager.Instance.roleBaseInfo.energy.ToString() + "/" + RoleManager.Instance.roleBaseInfo.max_energy.ToString() + hourAndMinutes;
-                SetValue(2, hourAndMinutes);
+                SetValue(powerValueIndex, hourAndMinutes);
                 if (hourAndMinutes != string.Empty)
                 {
-                    GameObject go = ValueArr[2];
+                    GameObject go = ValueArr[powerValueIndex];
                     UILabel labValue = go.transform.FindChild("labValue").GetComponent<UILabel>();
                     labValue.fontSize = 20;
                 }
