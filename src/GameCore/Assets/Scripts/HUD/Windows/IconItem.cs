@@ -95,7 +95,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
 		public void OnItemEvent(GameObject go, int type)
 		{
-            EquipVO data = go.GetComponent<WeaponItem>().equipVO;
+            EquipVO data = go.GetComponent<IconItem>().equipVO;
 			if (type == 0)
 			{
 				selected = !selected;
