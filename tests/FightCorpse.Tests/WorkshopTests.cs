@@ -129,7 +129,8 @@ namespace FightCorpse.Tests
         {
             string[] s = Home("click HomeInfoWnd/Bottom/Weapon", "click EnhanceItem1/BagWeapon/btnBuy", "click EnhanceItem4/BagItem1/btnBuy",
                 "click BagBgWindow/Anchor/btnClose", "touch zuozi01", "click EquipPolishWindow/Anchor/equipList/btnDsty",
-                "click DecomposeWindow/Anchor/goodsList/50001", "click DecomposeWindow/Anchor/btnSell", "type InPutNumWin/Anchor/txtNum 2",
+                "click DecomposeWindow/Anchor/goodsList/50001", "click DecomposeWindow/Anchor/btnSell", "type InPutNumWin/Anchor/txtNum 0", "click InPutNumWin/Anchor/OkBtn",
+                "type InPutNumWin/Anchor/txtNum 2",
                 "click InPutNumWin/Anchor/OkBtn", "type InPutNumWin/Anchor/txtNum 1", "click InPutNumWin/Anchor/OkBtn",
                 "click DecomposeWindow/Anchor/goodsList/50098", "click DecomposeWindow/Anchor/btnDecompose",
                 "click DecomposeWindow/Anchor/goodsList/40300", "click DecomposeWindow/Anchor/btnDecompose");
@@ -137,18 +138,20 @@ namespace FightCorpse.Tests
             Assert.Contains("DecomposeWindow/Anchor/labName: 强化石 x1", s[9]);
             Assert.Contains("DecomposeWindow/Anchor/labPrice: 售价：20", s[9]);
             Assert.Contains("InPutNumWin/Anchor/labLimit: 1-1", s[10]);
-            Assert.Contains("FlowFontTips/labMsg: 最多出售1个", s[12]);
-            Assert.Contains(Gold + "1800", s[12]);
-            Assert.Contains("FlowFontTips/labMsg: 出售成功", s[14]);
-            Assert.Contains(Gold + "1820", s[14]);
-            Assert.DoesNotContain("goodsList/50001", s[14]);
-            Assert.Contains("FlowFontTips/labMsg: 该物品不能分解", s[16]);
-            Assert.Contains("DecomposeWindow/Anchor/labName: 突击步枪 x1", s[17]);
-            Assert.Contains("FlowFontTips/labMsg: 分解成功", s[18]);
-            Assert.DoesNotContain("goodsList/40300", s[18]);
-            Assert.True(s[18].Contains("goodsList/50001/labCount: 3") || s[18].Contains("goodsList/50001/labCount: 6")
-                || s[18].Contains("goodsList/50002/labCount: 1") || s[18].Contains("goodsList/50002/labCount: 2"));
-            Assert.Contains("EquipPolishWindow", s[18]);
+            Assert.Contains("FlowFontTips/labMsg: 输入不合法", s[12]);
+            Assert.Contains("InPutNumWin", s[12]);
+            Assert.Contains("FlowFontTips/labMsg: 最多出售1个", s[14]);
+            Assert.Contains(Gold + "1800", s[14]);
+            Assert.Contains("FlowFontTips/labMsg: 出售成功", s[16]);
+            Assert.Contains(Gold + "1820", s[16]);
+            Assert.DoesNotContain("goodsList/50001", s[16]);
+            Assert.Contains("FlowFontTips/labMsg: 该物品不能分解", s[18]);
+            Assert.Contains("DecomposeWindow/Anchor/labName: 突击步枪 x1", s[19]);
+            Assert.Contains("FlowFontTips/labMsg: 分解成功", s[20]);
+            Assert.DoesNotContain("goodsList/40300", s[20]);
+            Assert.True(s[20].Contains("goodsList/50001/labCount: 3") || s[20].Contains("goodsList/50001/labCount: 6")
+                || s[20].Contains("goodsList/50002/labCount: 1") || s[20].Contains("goodsList/50002/labCount: 2"));
+            Assert.Contains("EquipPolishWindow", s[20]);
         }
 
         [Fact]

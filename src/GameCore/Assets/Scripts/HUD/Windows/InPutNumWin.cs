@@ -48,7 +48,7 @@ namespace BrateLix.HUD.Windows
         public void OnOK(GameObject button)
         {
             int num;
-            if (!int.TryParse(txtNum.value.Trim(), out num)) {
+            if (!int.TryParse(txtNum.value.Trim(), out num) || num < 1) {
                 AlertMessageTip(LanguageManager.Instance.GetValueByKey("ILLGAL_INPUT"));
                 return;
             }
