@@ -740,7 +740,7 @@ public class EnhanceItem : BaseWindow
 
         if (goodsBasic2 == null)
         {
-            gameObject.SetActive(false);
+            BagItem2GameObject.SetActive(false);
             return;
         }
 
