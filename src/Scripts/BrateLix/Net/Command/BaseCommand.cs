@@ -881,9 +881,12 @@ namespace BrateLix.Net.Command
                             {
                                 GoodsInfo info1 = PaseGoodsInfo(goodsListData[i]);
                                 GoodsBasic basic = GoodsListManage.Instance.getBasicGood(info1.goods_id);
-                                info1.type = basic.type;
-                                info1.subtype = basic.subtype;
-                                info1.name = basic.goods_name;
+                                if (basic != null)
+                                {
+                                    info1.type = basic.type;
+                                    info1.subtype = basic.subtype;
+                                    info1.name = basic.goods_name;
+                                }
                                 info.goodsList.Add(info1);
                             }
                         }
