@@ -910,7 +910,7 @@ namespace BralaVio.FightCorpse.Scene.Characters.Player
                 if (cEffect1 == null)
                 {
                     string effectID = Type2SkillIdManager.Instance.GetEffectByType(_weaponType);
-                    GameObject obj = ResourcesManager.Instance.InstantiateEffect(effectID, Vector3.zero);
+                    GameObject obj = ResourcesManager.Instance.InstantiateEffect(effectID + 1, Vector3.zero);
                     Transform spawner = transform.FindChild(weaponBone);
                     obj.transform.parent = spawner;
                     obj.transform.localPosition = Vector3.zero;
@@ -922,7 +922,7 @@ namespace BralaVio.FightCorpse.Scene.Characters.Player
                 if (cEffect2 == null)
                 {
                     string effectID = Type2SkillIdManager.Instance.GetEffectByType(_weaponType);
-                    GameObject obj = ResourcesManager.Instance.InstantiateEffect(effectID, Vector3.zero);
+                    GameObject obj = ResourcesManager.Instance.InstantiateEffect(effectID + 2, Vector3.zero);
                     Transform spawner = transform.FindChild(weaponBone);
                     obj.transform.parent = spawner;
                     obj.transform.localPosition = Vector3.zero;
@@ -934,7 +934,7 @@ namespace BralaVio.FightCorpse.Scene.Characters.Player
                 if (cEffect3 == null)
                 {
                     string effectID = Type2SkillIdManager.Instance.GetEffectByType(_weaponType);
-                    GameObject obj = ResourcesManager.Instance.InstantiateEffect(effectID, Vector3.zero);
+                    GameObject obj = ResourcesManager.Instance.InstantiateEffect(effectID + 3, Vector3.zero);
                     Transform spawner = transform.FindChild(weaponBone);
                     obj.transform.parent = spawner;
                     obj.transform.localPosition = Vector3.zero;
