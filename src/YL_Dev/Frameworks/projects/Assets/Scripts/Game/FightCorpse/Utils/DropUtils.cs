@@ -130,7 +130,7 @@ namespace BralaVio.FightCorpse.Utils
 			if(ran == null)
 				ran = new System.Random();
 			
-			int round = ran.Next(0, size-1)*8;
+			int round = ran.Next(0, size)*8;
 			
 			DropVO dropvo = DropManager.Instance.GetDropVOById(id);
 			if (dropvo != null)
@@ -146,9 +146,7 @@ namespace BralaVio.FightCorpse.Utils
 				{
 					item = dropvo.items[i];
 					
-					if(rate <= pre + item.probability && rate > pre) {
-						item.isdrop = true;
-					}		
+					item.isdrop = pre <= rate && rate < pre + item.probability;
 					pre += item.probability;
 					drop.items.Add(dropvo.items[i]);
 				}
@@ -227,7 +225,7 @@ namespace BralaVio.FightCorpse.Utils
 				ran = new System.Random();
 			
 			int value = ran.Next(0, 100);
-			if (value <= drop.droppro)
+			if (value < drop.droppro)
 			{
 				/***基数*/
 				value = ran.Next(0, drop.basepro);
@@ -238,7 +236,7 @@ namespace BralaVio.FightCorpse.Utils
 					/** 超过了物品的概率取值范围优化掉 **/
 					start = end;
 					end += item.probability;
-					if(start < value && value <= end)
+					if(start <= value && value < end)
 					{
 						return item;
 					}
