@@ -142,7 +142,7 @@ namespace BralaVio.FightCorpse.Scene
 			//currTime要和totalTimes在一起
 			if(_curMonsterTimes<=_curArea.totalTimes)
 			{
-				if(_monsterDic.Count<=_curAreaMonsterVO.leastMonster)
+				if(_curAreaMonsterVO == null || _monsterDic.Count<=_curAreaMonsterVO.leastMonster)
 				{
 					//check是否可以读当前area下一波怪
 					GetNextWaveMonster();

@@ -421,7 +421,8 @@ namespace BralaVio.FightCorpse.Scene
                 {
                     _npcDic[npcVo.id].Destroy();
                 }
-                _npcDic[npcVo.id] = character;
+                _npcDic.Remove(npcVo.id);
+                OnAddNPC(npcVo);
             }
         }
         #endregion
@@ -1199,7 +1200,7 @@ namespace BralaVio.FightCorpse.Scene
                     }
                     break;
             }
-            if (_curWaveMonsterCount >= _curAreaMonsterVO.num)
+            if (_curAreaMonsterVO == null || _curWaveMonsterCount >= _curAreaMonsterVO.num)
             {
                 if (this._curMonsterTimes > this._curArea.totalTimes && this._monsterDic.Count == 0)
                 {
@@ -1232,7 +1233,7 @@ namespace BralaVio.FightCorpse.Scene
                         }
                     }
                 }
-                else if (_monsterDic.Count <= _curAreaMonsterVO.leastMonster)
+                else if (_curAreaMonsterVO == null || _monsterDic.Count <= _curAreaMonsterVO.leastMonster)
                 {
                     GetNextWaveMonster();
                 }
@@ -1371,7 +1372,7 @@ namespace BralaVio.FightCorpse.Scene
                 _curWaveMonsterIndex = 0;
                 //生成怪物个数和表个数有关系
                 _curWaveMonsterCount = 0;
-                _curAreaMonsterVO = _curWaveMonsterVOList[_curWaveMonsterIndex];
+                _curAreaMonsterVO = (_curWaveMonsterVOList != null && _curWaveMonsterVOList.Count > 0) ? _curWaveMonsterVOList[_curWaveMonsterIndex] : null;
                 lastMakeMonsterTime = Time.time;
                 this._curMonsterTimes++;
             }
