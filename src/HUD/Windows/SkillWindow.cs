@@ -451,7 +451,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
             delegateskill = null;
 
             if(isOpenInHome)
-                ((BralaVio.FightCorpse.Scene.HomeScene)(object)SceneManager.Instance.CurrentSence).PlayPosition(false);
+                ((BralaVio.FightCorpse.Scene.HomeScene)SceneManager.Instance.CurrentSence).PlayPosition(false);
 
             base.OnClose(button);
         }

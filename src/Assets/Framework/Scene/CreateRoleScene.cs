@@ -37,10 +37,10 @@ namespace BralaVio.FightCorpse.Scene
             switch (cmd)
             {
                 case 10003:
-                    OnCreateRoleCallBack((SCMD10003)(object)data);
+                    OnCreateRoleCallBack((SCMD10003)data);
                     break;
-                case (ushort)10000:
-                    OnLoginCallBack((SCMD10000)(object)data);
+                case 10000:
+                    OnLoginCallBack((SCMD10000)data);
                     break;
             }
         }

@@ -241,7 +241,7 @@ namespace BrateLix.Local
         public void MakeLocalMail(MailVO mailVo)
         {
             BaseModle bm = new BaseModle();
-            mailVo.id = (int)bm.GetAutoId("mail");
+            mailVo.id = bm.GetAutoId("mail");
             JsonData data = new JsonData();
             data["id"] = mailVo.id;
             data["player_id"] = 0;

@@ -368,9 +368,9 @@ namespace BralaVio.FightCorpse.Scene.Flight
 			if (isAct) {
 				_actterVo.antiCrit = mstVO.anti_crit;
 				_actterVo.attack = (int)(mstVO.attack + ltVO.TotalBuffi (2) + mstVO.attack * ltVO.TotalBuff (12));
-				_actterVo.baseAct = (int)mstVO.attack;
+				_actterVo.baseAct = mstVO.attack;
 				_actterVo.crit = (int)(mstVO.crit + ltVO.TotalBuffi (9) + mstVO.crit * ltVO.TotalBuff (17));
-				_actterVo.critHurt = (float)mstCritAct + ltVO.TotalBuff (4);
+				_actterVo.critHurt = mstCritAct + ltVO.TotalBuff (4);
 				_actterVo.def = mstVO.def;
 				_actterVo.dodge = mstVO.dodge;
 				_actterVo.hit = (int)(mstVO.hit + ltVO.TotalBuffi (5) + mstVO.hit * ltVO.TotalBuff (14));
@@ -378,7 +378,7 @@ namespace BralaVio.FightCorpse.Scene.Flight
 			} else {
 				_hitterVo.antiCrit = (int)(mstVO.anti_crit + ltVO.TotalBuffi (7) + mstVO.anti_crit * ltVO.TotalBuff (16));
 				_hitterVo.attack = mstVO.attack;
-				_hitterVo.baseAct = (int)mstVO.attack;
+				_hitterVo.baseAct = mstVO.attack;
 				_hitterVo.crit = mstVO.crit;
 				_hitterVo.critHurt = mstCritAct;
 				_hitterVo.def = (int)(mstVO.def + ltVO.TotalBuffi (3) + mstVO.def * ltVO.TotalBuff (13));

@@ -132,7 +132,7 @@ namespace BralaVio.FightCorpse.Utils
         {
             if (item != null)
             {
-                WeaponTip weapon=(WeaponTip)SceneManager.Instance.CurrentSence.ShowWindow("WeaponTip").GetComponent<WeaponTip>();
+                WeaponTip weapon=SceneManager.Instance.CurrentSence.ShowWindow("WeaponTip").GetComponent<WeaponTip>();
                 weapon.viewOnly=true;
                 weapon.ShowTipMsg(item,WeaponTip.TYPE_IN_SHOP);
  

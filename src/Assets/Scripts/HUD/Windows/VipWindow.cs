@@ -171,7 +171,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 						go.transform.FindChild("labNum").GetComponent<UILabel>().text = "x"+goods[1];
 						go.transform.FindChild("labID").GetComponent<UILabel>().text = id.ToString();
 						UIEventListener.Get(go).onClick = ShowGoodsInfo;
-						go.GetComponent<UIButton>().tweenTarget =  trans.gameObject as GameObject;
+						go.GetComponent<UIButton>().tweenTarget =  trans.gameObject;
 
 					}
 

@@ -93,7 +93,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 		}
 		
 		private void OnViewAward(GameObject button){
-			ChallengeAwardWindow window = ShowWindow("ChallengeAwardWindow").GetComponent<ChallengeAwardWindow>() as ChallengeAwardWindow;
+			ChallengeAwardWindow window = ShowWindow("ChallengeAwardWindow").GetComponent<ChallengeAwardWindow>();
 			window.type = 1;
 		}
 		
@@ -139,9 +139,9 @@ namespace BralaVio.FightCorpse.HUD.Windows
 			{
 			 case (ushort)CMD.SCMD49003:
 					SCMD49003 revData = (SCMD49003)data;
-					challengeList = revData.challengeList as List<FriendVO>;
-					rankList = revData.rankList as List<FriendVO>;
-					fightList = revData.fightList as List<FriendVO>;
+					challengeList = revData.challengeList;
+					rankList = revData.rankList;
+					fightList = revData.fightList;
 
 					ArenaManager.Instance.arenaRankAwardList = revData.areanRankAwardList;
 					ArenaManager.Instance.fightTime = revData.fightTime;
@@ -176,7 +176,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 				case (ushort)CMD.SCMD49006:
 					// 仅仅是刷新挑战列表
 					revData = (SCMD49003)data;
-					challengeList = revData.challengeList as List<FriendVO>;
+					challengeList = revData.challengeList;
 					ArenaManager.Instance.freshTime = revData.freshTime;
 					freshTime = System.DateTime.Now.AddSeconds(ArenaManager.Instance.freshTime);
 					curSelTab = null;
@@ -416,7 +416,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 		private void OnShowUserInfo (GameObject button)
 		{
 				int uid = int.Parse(button.name);
-				UserInfoWindow window = ShowWindow("UserInfoWindow").GetComponent<UserInfoWindow>() as UserInfoWindow;
+				UserInfoWindow window = ShowWindow("UserInfoWindow").GetComponent<UserInfoWindow>();
 				window.uid = uid;
 				window.OnCloseEvent = OnUserInfoWindowClose;
 

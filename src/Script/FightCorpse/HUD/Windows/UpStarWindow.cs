@@ -121,7 +121,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
                 GoodsBasic basic = GoodsListManage.Instance.getBasicGood(starVO.material);
 
 
-                ((UIEventListener)materialIcon.transform.parent.GetComponent<UIEventListener>()).onClick = OnShowMaterialTip;
+                materialIcon.transform.parent.GetComponent<UIEventListener>().onClick = OnShowMaterialTip;
                 materialIcon.transform.parent.name = starVO.material + "";
                 materialIcon.mainTexture = basic.goodsIcon();
 

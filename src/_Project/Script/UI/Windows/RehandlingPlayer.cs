@@ -40,8 +40,8 @@ namespace BralaVio.FightCorpse.HUD.Windows
             {
                 vo = RoleBasicConfig.Instance.GetBasicRoleById(1);
             }
-            playerBaseVo.Cloth = (int)vo.bodyUp.basicId;
-            playerBaseVo.gunBodyId = (int)vo.weapon.basicId;
+            playerBaseVo.Cloth = vo.bodyUp.basicId;
+            playerBaseVo.gunBodyId = vo.weapon.basicId;
 
             vo.bodyUp.basicId = playerBaseVo.Cloth;
             vo.bodyUp.loadBasic();

@@ -195,7 +195,7 @@ public BaseModle()
 			var isEncrypt=true;
 			if(name!=TABLE_SYS){
                      
-                MData table_sys =  (MData) StaticM(TABLE_SYS);
+                MData table_sys =  StaticM(TABLE_SYS);
                 
 				if(!((IDictionary)table_sys).Contains(name)){
 					isEncrypt = false;

@@ -197,7 +197,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 		{
 			if(max > cur)
 			{
-				cur+= (Time.deltaTime*(float)max/ (float)countNumberSpeed);
+				cur+= (Time.deltaTime*max/ countNumberSpeed);
 				
 				if( cur > max )
 				{

@@ -519,7 +519,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 					}
 					else
 					{
-						LiBaoBaseWin win = ShopManager.Instance.ShowLiBaoWin((int)GoodsType.ZUANSHILIBAO,"ZuanShiLiBao");
+						LiBaoBaseWin win = ShopManager.Instance.ShowLiBaoWin(GoodsType.ZUANSHILIBAO,"ZuanShiLiBao");
 						win.isFromHome = true;
                        
 					}

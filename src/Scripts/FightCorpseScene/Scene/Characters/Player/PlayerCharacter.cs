@@ -1112,7 +1112,7 @@ namespace BralaVio.FightCorpse.Scene.Characters.Player
             if (rigidbody != null)
                 rigidbody.isKinematic = true;
 
-            if (((PlayerBaseVo)(object)_dataVo).sex == 1)
+            if (((PlayerBaseVo)_dataVo).sex == 1)
             {
                 AudioManager.Instance.PlaySound(SoundsManager.Instance.GetAudioVoById(1105), gameObject);
             }

@@ -812,7 +812,7 @@ namespace BrateLix.Local
                         int index = get_rand(pro_arr);
                         int double_rate = 1;
 
-                        int rand = (int)UnityEngine.Random.Range(0, intval(C("PERCENT_BASE")));
+                        int rand = UnityEngine.Random.Range(0, intval(C("PERCENT_BASE")));
                         if (rand <= intval(vo.duoble_pro))
                         {
                             double_rate = 2;

@@ -180,7 +180,7 @@ namespace BralaVio.FightCorpse.Scene.Characters.NPC
             }
 
             _skillList = new List<SkillVo>();
-            SkillVo skillVo = SkillManager.Instance.GetSkillVOByTypeId((int)npcDataVo.skillid);
+            SkillVo skillVo = SkillManager.Instance.GetSkillVOByTypeId(npcDataVo.skillid);
             if (skillVo != null)
             {
                 skillVo.level = npcDataVo.skilllv;

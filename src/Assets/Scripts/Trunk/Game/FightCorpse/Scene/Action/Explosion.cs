@@ -61,7 +61,7 @@ namespace BralaVio.FightCorpse.Scene.Action
 				isPlayer = false;
                 foreach (Collider col in arr)
                 {
-                    chara = GetTargetCharacter((col as Collider).gameObject);
+                    chara = GetTargetCharacter(col.gameObject);
                     if (chara == null)
                     {
                         continue;

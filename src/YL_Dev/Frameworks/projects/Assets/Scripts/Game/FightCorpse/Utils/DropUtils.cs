@@ -47,7 +47,7 @@ namespace BralaVio.FightCorpse.Utils
 			DropVO dropvo = DropManager.Instance.GetDropVOById(id);
 			if (dropvo != null)
 			{
-				DropVO drop = dropvo.Clone () as DropVO; 
+				DropVO drop = dropvo.Clone (); 
 				drop.items = new List<ItemVO> ();
 				List<int> ids = getDids (dropvo);
 				foreach (ItemVO item in dropvo.items)
@@ -80,7 +80,7 @@ namespace BralaVio.FightCorpse.Utils
 			DropVO dropvo = DropManager.Instance.GetDropVOById(id);
 			if (dropvo != null)
 			{
-				DropVO drop = dropvo.Clone () as DropVO;
+				DropVO drop = dropvo.Clone ();
 				drop.items = new List<ItemVO> ();
 				List<int> ids = getDids (dropvo, middle, size);
 				foreach (ItemVO item in dropvo.items)
@@ -105,7 +105,7 @@ namespace BralaVio.FightCorpse.Utils
 			DropVO dropvo = DropManager.Instance.GetDropVOById(id);
 			if (dropvo != null)
 			{
-				DropVO drop = dropvo.Clone () as DropVO;
+				DropVO drop = dropvo.Clone ();
 				drop.items = new List<ItemVO> ();
 				foreach (ItemVO item in dropvo.items)
 				{
@@ -135,7 +135,7 @@ namespace BralaVio.FightCorpse.Utils
 			DropVO dropvo = DropManager.Instance.GetDropVOById(id);
 			if (dropvo != null)
 			{
-				DropVO drop = dropvo.Clone () as DropVO; 
+				DropVO drop = dropvo.Clone (); 
 				drop.items = new List<ItemVO> ();
 				
 				ItemVO item = null;

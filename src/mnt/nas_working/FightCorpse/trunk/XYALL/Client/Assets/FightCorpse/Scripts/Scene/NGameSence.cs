@@ -787,11 +787,11 @@ namespace BralaVio.FightCorpse.Scene
                     curTryWeapon.weaponTr.parent = null;
                     curTryWeapon.weaponTr.gameObject.SetActive(false);
                     mControlPanelWindow.ShowTryTempWeapon(this.curTryWeapon);
-                    GameObject go = MainManager.Instance.ResourcesManager.InstantiateGameObject(ResourcesManager.HUD_Prefab_Path + "/TryWeaponTimer").gameObject;
+                    GameObject go = MainManager.Instance.ResourcesManager.InstantiateGameObject(ResourcesManager.HUD_Prefab_Path + "/TryWeaponTimer");
                     this._player.ShowHeadText(go);
                     break;
                 case 10:
-                    int skillDropDropObjId = (int)((DropSkillBox)dropItem).dataId;
+                    int skillDropDropObjId = ((DropSkillBox)dropItem).dataId;
                     WeaponDropVO skill_darg = this.tryEquipDic[skillDropDropObjId];
                     mJoystick.TryTempSkill(skill_darg.skill_Id);
                     break;
