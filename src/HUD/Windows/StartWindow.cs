@@ -27,9 +27,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 			base.OnAwake();
 			labClick.text = LanguageManager.Instance.GetValueByKey("CLICK_START_GAME");
 			btnStart.AddComponent<UIEventListener>().onClick = this.StartGameBtnClick;
-			SoundsManager instance = SoundsManager.Instance;
-			AudioVO audioVoById = instance.GetAudioVoById(1007);
-			AudioManager.Instance.PlaySound(audioVoById, base.gameObject);
+			AudioManager.Instance.PlaySound(SoundsManager.Instance.GetAudioVoById(1007), base.gameObject);
 		}
 
 		public override void OnStart()

@@ -796,8 +796,7 @@ namespace BralaVio.FightCorpse.Scene
 
         public GameObject MoveTo(string name)
         {
-            GameObject clickObject = GameObject.Find(name);
-            return clickObject;
+            return GameObject.Find(name);
         }
 
         #endregion

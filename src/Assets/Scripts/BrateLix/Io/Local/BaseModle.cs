@@ -201,8 +201,7 @@ public BaseModle()
 					isEncrypt = false;
 				}
 			}
-			var db =LoadData(name,isEncrypt);			
-            return db;
+			return LoadData(name,isEncrypt);
 				
 		}
 

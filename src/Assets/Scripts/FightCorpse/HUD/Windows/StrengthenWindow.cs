@@ -124,8 +124,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
             OnCloseEvent += CloseHandler;
 
-            NetManager netManager = NetManager.Instance;
-            netManager.OnReceiveServerData += OnReceiveServerData;
+            NetManager.Instance.OnReceiveServerData += OnReceiveServerData;
         }
         /// <summary>
         /// 显示
@@ -529,8 +528,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         public override void OnClose(GameObject button)
         {
-            NetManager netManager = NetManager.Instance;
-            netManager.OnReceiveServerData -= OnReceiveServerData;
+            NetManager.Instance.OnReceiveServerData -= OnReceiveServerData;
             base.OnClose(button);
         }
 

@@ -37,8 +37,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
                 labDesc.text = taskVO.desc;
                 if (taskVO.state == TaskState.TASK_FINISH)
                 {
-                    NetManager netManager = NetManager.Instance;
-                    netManager.OnReceiveServerData += OnReceiveServerData;
+                    NetManager.Instance.OnReceiveServerData += OnReceiveServerData;
                     transform.FindChild("btnOK/Label").GetComponent<UILabel>().text = LanguageManager.Instance.GetValueByKey("GET_TASK_AWRAD");
                     transform.FindChild("btnOK").gameObject.AddComponent<UIEventListener>().onClick = OnGetTaskAward;
                 }
@@ -120,8 +119,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
         public override void OnClose(GameObject button)
         {
-            NetManager netManager = NetManager.Instance;
-            netManager.OnReceiveServerData -= OnReceiveServerData;
+            NetManager.Instance.OnReceiveServerData -= OnReceiveServerData;
             base.OnClose(button);
         }
 

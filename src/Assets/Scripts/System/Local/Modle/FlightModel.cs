@@ -1199,8 +1199,7 @@ namespace BrateLix.Local
                 array_push<int>(rand_arr, item.probability);
             }
 
-            int index = get_rand(rand_arr);
-            return index;
+            return get_rand(rand_arr);
         }
 
         bool openNewCity(int city_id)
@@ -1401,8 +1400,7 @@ namespace BrateLix.Local
                     array_push<int>(newids, id);
                 }
 
-                int getGold = gold;
-                PLAYER_INFO["gold"] = intval(PLAYER_INFO["gold"]) + getGold;
+                PLAYER_INFO["gold"] = intval(PLAYER_INFO["gold"]) + gold;
                 PLAYER_INFO["cash"] = intval(PLAYER_INFO["cash"]) + cash;
 
                 M("player").Save();
