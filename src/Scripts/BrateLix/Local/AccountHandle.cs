@@ -355,8 +355,7 @@ namespace BrateLix.Local
             player["exp"] = intval(player["exp"]) + rand_num;
 
             player[RAND_NUM_NAME] = rand_num;
-            int newStep = 9999;
-            player["newstep"] = newStep;
+            player["newstep"] = intval(C("NEW_STEP_END"));
 
             player.Save();
 

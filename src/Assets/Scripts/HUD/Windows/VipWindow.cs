@@ -72,10 +72,10 @@ namespace BralaVio.FightCorpse.HUD.Windows
 		private void ShowVipInfo() {
 			this.liBaoVO = ShopManager.Instance.GetLiBaoVO(14);
 			int vipLevel = 1;
-			if(RoleManager.Instance.roleBaseInfo.vipLevel+1 <= 5) {
+			if(RoleManager.Instance.roleBaseInfo.vipLevel+1 <= maxVipLevel) {
 				vipLevel = RoleManager.Instance.roleBaseInfo.vipLevel+1;
 			} else {
-				vipLevel = 5;
+				vipLevel = maxVipLevel;
 			}
 			VIPVO vipvo = EquipManager.Instance.GetVIPVO(vipLevel);
 		
@@ -177,7 +177,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 
 				}
 			}
-			if(RoleManager.Instance.roleBaseInfo.vipLevel >= 5) {
+			if(RoleManager.Instance.roleBaseInfo.vipLevel >= maxVipLevel) {
 				UILabel label =  btnOK.transform.FindChild("labButton").GetComponent<UILabel>();
 				label.text = "已升到满级";
 				label.color = Color.gray;
@@ -197,7 +197,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 		}
 
 		public void OnBuyItem(GameObject button) {
-			if(RoleManager.Instance.roleBaseInfo.vipLevel >= 5) return;
+			if(RoleManager.Instance.roleBaseInfo.vipLevel >= maxVipLevel) return;
 			SceneManager.Instance.CurrentSence.PayMentCheck(this.liBaoVO.payid,DoBuyItem);
 		}
 		

@@ -50,7 +50,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
         private void OnGetAward(FuBenAwardVO vo)
         {
             //2：已领取
-            if (vo.status == 2)
+            if (vo.status == NoticeManager.AWARD_GOT)
             {
                 AlertMessageTip(LanguageManager.Instance.GetValueByKey("FUBEN_AWARD_GOT"));
                 return;

@@ -113,7 +113,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
         void OnUpEquip(GameObject go)
         {
             var equip =  EquipManager.Instance.GetMainWeapon();
-            if (equip.level >= 100)
+            if (equip.level >= EquipManager.MAX_STRAN_LEVEL)
             {
                 SceneManager.Instance.CurrentSence.AlertMessageTip("当前武器已经达到最大等级！");
                 return;

@@ -827,7 +827,7 @@ namespace BralaVio.FightCorpse.Scene
 
         public override void CheckBuyCash()
         {
-            ShopManager.Instance.ShowLiBaoWin(4, "ZuanShiLiBao");
+            ShopManager.Instance.ShowLiBaoWin(BralaVio.FightCorpse.Type.GoodsType.ZUANSHILIBAO, "ZuanShiLiBao");
         }
 
         public override void CheckBuyGold()

@@ -696,7 +696,7 @@ public class EnhanceItem : BaseWindow
 
     private void EquipUp(GameObject go)
     {
-        if (_evo.level >= 100)
+        if (_evo.level >= EquipManager.MAX_STRAN_LEVEL)
         {
             AlertMessageTip("已经达到最大等级！");
             return;

@@ -392,8 +392,8 @@ namespace BrateLix.HUD.Windows
         public virtual GameObject AddUIEffect(string name)
         {
             GameObject effectGo = ResourcesManager.Instance.InstantiateEffect(name, Vector3.zero);
-            NGUITools.SetLayer(effectGo, 16);
-            NGUITools.SetChildLayer(effectGo.transform, 16);
+            NGUITools.SetLayer(effectGo, BralaVio.FightCorpse.HUD.Windows.LayerType.LayerUIEffect);
+            NGUITools.SetChildLayer(effectGo.transform, BralaVio.FightCorpse.HUD.Windows.LayerType.LayerUIEffect);
             if (uIEffectCamera != null)
             {
                 effectGo.transform.parent = transform;

@@ -13,13 +13,13 @@ namespace BralaVio.FightCorpse.Type.Sociaty
 
 		public static string sociatJob(int job) {
 			switch(job) {
-			case 1:
+			case JOB_1:
 				return "会长";
-			case 2:
+			case JOB_2:
 				return "副会长";
-			case 3:
+			case JOB_3:
 				return "人事总管";
-			case 4:
+			case JOB_4:
 				return "建筑总管";
 			}
 			return string.Empty;
