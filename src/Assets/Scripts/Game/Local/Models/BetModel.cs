@@ -100,8 +100,8 @@ namespace BrateLix.Local
                     }
                 }
                 if (empty(RETURN_DATA["error"])) {
-                    string[] strArray = explode(',', config.star);
-                    string[] strArray2 = explode(',', config.starpro);
+                    string[] stars = explode(',', config.star);
+                    string[] starPros = explode(',', config.starpro);
                     if (type == 0) {
                         if (costtype == 0) {
                             CostPlayerGold(cost);
@@ -128,22 +128,22 @@ namespace BrateLix.Local
                         }
                     }
                     Dictionary<int, BetGoodsVo> goodsList = config.goodsList;
-                    List<int> list4 = new List<int>();
-                    List<int> list5 = new List<int>();
-                    List<string> list6 = new List<string>();
-                    List<string> list7 = new List<string>();
-                    foreach (BetGoodsVo vo2 in goodsList.Values) {
-                        list4.Add(vo2.goods_id);
-                        list5.Add(intval(vo2.probability));
-                        list6.Add(vo2.skill);
-                        list7.Add(vo2.skillpro);
+                    List<int> goodsIds = new List<int>();
+                    List<int> goodsPros = new List<int>();
+                    List<string> skills = new List<string>();
+                    List<string> skillPros = new List<string>();
+                    foreach (BetGoodsVo betGoods in goodsList.Values) {
+                        goodsIds.Add(betGoods.goods_id);
+                        goodsPros.Add(intval(betGoods.probability));
+                        skills.Add(betGoods.skill);
+                        skillPros.Add(betGoods.skillpro);
                     }
                     for (int i = 0; i < num; i++) {
-                        int rand_key = get_rand(list5);
-                        int goods_id = list4[rand_key];
+                        int rand_key = get_rand(goodsPros);
+                        int goods_id = goodsIds[rand_key];
                         int skill_id = 0;
-                        rand_key = get_rand(strArray2);
-                        string star = strArray[rand_key];
+                        rand_key = get_rand(starPros);
+                        string star = stars[rand_key];
                         int goodsUID = give_goods(goods_id.ToString() + "|" + star, C("IN_BACKPACK"), 1, skill_id);
                         this.array_push(list, goodsUID);
                         
@@ -151,26 +151,26 @@ namespace BrateLix.Local
                     if (skill_id_list.Count > 0) {
                         M("skill").Save();
                     }
-                    MData list8 = getPlayerGoodsList(list);
-                    for (int j = 0; j < list8.Count; j++) {
-                        JsonData data3 = list8[j];
+                    MData gotGoods = getPlayerGoodsList(list);
+                    for (int j = 0; j < gotGoods.Count; j++) {
+                        JsonData data3 = gotGoods[j];
                         if (intval(data3["star"]) > intval(C("NOTICE_MIN_STAR"))) {
                             string content = L("NOTICE_BET_GOODS");
                             content = content.Replace("#1", PLAYER_INFO["nickname"].ToString());
                             content = content.Replace("#2", data3["star"].ToString());
                             content = content.Replace("#3", data3["goods_name"].ToString());
-                            string str3 = data3.ToJson();
-                            ChatManager.Instance.SendBetNotice(content, str3);
+                            string goodsJson = data3.ToJson();
+                            ChatManager.Instance.SendBetNotice(content, goodsJson);
                         }
                     }
-                    RETURN_DATA["goods"] = list8;
+                    RETURN_DATA["goods"] = gotGoods;
                     RETURN_DATA["skills"] = getPlayerSkillList(skill_id_list);
                     if (num == 10) {
                         string[] taskFlags = new string[]{"goods", "shilianchou", "chouka|" + num};
                         RETURN_DATA["task"] = CheckTask(taskFlags);
                     } else {
-                        string[] strArray4 = new string[] { "goods", "chouka|" + num };
-                        RETURN_DATA["task"] = CheckTask(strArray4);
+                        string[] taskFlags = new string[] { "goods", "chouka|" + num };
+                        RETURN_DATA["task"] = CheckTask(taskFlags);
                     }
                     SendPlayerInfo();
                     M("player").Save();
