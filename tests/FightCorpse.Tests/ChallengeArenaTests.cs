@@ -92,7 +92,7 @@ namespace FightCorpse.Tests
                 DrinkPotions(a, server.Url);
                 string[] fight = Fight("1");
                 string[] screens = Home(a, server, fight.Take(2).Concat(new[] { "click ArenaWindow/Anchor/List/tabs/btn2", "click ArenaWindow/Anchor/List/tabs/btn1" })
-                    .Concat(fight.Skip(2)).ToArray());
+                    .Concat(fight.Skip(2)).Concat(new[] { "click " + Mine + "btnAward" }).ToArray());
                 Assert.Contains(List + "1/labName: 鹰眼", screens[1]);
                 Assert.Contains(List + "1/buttons/btnViewInfo/labTianZhan: 挑战", screens[1]);
                 Assert.Contains(List + "ArenaFreshItem/btnViewInfo/Label: 换一批", screens[1]);
@@ -122,6 +122,8 @@ namespace FightCorpse.Tests
                 Assert.Contains("MainInfoWindow/Anchor/Container/valueInfo/value2/labValue: 20", screens[10]);
                 Assert.Contains(List + "1/buttons/win (sprite)", screens[10]);
                 Assert.DoesNotContain(List + "1/buttons/btnViewInfo", screens[10]);
+                // the award ranks name the arena's first players, not the challenge's
+                Assert.Matches("ChallengeRankAwardItem/labRecod: 勇者[^>]*ChallengeRankAwardItem/labRecod: 鹰眼", screens[11]);
             }
         }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using BrateLix.Scene.VO.Arena;
 using BrateLix.Scene.VO.Challenge;
+using BrateLix.Scene.VO.Friend;
 using BrateLix.Scene.VO.Player;
 
 namespace BrateLix.Scene.Arena
@@ -23,6 +24,8 @@ namespace BrateLix.Scene.Arena
         public int fightTime;
         /// <summary>排名奖励</summary>
         public List<ArenaRankAwardVO> arenaRankAwardList = new List<ArenaRankAwardVO>();
+        /// <summary>排行</summary>
+        public List<FriendVO> arenaRankList = new List<FriendVO>();
         /// <summary>本场对手</summary>
         public PlayerBaseVo OtherPlayerBaseVO;
         /// <summary>本场竞技 id</summary>

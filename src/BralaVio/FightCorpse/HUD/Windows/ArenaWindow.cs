@@ -144,6 +144,7 @@ namespace BralaVio.FightCorpse.HUD.Windows
 					fightList = revData.fightList;
 
 					ArenaManager.Instance.arenaRankAwardList = revData.areanRankAwardList;
+					ArenaManager.Instance.arenaRankList = revData.rankList;
 					ArenaManager.Instance.fightTime = revData.fightTime;
 					ArenaManager.Instance.freshTime = revData.freshTime;
 					freshTime = System.DateTime.Now.AddSeconds(ArenaManager.Instance.freshTime);

@@ -5,6 +5,7 @@ using BrateLix.Scene.Arena;
 using BrateLix.Scene.Challenge;
 using BrateLix.Scene.VO.Arena;
 using BrateLix.Scene.VO.Challenge;
+using BrateLix.Scene.VO.Friend;
 using BralaVio.FightCorpse.Common;
 
 namespace BralaVio.FightCorpse.HUD.Windows
@@ -86,10 +87,10 @@ namespace BralaVio.FightCorpse.HUD.Windows
                 item.FindChild("labRank").GetComponent<UILabel>().text = arenaRankAwardVO.rank;
                 item.FindChild("spAwardIcon").GetComponent<UISprite>().spriteName = "gold";
                 item.FindChild("labAwardNum").GetComponent<UILabel>().text = arenaRankAwardVO.award;
-                if (ChallengeManager.Instance.challengeRankList.Count >= count)
+                if (ArenaManager.Instance.arenaRankList.Count >= count)
                 {
-                    ChallengeRankVO challengeRankVo = ChallengeManager.Instance.challengeRankList[count - 1];
-                    item.FindChild("labRecod").GetComponent<UILabel>().text = challengeRankVo.nickname;
+                    FriendVO friendVo = ArenaManager.Instance.arenaRankList[count - 1];
+                    item.FindChild("labRecod").GetComponent<UILabel>().text = friendVo.nickname;
                 }
                 else
                 {
