@@ -268,7 +268,7 @@ namespace BralaVio.FightCorpse.Utils
                            valueType);
 
             //攻击速度
-            AddchangeValue(LanguageManager.Instance.GetValueByKey("LABEL32"),
+            AddchangeValue(LanguageManager.Instance.GetValueByKey("SHE_SHU"),
                            60 /
                            ((float)playerBaseVo1.weapon_speed + playerBaseVo1.attributeVo.weapon_speed -
                             ((float)playerBaseVo2.weapon_speed + playerBaseVo2.attributeVo.weapon_speed)), carryValue,
